@@ -476,9 +476,9 @@ namespace Battery_Simulator
             // The global setting changes before the file write, so a failed write still leaves the
             // choice in effect for this session. It is stored as "1" or "0" under
             // SETUP/LOAD_WHEN_START.
-            GlobalVar.EABS_LOAD_CONF_WHEN_START = this.checkBox_battery_simu_load_config.Checked;
+            GlobalVar.FENDAREX_LOAD_CONF_WHEN_START = this.checkBox_battery_simu_load_config.Checked;
 
-            if (GlobalVar.EABS_LOAD_CONF_WHEN_START)
+            if (GlobalVar.FENDAREX_LOAD_CONF_WHEN_START)
                 en = "1";
             else
                 en = "0";

@@ -32,7 +32,7 @@ namespace Battery_Simulator
                 // Master Slave Advanced
                 battery_simu_master_slave_adv_support = GlobalVar.mDeviceInfo.getIsMasterSlaveAdvanceSupport(device_index);
                 // Configuration
-                checkBox_battery_simu_load_config.Checked = GlobalVar.EABS_LOAD_CONF_WHEN_START;
+                checkBox_battery_simu_load_config.Checked = GlobalVar.FENDAREX_LOAD_CONF_WHEN_START;
 
                 // Limit settings
                 Boolean isLimitSupport = GlobalVar.mDeviceInfo.getIsLimitSupport(device_index);
@@ -180,8 +180,8 @@ namespace Battery_Simulator
                 // Read ini file for BS use cases
                 iniReader_ini = new INIHelper(GlobalVar.USER_PUBLIC_DOC + "\\device_info\\cmd.ini");
                 // Only the exact value "1" turns loading on start on.
-                GlobalVar.EABS_LOAD_CONF_WHEN_START = iniReader_ini.Read("SETUP", "LOAD_WHEN_START").Equals("1");
-                GlobalVar.EABS_CONF_PATH = iniReader_ini.Read("SETUP", "CONFIG_PATH");
+                GlobalVar.FENDAREX_LOAD_CONF_WHEN_START = iniReader_ini.Read("SETUP", "LOAD_WHEN_START").Equals("1");
+                GlobalVar.FENDAREX_CONF_PATH = iniReader_ini.Read("SETUP", "CONFIG_PATH");
 
                 //ClassId
                 string sContent = null;
@@ -315,7 +315,7 @@ namespace Battery_Simulator
                 mConfiguration = null;
 
                 // Load parameters from Configuration file
-                if (GlobalVar.EABS_CONF_PATH != "" && GlobalVar.EABS_LOAD_CONF_WHEN_START)
+                if (GlobalVar.FENDAREX_CONF_PATH != "" && GlobalVar.FENDAREX_LOAD_CONF_WHEN_START)
                     battery_simu_config_load();
 
                 battery_simu_reset_decimal_format();
@@ -601,7 +601,7 @@ namespace Battery_Simulator
 
                 // Settings are only written back when the configuration file already exists and
                 // loading on start is turned on.
-                if (File.Exists(GlobalVar.EABS_CONF_PATH) && GlobalVar.EABS_LOAD_CONF_WHEN_START)
+                if (File.Exists(GlobalVar.FENDAREX_CONF_PATH) && GlobalVar.FENDAREX_LOAD_CONF_WHEN_START)
                 {
                     battery_simu_write_config_path_to_cmd_ini();
                     battery_simu_write_setting_to_config_file();

@@ -604,8 +604,8 @@ namespace Battery_Simulator
             this.tabPage_battery_simu.Controls.Add(this.button_battery_simu_init);
             this.tabPage_battery_simu.Controls.Add(this.label_battery_simu_type);
             this.tabPage_battery_simu.Controls.Add(this.groupBox_battery_layout);
-            resources.ApplyResources(this.tabPage_battery_simu, this.tabPage_name_battery_simu);
-            this.tabPage_battery_simu.Name = this.tabPage_name_battery_simu;
+            resources.ApplyResources(this.tabPage_battery_simu, tabPage_name_battery_simu);
+            this.tabPage_battery_simu.Name = tabPage_name_battery_simu;
             // 
             // button_refresh
             // 
@@ -974,8 +974,8 @@ namespace Battery_Simulator
             this.tabPage_device.Controls.Add(this.button_OnOff);
             this.tabPage_device.Controls.Add(this.pictureBox_on_green);
             this.tabPage_device.Controls.Add(this.pictureBox_off_red);
-            resources.ApplyResources(this.tabPage_device, this.tabPage_name_device);
-            this.tabPage_device.Name = this.tabPage_name_device;
+            resources.ApplyResources(this.tabPage_device, tabPage_name_device);
+            this.tabPage_device.Name = tabPage_name_device;
             // 
             // button_update
             // 
@@ -1212,8 +1212,8 @@ namespace Battery_Simulator
             this.tabPage_logging.Controls.Add(this.label_log_file_name_title);
             this.tabPage_logging.Controls.Add(this.groupBox_file_action);
             this.tabPage_logging.Controls.Add(this.button_start_log);
-            resources.ApplyResources(this.tabPage_logging, this.tabPage_name_logging);
-            this.tabPage_logging.Name = this.tabPage_name_logging;
+            resources.ApplyResources(this.tabPage_logging, tabPage_name_logging);
+            this.tabPage_logging.Name = tabPage_name_logging;
             // 
             // label_log_interval_sep3
             // 

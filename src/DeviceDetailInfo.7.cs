@@ -8,10 +8,7 @@ namespace Battery_Simulator
     {
         public delegate void EventHandler(object sender, EventArgs e);        
 
-        private bool _seq_thread_is_running = false;
 
-        private bool _IsEthernetSupport = false;
-        private bool _IsAnalogInterfaceSupport = false;
 
         private bool _IsResistanceSupport = false;
 
@@ -19,8 +16,6 @@ namespace Battery_Simulator
         private bool _IsMasterSlaveAdvanceSupport = false;
         private bool _IsResistanceActualSupport = false;
         
-        private bool _IsLimitSupport = false;
-        private bool _IsDetectionSupport = false;
 
         private bool _IsFullFunctionGenSupport = false;
         private bool _IsSimpleFunctionGenSupport = false;
@@ -28,17 +23,12 @@ namespace Battery_Simulator
         private bool _IsFCFunctionGenSupport = false;
         private bool _IsBatSupplyFunctionGenSupport = false;
         private bool _IsBatLoadFunctionGenSupport = false;
-        private bool _IsXyTableFunctionGenSupport = false;
         private int  _MinimumTimeFunctionGen = 0;
         private bool _IsMpptFunctionGenSupport = false;
 
-        private bool _IsOVP103Support = false;
 
-        private bool _IsAnybusSupport = false;
 
-        private bool _IsGpibSupport = false;
 
-        private bool _IsPsbNegativeSupport = false;
 
         float _PresetResistance = 0;
 
@@ -201,7 +191,6 @@ namespace Battery_Simulator
         GlobalVar.EventSAS en50530_sas_start_stop_event = GlobalVar.EventSAS.START_TEST;
         GlobalVar.StateSAS en50530_sas_start_stop_state = GlobalVar.StateSAS.STOPPED;
 
-        private bool graph_select = true;
 
         int _DeviceMode = 0;
 
@@ -217,27 +206,8 @@ namespace Battery_Simulator
 
         int active_function = 9999;
 
-        double battery_static_current_A_sum = 0;
-        double battery_static_current_Ah = 0;
-        double battery_static_current_W_sum = 0;
-        double battery_static_current_Wh = 0;
 
-        double battery_dynamic_current_A_sum = 0;
-        double battery_dynamic_current_Ah = 0;
-        double battery_dynamic_current_W_sum = 0;
-        double battery_dynamic_current_Wh = 0;
 
-        float fg_mppt1_umpp = 0;
-        float fg_mppt1_impp = 0;
-        float fg_mppt1_pmpp = 0;
-        float fg_mppt2_umpp = 0;
-        float fg_mppt2_impp = 0;
-        float fg_mppt2_pmpp = 0;
-        float fg_mppt4_umpp = 0;
-        float fg_mppt4_impp = 0;
-        float fg_mppt4_pmpp = 0;
-        bool fg_udv_error = false;
-        double fg_pv_sum_actual_power = 0;
 
         int multi_device_icon_index = 0;
         int multi_group_number = 0;

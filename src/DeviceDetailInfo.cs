@@ -47,29 +47,18 @@ namespace Battery_Simulator
         private string _FWVersion_LT;
         private string _UserText;
         private string _COMPort;
-        private string _IPAddr;
-        private string _NetMask;
-        private string _Gateway;
-        private bool _DHCP;
         private string _DNSAddr;
         private string _HostName;
         private string _DomainName;
         private string _MAC;
         private RS232 mRS232;
         private SocketClient mSocketClient;
-        private int _Port;
         private int _AccessMode;
         private bool _ConfigMode;
         private System.Timers.Timer timersTimer;
 
-        private bool _SeqLogIsRunning;
-        private bool _FgIsRunning;
-        private bool _FgMpptIsRunning;
-        private bool _UserFileIsRunning;
-        private bool _FgIsLoadingCmd;
         private string _KeXyVersionFunctionGen;
 
-        private bool _IsDevice10000Support;
 
         private float _NominalResistanceMax;
         private float _NominalResistanceMin;

@@ -101,7 +101,7 @@ namespace Battery_Simulator
                 // Graph
                 language_graph_already_open = resManager.GetString("StringGraphAlreadyOpen");
                 language_graph_no_data_to_save = resManager.GetString("StringGraphNoDataToSave");
-                language_graph_temperature = resManager.GetString("StringGeneralVoltage");
+                language_graph_temperature = resManager.GetString("StringGeneralTemperature");
 
                 language_main_close_others = resManager.GetString("StringMainCloseOthers");
 

@@ -166,10 +166,6 @@ partial class GlobalVar
         iF_PNIO2 = 23,
         iF_GPIB = 24
     }
-    /// <summary>
-    /// Widget的类型——HMI或LT/KE
-    /// </summary>
-    public enum Update_Type { Update_HMI, Update_KE, Update_LT, Update_NotDefined }
 
     public enum Calibration_Index
     {
@@ -197,20 +193,6 @@ partial class GlobalVar
         APP_MULTI_CONTROL_GRAY = 8
     }
 
-    /// <summary>
-    /// License Validity
-    /// </summary>
-    public enum License_Invalid_Type
-    {
-        /// <summary>
-        /// Lic_OK is 0, so a default or unassigned value of this type reads as valid.
-        /// </summary>
-        Lic_OK = 0,
-        Lic_Invalid_Activation_Key = 1,
-        Lic_Invalid_Hardware_Id = 2,
-        Lic_Invalid_Expiration = 3,
-        Lic_Invalid_TBD = 4
-    }
 
     public enum ModBusCmdType
     {

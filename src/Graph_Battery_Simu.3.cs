@@ -74,16 +74,16 @@ namespace Battery_Simulator
                         // Resistance bounds are in micro-ohms and depend on the selected battery
                         // model, e.g. 1000 to 2000 μΩ for one model and 3000 to 6000 μΩ for the
                         // other.
-                        float minimum = 0, maximum = 0;
+                        float minimum = 0, maximum_r = 0;
                         switch (battery_type)
                         {
                             case (int)GlobalVar.BATTERY_TYPE.OESS_80V_100Ah:
                                 minimum = 1000;
-                                maximum = 2000;
+                                maximum_r = 2000;
                                 break;
                             case (int)GlobalVar.BATTERY_TYPE.EnergyStack_80V_200Ah:
                                 minimum = 3000;
-                                maximum = 6000;
+                                maximum_r = 6000;
                                 break;
                             default:
                                 System.Diagnostics.Debug.WriteLine("### Graph ### graph_battery_simu_check_trigger() type error R!");
@@ -92,9 +92,9 @@ namespace Battery_Simulator
                         // When battery_type matches no listed model, both bounds stay 0, so only
                         // an input of exactly 0 passes; every other value is rejected and the
                         // message shows maximum = 0μΩ, minimum = 0μΩ.
-                        if (value < minimum || value > maximum)
+                        if (value < minimum || value > maximum_r)
                         {
-                            string maximum_minimum = " " + GlobalVar.language_general_maximum + " = " + maximum.ToString() + "μΩ, " + GlobalVar.language_general_minimum + " = " + minimum.ToString() + "μΩ";                            
+                            string maximum_minimum = " " + GlobalVar.language_general_maximum + " = " + maximum_r.ToString() + "μΩ, " + GlobalVar.language_general_minimum + " = " + minimum.ToString() + "μΩ";                            
                             string display = GlobalVar.language_general_error_value_out_of_range + " : " + maximum_minimum;
                             MessageBox.Show(display);
                             return false;

@@ -78,7 +78,7 @@ namespace Battery_Simulator
         private void SearchWinForm_Load(object sender, EventArgs e)
         {
 
-            var _resources = new System.Resources.ResourceManager("Battery_Simulator.MessageStrings", typeof(Battery_Simulator.SearchWinForm).Assembly);
+            var _resources = new System.Resources.ResourceManager("Battery_Simulator.MessageStrings", typeof(SearchWinForm).Assembly);
             string StringGeneralSearch = _resources.GetString("StringGeneralSearch");
 
             this.Text = "DRASANEX Battery Simulator - " + StringGeneralSearch;

@@ -388,11 +388,11 @@ namespace Battery_Simulator
 
                         tmp_format = false;
 
-                        if (this.comboBox_can_id_format.SelectedIndex == 0)
+                        if (this.comboBox_can_termination.SelectedIndex == 0)
                             tmp_format = false;
                         else
                             tmp_format = true;
-                        GlobalVar.mDeviceInfo.setAnyBusCanIdFormat(this.device_index, tmp_format);
+                        GlobalVar.mDeviceInfo.setAnyBusCanTermination(this.device_index, tmp_format);
 
                         if (this.comboBox_can_data_len.SelectedIndex == 0)
                             tmp_format = false;
