@@ -360,7 +360,7 @@ namespace Battery_Simulator
                     graph_color_background, -1, graph_color_time_stamp, 0x808080, 0x808080);
                 c.setClipping();
 
-                c.xAxis().setTitle(GlobalVar.language_general_time + " (s)", "Arial Bold", 9, graph_color_time_stamp);
+                c.xAxis().setTitle((GlobalVar.language_general_time == "" || GlobalVar.language_general_time == null ? "Time" : GlobalVar.language_general_time) + " (s)", "Arial Bold", 9, graph_color_time_stamp);
                 c.xAxis().setColors(graph_color_time_stamp, graph_color_time_stamp);
                 c.xAxis().setTickDensity(80, 40);
 
@@ -418,7 +418,8 @@ namespace Battery_Simulator
         private GraphSeries graph_series(string name, string unit, int color, List<float> list, int count, GlobalVar.Output_Type type, float nominal)
         {
             GraphSeries s = new GraphSeries();
-            s.name = name;
+            // Until the language strings are read, the unit stands for the name.
+            s.name = (name == null || name == "") ? unit : name;
             s.unit = unit;
             s.color = color;
             s.output_type = type;
