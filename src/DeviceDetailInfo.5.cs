@@ -45,7 +45,7 @@ namespace Battery_Simulator
                 // The model data is passed by ref, so this calculation can replace
                 // device_battery_simu_data. Later calculations go on from whatever this call
                 // leaves there.
-                device_battery_simu_init_ok = battery_simulation_calculate(true, ref device_battery_simu_data, device_battery_simu_results);
+                device_battery_simu_init_ok = Battery_Simulator.battery_simulation_calculate(true, ref device_battery_simu_data, device_battery_simu_results);
                 Debug.WriteLine("### Device ### device_battery_simu_init_ok = {0}", device_battery_simu_init_ok);
                 return device_battery_simu_init_ok;
             }

@@ -121,7 +121,7 @@ namespace Battery_Simulator
                 // fixed position: 0 = SOC, 1 = voltage, 2 = temperature, 3 = internal resistance.
                 // The returned status is not checked, so the values read next are whatever the
                 // results array holds after the call.
-                bool status = battery_simulation_calculate(false, ref device_battery_simu_data, device_battery_simu_results);
+                bool status = Battery_Simulator.battery_simulation_calculate(false, ref device_battery_simu_data, device_battery_simu_results);
                 
                 device_battery_simu_soc_from_dll = (float)device_battery_simu_results[0];
                 device_battery_simu_voltage_from_dll = (float)device_battery_simu_results[1];
