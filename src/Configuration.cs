@@ -1065,10 +1065,9 @@ namespace Battery_Simulator
                                     textBox_ip_from_4.Text;
 
             GlobalVar.SEARCH_START_IP = SocketAddress;
-            // Convert.ToInt16 accepts ports only up to 32767. Larger values, empty text or
-            // non-numbers throw outside the try, so the exception reaches
+            // Empty text or non-numbers throw outside the try, so the exception reaches
             // button_config_connect_Click's catch with no message shown.
-            GlobalVar.NetPort = Convert.ToInt16(textBox_port.Text);
+            GlobalVar.NetPort = Convert.ToInt32(textBox_port.Text);
 
             Byte[] command = null;
             Byte[] DataOutput = null;
@@ -1834,6 +1833,7 @@ namespace Battery_Simulator
             this.textBox_ip_from_4.Name = "textBox_ip_from_4";
             this.textBox_ip_from_4.TextChanged += new System.EventHandler(this.textBox_ip_from_4_TextChanged_1);
             this.textBox_ip_from_4.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_ip_from_1_KeyPress_1);
+            this.textBox_ip_from_4.Validating += new System.ComponentModel.CancelEventHandler(this.IPAddress_Validating);
             // 
             // textBox_ip_from_3
             // 
@@ -1841,6 +1841,7 @@ namespace Battery_Simulator
             this.textBox_ip_from_3.Name = "textBox_ip_from_3";
             this.textBox_ip_from_3.TextChanged += new System.EventHandler(this.textBox_ip_from_3_TextChanged_1);
             this.textBox_ip_from_3.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_ip_from_1_KeyPress_1);
+            this.textBox_ip_from_3.Validating += new System.ComponentModel.CancelEventHandler(this.IPAddress_Validating);
             // 
             // textBox_ip_from_2
             // 
@@ -1848,6 +1849,7 @@ namespace Battery_Simulator
             this.textBox_ip_from_2.Name = "textBox_ip_from_2";
             this.textBox_ip_from_2.TextChanged += new System.EventHandler(this.textBox_ip_from_2_TextChanged_1);
             this.textBox_ip_from_2.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_ip_from_1_KeyPress_1);
+            this.textBox_ip_from_2.Validating += new System.ComponentModel.CancelEventHandler(this.IPAddress_Validating);
             // 
             // textBox_ip_from_1
             // 
@@ -1855,6 +1857,7 @@ namespace Battery_Simulator
             this.textBox_ip_from_1.Name = "textBox_ip_from_1";
             this.textBox_ip_from_1.TextChanged += new System.EventHandler(this.textBox_ip_from_1_TextChanged_1);
             this.textBox_ip_from_1.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_ip_from_1_KeyPress_1);
+            this.textBox_ip_from_1.Validating += new System.ComponentModel.CancelEventHandler(this.IPAddress_Validating);
             // 
             // label7
             // 

@@ -150,4 +150,72 @@ namespace Battery_Simulator.Tests
             return root;
         }
     }
+
+    /// <summary>
+    /// Starts the main window as Main does; its Configuration dialog connects over LAN to the
+    /// stand-in, or takes Demo when ps is null. body runs once the window is shown and the first
+    /// tick has read the device; the window is closed after. Other modal forms go to handler.
+    /// </summary>
+    internal static class MainWindow
+    {
+        public static void Run(PowerSupplyStandIn.PowerSupplyStandIn ps, Action<Battery_Simulator, DialogWatcher> body, Func<Form, bool> handler = null)
+        {
+            int port = ps != null ? ps.Start() : 0;
+            Ui.Run(() =>
+            {
+                using (var watcher = new DialogWatcher(form =>
+                {
+                    if (!(form is Configuration)) return handler != null && handler(form);
+                    if (ps == null)
+                    {
+                        Priv.Click(form, "button_demo");
+                        return true;
+                    }
+                    Priv.Get<CheckBox>(form, "chkUSBEnable").Checked = false;
+                    string[] ip = ps.Options.ListenAddress.Split('.');
+                    for (int i = 0; i < 4; i++)
+                        Priv.Get<TextBox>(form, "textBox_ip_from_" + (i + 1)).Text = ip[i];
+                    Priv.Get<TextBox>(form, "textBox_port").Text = port.ToString();
+                    Priv.Click(form, "button_config_connect");
+                    return true;
+                }))
+                {
+                    var main = new Battery_Simulator(0);
+                    Exception failure = null;
+                    main.Shown += (s, e) =>
+                    {
+                        try
+                        {
+                            if (!Ui.WaitFor(() => !Priv.Get<bool>(main, "timer1_first_tick")))
+                                throw new TimeoutException("first tick");
+                            body(main, watcher);
+                        }
+                        catch (Exception ex) { failure = ex; }
+                        finally
+                        {
+                            Priv.Click(main, "closeToolStripMenuItem");
+                        }
+                    };
+                    Application.Run(main);
+                    if (failure != null)
+                        throw new Exception(failure.Message, failure);
+                }
+            });
+        }
+    }
+
+    /// <summary>
+    /// Answers a file dialog (Mono's dialog form) as a user typing the name and pressing
+    /// Save/Open. A DialogWatcher handler that calls it returns false: the same dialog form comes
+    /// back on the dialog's next ShowDialog.
+    /// </summary>
+    internal static class FileDialogs
+    {
+        public static void Accept(FileDialog dialog, string file)
+        {
+            const BindingFlags f = BindingFlags.Instance | BindingFlags.NonPublic;
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", f).GetValue(dialog)).Text = file;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", f).GetValue(dialog)).PerformClick();
+        }
+    }
 }
