@@ -314,6 +314,12 @@ namespace Battery_Simulator
 
                 mConfiguration = null;
 
+                battery_simu_initial_temp = GlobalVar.temperature_default;
+                battery_simu_ambient_temp = GlobalVar.temperature_default;
+                // The cutoff current starts at 110 % of nominal, which matches the largest value
+                // the protection accepts.
+                battery_simu_cutoff_current = battery_simu_nominal_current_110;
+
                 // Load parameters from Configuration file
                 if (GlobalVar.FENDAREX_CONF_PATH != "" && GlobalVar.FENDAREX_LOAD_CONF_WHEN_START)
                     battery_simu_config_load();
@@ -326,12 +332,7 @@ namespace Battery_Simulator
                 battery_simu_refresh_device_setting();
                 this.Text = "DRASANEX Battery Simulator - V2.02";
 
-                battery_simu_initial_temp = GlobalVar.temperature_default;
-                battery_simu_ambient_temp = GlobalVar.temperature_default;
                 battery_simu_stopWatch = new Stopwatch();
-                // The cutoff current starts at 110 % of nominal, which matches the largest value
-                // the protection accepts.
-                battery_simu_cutoff_current = battery_simu_nominal_current_110;
 
                 if (GlobalVar.device_connect_ok)
                     battery_simu_device_initialization();
