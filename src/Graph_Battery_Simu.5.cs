@@ -37,17 +37,11 @@ namespace Battery_Simulator
         private List<DateTime> timeStamps = new List<DateTime>();
 
         // Shown series
-        private bool show_actual_V = true;
-        private bool show_actual_A = true;
-        private bool show_actual_W = true;
         private bool show_soc = true;
         private bool show_temperature = true;
         private bool show_resistance = true;
 
         // Trigger thresholds
-        private bool trigger_voltage_enable = false;
-        private bool trigger_current_enable = false;
-        private bool trigger_power_enable = false;
         private bool trigger_soc_enable = false;
         private bool trigger_temperature_enable = false;
         private bool trigger_resistance_enable = false;
@@ -184,23 +178,12 @@ namespace Battery_Simulator
             checkBox_resistance.Text = GlobalVar.language_graph_resistance + " (μΩ)";
         }
 
-        private void Graph_Battery_Simu_Load(object sender, EventArgs e)
-        {
-            winChartViewer1.updateViewPort(true, false);
-        }
-
         protected virtual void Close_Event(CloseEventArgs e)
         {
             dataRateTimer.Stop();
             timer_track_line.Stop();
             CloseEventHandler handler = CloseEvent;
             if (handler != null) handler(this, e);
-        }
-
-        private void winChartViewer1_ViewPortChanged(object sender, WinViewPortEventArgs e)
-        {
-            if (e.NeedUpdateChart)
-                drawChart(winChartViewer1);
         }
 
         private void winChartViewer1_MouseMovePlotArea(object sender, MouseEventArgs e)
@@ -277,12 +260,6 @@ namespace Battery_Simulator
         /// </summary>
         private bool graph_check_trigger_reached()
         {
-            if (trigger_voltage_enable && graph_crossed(list_actual_V, trigger_voltage_value))
-                return graph_set_trigger_text(GlobalVar.language_graph_actual_voltage, GlobalVar.Output_Type.Voltage, graph_nominal_voltage, trigger_voltage_value, "V");
-            if (trigger_current_enable && graph_crossed(list_actual_A, trigger_current_value))
-                return graph_set_trigger_text(GlobalVar.language_graph_actual_current, GlobalVar.Output_Type.Current, graph_nominal_current, trigger_current_value, "A");
-            if (trigger_power_enable && graph_crossed(list_actual_W, trigger_power_value))
-                return graph_set_trigger_text(GlobalVar.language_graph_actual_power, GlobalVar.Output_Type.Power, graph_nominal_power, trigger_power_value, "W");
             if (trigger_soc_enable && graph_crossed(list_soc, trigger_soc_value))
                 return graph_set_trigger_text(GlobalVar.language_graph_soc, GlobalVar.Output_Type.Temperature, 0, trigger_soc_value, "%");
             if (trigger_temperature_enable && graph_crossed(list_temperature, trigger_temperature_value))
@@ -343,9 +320,9 @@ namespace Battery_Simulator
                 List<GraphSeries> series = new List<GraphSeries>();
                 List<int> plot_types = new List<int>();
                 List<bool> show_labels = new List<bool>();
-                if (show_actual_V) { series.Add(graph_series(GlobalVar.language_graph_actual_voltage, "V", graph_color_actual_voltage, list_actual_V, n, GlobalVar.Output_Type.Voltage, graph_nominal_voltage)); plot_types.Add(graph_plot_type_actual_V); show_labels.Add(graph_show_label_actual_V); }
-                if (show_actual_A) { series.Add(graph_series(GlobalVar.language_graph_actual_current, "A", graph_color_actual_current, list_actual_A, n, GlobalVar.Output_Type.Current, graph_nominal_current)); plot_types.Add(graph_plot_type_actual_A); show_labels.Add(graph_show_label_actual_A); }
-                if (show_actual_W) { series.Add(graph_series(GlobalVar.language_graph_actual_power, "W", graph_color_actual_power, list_actual_W, n, GlobalVar.Output_Type.Power, graph_nominal_power)); plot_types.Add(graph_plot_type_actual_W); show_labels.Add(graph_show_label_actual_W); }
+                { series.Add(graph_series(GlobalVar.language_graph_actual_voltage, "V", graph_color_actual_voltage, list_actual_V, n, GlobalVar.Output_Type.Voltage, graph_nominal_voltage)); plot_types.Add(graph_plot_type_actual_V); show_labels.Add(graph_show_label_actual_V); }
+                { series.Add(graph_series(GlobalVar.language_graph_actual_current, "A", graph_color_actual_current, list_actual_A, n, GlobalVar.Output_Type.Current, graph_nominal_current)); plot_types.Add(graph_plot_type_actual_A); show_labels.Add(graph_show_label_actual_A); }
+                { series.Add(graph_series(GlobalVar.language_graph_actual_power, "W", graph_color_actual_power, list_actual_W, n, GlobalVar.Output_Type.Power, graph_nominal_power)); plot_types.Add(graph_plot_type_actual_W); show_labels.Add(graph_show_label_actual_W); }
                 if (show_soc) { series.Add(graph_series(GlobalVar.language_graph_soc, "%", graph_color_soc, list_soc, n, GlobalVar.Output_Type.Temperature, 0)); plot_types.Add(graph_plot_type_soc); show_labels.Add(graph_show_label_soc); }
                 if (show_temperature) { series.Add(graph_series(GlobalVar.language_graph_temperature, GlobalVar.temperature_unit_string, graph_color_temperature, list_temperature, n, GlobalVar.Output_Type.Temperature, 0)); plot_types.Add(graph_plot_type_temperature); show_labels.Add(graph_show_label_temperature); }
                 if (show_resistance) { series.Add(graph_series(GlobalVar.language_graph_resistance, "μΩ", graph_color_resistance, list_resistance, n, GlobalVar.Output_Type.Resistance_Battery, 0)); plot_types.Add(graph_plot_type_resistance); show_labels.Add(graph_show_label_resistance); }
@@ -395,8 +372,6 @@ namespace Battery_Simulator
                     layer.setLineWidth(2);
                     layer.setUseYAxis(s.axis);
                 }
-
-                viewer.syncLinearAxisWithViewPort("x", c.xAxis());
 
                 viewer.Chart = c;
                 graph_x_drawn = x;
@@ -513,16 +488,10 @@ namespace Battery_Simulator
                 string value;
                 switch (type)
                 {
-                    case GraphSettingType.SHOW_ACTUAL_V: value = graph_ini_bool(show_actual_V); break;
-                    case GraphSettingType.SHOW_ACTUAL_A: value = graph_ini_bool(show_actual_A); break;
-                    case GraphSettingType.SHOW_ACTUAL_W: value = graph_ini_bool(show_actual_W); break;
                     case GraphSettingType.SHOW_SOC: value = graph_ini_bool(show_soc); break;
                     case GraphSettingType.SHOW_TEMPERATURE: value = graph_ini_bool(show_temperature); break;
                     case GraphSettingType.SHOW_RESISTANCE: value = graph_ini_bool(show_resistance); break;
 
-                    case GraphSettingType.TRIGGER_EN_V: value = graph_ini_bool(trigger_voltage_enable); break;
-                    case GraphSettingType.TRIGGER_EN_A: value = graph_ini_bool(trigger_current_enable); break;
-                    case GraphSettingType.TRIGGER_EN_W: value = graph_ini_bool(trigger_power_enable); break;
                     case GraphSettingType.TRIGGER_EN_SOC: value = graph_ini_bool(trigger_soc_enable); break;
                     case GraphSettingType.TRIGGER_EN_TEMPERATURE: value = graph_ini_bool(trigger_temperature_enable); break;
                     case GraphSettingType.TRIGGER_EN_RESISTANCE: value = graph_ini_bool(trigger_resistance_enable); break;
@@ -593,16 +562,10 @@ namespace Battery_Simulator
             {
                 INIHelper ini = new INIHelper(GRAPH_INI_FILE);
 
-                show_actual_V = graph_read_bool(ini, GraphSettingType.SHOW_ACTUAL_V, show_actual_V);
-                show_actual_A = graph_read_bool(ini, GraphSettingType.SHOW_ACTUAL_A, show_actual_A);
-                show_actual_W = graph_read_bool(ini, GraphSettingType.SHOW_ACTUAL_W, show_actual_W);
                 show_soc = graph_read_bool(ini, GraphSettingType.SHOW_SOC, show_soc);
                 show_temperature = graph_read_bool(ini, GraphSettingType.SHOW_TEMPERATURE, show_temperature);
                 show_resistance = graph_read_bool(ini, GraphSettingType.SHOW_RESISTANCE, show_resistance);
 
-                trigger_voltage_enable = graph_read_bool(ini, GraphSettingType.TRIGGER_EN_V, trigger_voltage_enable);
-                trigger_current_enable = graph_read_bool(ini, GraphSettingType.TRIGGER_EN_A, trigger_current_enable);
-                trigger_power_enable = graph_read_bool(ini, GraphSettingType.TRIGGER_EN_W, trigger_power_enable);
                 trigger_soc_enable = graph_read_bool(ini, GraphSettingType.TRIGGER_EN_SOC, trigger_soc_enable);
                 trigger_temperature_enable = graph_read_bool(ini, GraphSettingType.TRIGGER_EN_TEMPERATURE, trigger_temperature_enable);
                 trigger_resistance_enable = graph_read_bool(ini, GraphSettingType.TRIGGER_EN_RESISTANCE, trigger_resistance_enable);
@@ -649,9 +612,6 @@ namespace Battery_Simulator
                 graph_data_path = ini.Read(GRAPH_INI_SEC, GraphSettingType.DATA_PATH.ToString());
 
                 // ### Controls ###
-                checkBox_actual_voltage.Checked = show_actual_V;
-                checkBox_actual_current.Checked = show_actual_A;
-                checkBox_actual_power.Checked = show_actual_W;
                 checkBox_soc.Checked = show_soc;
                 checkBox_temperature.Checked = show_temperature;
                 checkBox_resistance.Checked = show_resistance;
@@ -663,15 +623,9 @@ namespace Battery_Simulator
                 checkBox_temperature.ForeColor = graph_ini_color(graph_color_temperature);
                 checkBox_resistance.ForeColor = graph_ini_color(graph_color_resistance);
 
-                checkBox_trigger_voltage.Checked = trigger_voltage_enable;
-                checkBox_trigger_current.Checked = trigger_current_enable;
-                checkBox_trigger_power.Checked = trigger_power_enable;
                 checkBox_trigger_soc.Checked = trigger_soc_enable;
                 checkBox_trigger_temperature.Checked = trigger_temperature_enable;
                 checkBox_trigger_resistance.Checked = trigger_resistance_enable;
-                textBox_trigger_voltage.Enabled = trigger_voltage_enable;
-                textBox_trigger_current.Enabled = trigger_current_enable;
-                textBox_trigger_power.Enabled = trigger_power_enable;
                 textBox_trigger_soc.Enabled = trigger_soc_enable;
                 textBox_trigger_temperature.Enabled = trigger_temperature_enable;
                 textBox_trigger_resistance.Enabled = trigger_resistance_enable;
@@ -742,125 +696,6 @@ namespace Battery_Simulator
         private static System.Drawing.Color graph_ini_color(int rgb)
         {
             return System.Drawing.Color.FromArgb(255, (rgb >> 16) & 0xff, (rgb >> 8) & 0xff, rgb & 0xff);
-        }
-
-        #endregion
-
-        #region Actual V / A / W show and trigger controls
-
-        private void checkBox_actual_voltage_CheckedChanged(object sender, EventArgs e)
-        {
-            show_actual_V = checkBox_actual_voltage.Checked;
-            drawChart(winChartViewer1);
-
-            graph_write_user_setting_to_ini_file(GraphSettingType.SHOW_ACTUAL_V);
-        }
-
-        private void checkBox_actual_current_CheckedChanged(object sender, EventArgs e)
-        {
-            show_actual_A = checkBox_actual_current.Checked;
-            drawChart(winChartViewer1);
-
-            graph_write_user_setting_to_ini_file(GraphSettingType.SHOW_ACTUAL_A);
-        }
-
-        private void checkBox_actual_power_CheckedChanged(object sender, EventArgs e)
-        {
-            show_actual_W = checkBox_actual_power.Checked;
-            drawChart(winChartViewer1);
-
-            graph_write_user_setting_to_ini_file(GraphSettingType.SHOW_ACTUAL_W);
-        }
-
-        private void checkBox_trigger_voltage_CheckedChanged(object sender, EventArgs e)
-        {
-            trigger_voltage_enable = checkBox_trigger_voltage.Checked;
-            textBox_trigger_voltage.Enabled = trigger_voltage_enable;
-
-            graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_EN_V);
-        }
-
-        private void checkBox_trigger_current_CheckedChanged(object sender, EventArgs e)
-        {
-            trigger_current_enable = checkBox_trigger_current.Checked;
-            textBox_trigger_current.Enabled = trigger_current_enable;
-
-            graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_EN_A);
-        }
-
-        private void checkBox_trigger_power_CheckedChanged(object sender, EventArgs e)
-        {
-            trigger_power_enable = checkBox_trigger_power.Checked;
-            textBox_trigger_power.Enabled = trigger_power_enable;
-
-            graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_EN_W);
-        }
-
-        private void textBox_trigger_voltage_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.KeyCode == Keys.Return)
-            {
-                // disable carriage return
-                e.Handled = true;
-                e.SuppressKeyPress = true;
-
-                // process user input
-                textbox_set_trigger_value(GlobalVar.Trigger_Type.Actual_Voltage);
-            }
-        }
-
-        private void textBox_trigger_voltage_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            // only allow 0-9, '.', ',' and control keys
-            if (!Char.IsControl(e.KeyChar) && !Char.IsDigit(e.KeyChar) && (e.KeyChar != '.') && (e.KeyChar != ','))
-            {
-                e.Handled = true;
-            }
-        }
-
-        private void textBox_trigger_voltage_Leave(object sender, EventArgs e)
-        {
-            textbox_set_trigger_value(GlobalVar.Trigger_Type.Actual_Voltage);
-        }
-
-        private void textBox_trigger_current_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.KeyCode == Keys.Return)
-            {
-                // disable carriage return
-                e.Handled = true;
-                e.SuppressKeyPress = true;
-
-                // process user input
-                textbox_set_trigger_value(GlobalVar.Trigger_Type.Actual_Current);
-            }
-        }
-
-        private void textBox_trigger_current_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            // only allow 0-9, '.', ',' and control keys
-            if (!Char.IsControl(e.KeyChar) && !Char.IsDigit(e.KeyChar) && (e.KeyChar != '.') && (e.KeyChar != ','))
-            {
-                e.Handled = true;
-            }
-        }
-
-        private void textBox_trigger_current_Leave(object sender, EventArgs e)
-        {
-            textbox_set_trigger_value(GlobalVar.Trigger_Type.Actual_Current);
-        }
-
-        private void textBox_trigger_power_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.KeyCode == Keys.Return)
-            {
-                // disable carriage return
-                e.Handled = true;
-                e.SuppressKeyPress = true;
-
-                // process user input
-                textbox_set_trigger_value(GlobalVar.Trigger_Type.Actual_Power);
-            }
         }
 
         #endregion

@@ -92,7 +92,6 @@ namespace Battery_Simulator
             this.winChartViewer1.ZoomDirection = ChartDirector.WinChartDirection.Horizontal;
             this.winChartViewer1.TabStop = false;
             this.winChartViewer1.MouseMovePlotArea += new System.Windows.Forms.MouseEventHandler(this.winChartViewer1_MouseMovePlotArea);
-            this.winChartViewer1.ViewPortChanged += new ChartDirector.WinViewPortEventHandler(this.winChartViewer1_ViewPortChanged);
             this.winChartViewer1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.winChartViewer1_MouseUp);
             // 
             // hScrollBar1
@@ -238,7 +237,6 @@ namespace Battery_Simulator
             this.checkBox_actual_voltage.Name = "checkBox_actual_voltage";
             this.checkBox_actual_voltage.Text = "Actual voltage (V)";
             this.checkBox_actual_voltage.UseVisualStyleBackColor = true;
-            this.checkBox_actual_voltage.CheckedChanged += new System.EventHandler(this.checkBox_actual_voltage_CheckedChanged);
             // 
             // checkBox_actual_current
             // 
@@ -251,7 +249,6 @@ namespace Battery_Simulator
             this.checkBox_actual_current.Name = "checkBox_actual_current";
             this.checkBox_actual_current.Text = "Actual current (A)";
             this.checkBox_actual_current.UseVisualStyleBackColor = true;
-            this.checkBox_actual_current.CheckedChanged += new System.EventHandler(this.checkBox_actual_current_CheckedChanged);
             // 
             // checkBox_actual_power
             // 
@@ -264,7 +261,6 @@ namespace Battery_Simulator
             this.checkBox_actual_power.Name = "checkBox_actual_power";
             this.checkBox_actual_power.Text = "Actual power (W)";
             this.checkBox_actual_power.UseVisualStyleBackColor = true;
-            this.checkBox_actual_power.CheckedChanged += new System.EventHandler(this.checkBox_actual_power_CheckedChanged);
             // 
             // checkBox_soc
             // 
@@ -335,7 +331,6 @@ namespace Battery_Simulator
             this.checkBox_trigger_voltage.Name = "checkBox_trigger_voltage";
             this.checkBox_trigger_voltage.Text = "Voltage (V)";
             this.checkBox_trigger_voltage.UseVisualStyleBackColor = true;
-            this.checkBox_trigger_voltage.CheckedChanged += new System.EventHandler(this.checkBox_trigger_voltage_CheckedChanged);
             this.checkBox_trigger_voltage.MouseHover += new System.EventHandler(this.checkBox_trigger_voltage_MouseHover);
             // 
             // textBox_trigger_voltage
@@ -346,9 +341,6 @@ namespace Battery_Simulator
             this.textBox_trigger_voltage.Name = "textBox_trigger_voltage";
             this.textBox_trigger_voltage.Text = "0";
             this.textBox_trigger_voltage.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-            this.textBox_trigger_voltage.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox_trigger_voltage_KeyDown);
-            this.textBox_trigger_voltage.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_trigger_voltage_KeyPress);
-            this.textBox_trigger_voltage.Leave += new System.EventHandler(this.textBox_trigger_voltage_Leave);
             this.textBox_trigger_voltage.MouseHover += new System.EventHandler(this.textBox_trigger_voltage_MouseHover);
             // 
             // checkBox_trigger_current
@@ -359,7 +351,6 @@ namespace Battery_Simulator
             this.checkBox_trigger_current.Name = "checkBox_trigger_current";
             this.checkBox_trigger_current.Text = "Current (A)";
             this.checkBox_trigger_current.UseVisualStyleBackColor = true;
-            this.checkBox_trigger_current.CheckedChanged += new System.EventHandler(this.checkBox_trigger_current_CheckedChanged);
             this.checkBox_trigger_current.MouseHover += new System.EventHandler(this.checkBox_trigger_current_MouseHover);
             // 
             // textBox_trigger_current
@@ -370,9 +361,6 @@ namespace Battery_Simulator
             this.textBox_trigger_current.Name = "textBox_trigger_current";
             this.textBox_trigger_current.Text = "0";
             this.textBox_trigger_current.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-            this.textBox_trigger_current.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox_trigger_current_KeyDown);
-            this.textBox_trigger_current.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_trigger_current_KeyPress);
-            this.textBox_trigger_current.Leave += new System.EventHandler(this.textBox_trigger_current_Leave);
             this.textBox_trigger_current.MouseHover += new System.EventHandler(this.textBox_trigger_current_MouseHover);
             // 
             // checkBox_trigger_power
@@ -383,7 +371,6 @@ namespace Battery_Simulator
             this.checkBox_trigger_power.Name = "checkBox_trigger_power";
             this.checkBox_trigger_power.Text = "Power (W)";
             this.checkBox_trigger_power.UseVisualStyleBackColor = true;
-            this.checkBox_trigger_power.CheckedChanged += new System.EventHandler(this.checkBox_trigger_power_CheckedChanged);
             this.checkBox_trigger_power.MouseHover += new System.EventHandler(this.checkBox_trigger_power_MouseHover);
             // 
             // textBox_trigger_power
@@ -394,7 +381,6 @@ namespace Battery_Simulator
             this.textBox_trigger_power.Name = "textBox_trigger_power";
             this.textBox_trigger_power.Text = "0";
             this.textBox_trigger_power.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-            this.textBox_trigger_power.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox_trigger_power_KeyDown);
             this.textBox_trigger_power.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_trigger_power_KeyPress);
             this.textBox_trigger_power.Leave += new System.EventHandler(this.textBox_trigger_power_Leave);
             this.textBox_trigger_power.MouseHover += new System.EventHandler(this.textBox_trigger_power_MouseHover);
@@ -608,7 +594,6 @@ namespace Battery_Simulator
             this.MinimumSize = new System.Drawing.Size(1016, 629);
             this.Name = "Graph_Battery_Simu";
             this.Text = "Battery Simulator - Graph";
-            this.Load += new System.EventHandler(this.Graph_Battery_Simu_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Graph_Battery_Simu_FormClosing);
             this.SizeChanged += new System.EventHandler(this.Graph_Battery_Simu_SizeChanged);
             ((System.ComponentModel.ISupportInitialize)(this.winChartViewer1)).EndInit();
