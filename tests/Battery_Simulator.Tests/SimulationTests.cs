@@ -15,58 +15,21 @@ namespace Battery_Simulator.Tests
     public class SimulationTests
     {
         /// <summary>
-        /// Starts the main window as Main does, connects it over LAN to the stand-in through the
-        /// Configuration dialog and runs body once the window is shown; the window is closed after.
+        /// The main window connected over LAN to the stand-in, as MainWindow.Run joins them.
         /// </summary>
         private static void RunConnected(PowerSupply ps, Action<Battery_Simulator, DialogWatcher> body)
         {
             TestData.Install();
-            int port = ps.Start();
-            Assert.True(port <= short.MaxValue); // the connect dialog takes the port as Int16
-            Ui.Run(() =>
+            MainWindow.Run(ps, (main, watcher) =>
             {
-                using (var watcher = new DialogWatcher(form =>
-                {
-                    if (!(form is Configuration)) return false;
-                    Priv.Get<CheckBox>(form, "chkUSBEnable").Checked = false;
-                    string[] ip = ps.Options.ListenAddress.Split('.');
-                    for (int i = 0; i < 4; i++)
-                        Priv.Get<TextBox>(form, "textBox_ip_from_" + (i + 1)).Text = ip[i];
-                    Priv.Get<TextBox>(form, "textBox_port").Text = port.ToString();
-                    Priv.Click(form, "button_config_connect");
-                    return true;
-                }))
-                {
-                    var main = new Battery_Simulator(0);
-                    main.Shown += (s, e) =>
-                    {
-                        try
-                        {
-                            Assert.True(GlobalVar.device_connect_ok);
-                            // the first tick of timer1 reads the device status
-                            Assert.True(Ui.WaitFor(() => !Priv.Get<bool>(main, "timer1_first_tick")));
-                            body(main, watcher);
-                        }
-                        finally
-                        {
-                            Priv.Click(main, "closeToolStripMenuItem");
-                        }
-                    };
-                    Application.Run(main);
-                }
+                Assert.True(GlobalVar.device_connect_ok);
+                body(main, watcher);
             });
         }
 
-        /// <summary>A stand-in on a free port that the connect dialog accepts (up to 32767).</summary>
         private static PowerSupply NewStandIn(double loadCurrent = -10)
         {
-            var random = new Random();
-            for (int attempt = 0; ; attempt++)
-            {
-                var ps = new PowerSupply(new PowerSupplyOptions { Port = random.Next(20000, 32000), LoadCurrent = loadCurrent });
-                try { ps.Start(); return ps; }
-                catch (System.Net.Sockets.SocketException) when (attempt < 20) { ps.Dispose(); }
-            }
+            return new PowerSupply(new PowerSupplyOptions { Port = 0, LoadCurrent = loadCurrent });
         }
 
         private static string[] Take(DialogWatcher watcher)
