@@ -102,6 +102,23 @@ namespace Battery_Simulator
                 language_graph_already_open = resManager.GetString("StringGraphAlreadyOpen");
                 language_graph_no_data_to_save = resManager.GetString("StringGraphNoDataToSave");
                 language_graph_temperature = resManager.GetString("StringGeneralTemperature");
+                language_graph_stop_drawing_when_trigger = resManager.GetString("StringGraphStopDrawingWhenTrigger");
+                language_graph_auto_scale_y = resManager.GetString("StringGraphAutoScaleY");
+                language_graph_clear_plot = resManager.GetString("StringGraphClearPlot");
+                language_graph_show_current_value = resManager.GetString("StringGraphShowCurrentValue");
+                language_graph_black = resManager.GetString("StringGraphBlack");
+                language_graph_white = resManager.GetString("StringGraphWhite");
+                language_graph_select_back_color = resManager.GetString("StringGraphSelectBackColor");
+                language_graph_select_plot_color = resManager.GetString("StringGraphSelectPlotColor");
+                language_graph_actual_voltage = resManager.GetString("StringGraphActualVoltage");
+                language_graph_actual_current = resManager.GetString("StringGraphActualCurrent");
+                language_graph_actual_power = resManager.GetString("StringGraphActualPower");
+                language_graph_select_plot_type = resManager.GetString("StringGraphSelectPlotType");
+                language_graph_line = resManager.GetString("StringGraphLine");
+                language_graph_dot = resManager.GetString("StringGraphDot");
+                language_graph_curve_fit = resManager.GetString("StringGraphCurveFit");
+                language_graph_stop_by_threshold = resManager.GetString("StringGraphStopByThreshold");
+                language_graph_resistance = resManager.GetString("StringGeneralResistance");
 
                 language_main_close_others = resManager.GetString("StringMainCloseOthers");
 
