@@ -232,10 +232,9 @@ namespace Battery_Simulator
                         this.TextBox_IP_Addr_03.Text + "." +
                         this.TextBox_IP_Addr_04.Text;
                     GlobalVar.mDeviceInfo.setIP(this.device_index, temp_str);
-                    // Convert.ToInt16 accepts only -32768 to 32767. Higher port numbers throw and
-                    // end the method here. txtPort.Text was already written to cmd.ini before this
-                    // point, without conversion.
-                    GlobalVar.mDeviceInfo.setPort(this.device_index, Convert.ToInt16(this.txtPort.Text));
+                    // txtPort.Text was already written to cmd.ini before this point, without
+                    // conversion.
+                    GlobalVar.mDeviceInfo.setPort(this.device_index, Convert.ToInt32(this.txtPort.Text));
 
                     temp_str = this.TextBox_Subnet_Mask_01.Text + "." +
                         this.TextBox_Subnet_Mask_02.Text + "." +

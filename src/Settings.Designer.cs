@@ -314,7 +314,7 @@ namespace Battery_Simulator {
 				anybus_can_termination_original = GlobalVar.mDeviceInfo.getAnyBusCanTermination(device_index);
 				anybus_can_data_len_original = GlobalVar.mDeviceInfo.getAnyBusCanDataLen(device_index);
 				anybus_can_base_id_original = GlobalVar.mDeviceInfo.getAnyBusCanBaseId(device_index);
-				anybus_can_broadcast_id_original = GlobalVar.mDeviceInfo.getAnyBusCanBaseId(device_index);
+				anybus_can_broadcast_id_original = GlobalVar.mDeviceInfo.getAnyBusCanBroadcastId(device_index);
 				anybus_can_cyclic_read_original = GlobalVar.mDeviceInfo.getAnyBusCanCyclicRead(device_index);
 				anybus_can_cyclic_send_original = GlobalVar.mDeviceInfo.getAnyBusCanCyclicSend(device_index);
 				anybus_can_cyclic_read_time_status_original = GlobalVar.mDeviceInfo.getAnyBusCanCyclicReadTimeStatus(device_index);

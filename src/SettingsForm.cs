@@ -289,14 +289,11 @@ namespace Battery_Simulator
                     //Get setting "PORT" and send to device
                     {
                         //SOCKET_PORT
-                        Int16 portnumbertmp = Convert.ToInt16(txtPort.Text);
-                        // Convert.ToInt16 throws on text above 32767 or below -32768. That
-                        // exception abandons the rest of this network block, including hostname,
-                        // domain name and connection speed.
+                        int portnumbertmp = Convert.ToInt32(txtPort.Text);
                         if (portnumbertmp != PortNumber_original)
                         {
                             Debug.WriteLine("### Settings ### Port number is different!");
-                            // The cast keeps the bit pattern. A negative Int16 such as -1 becomes
+                            // The cast keeps the low 16 bits. A negative value such as -1 becomes
                             // 65535.
                             ushort portnumber2tmp = (ushort)portnumbertmp;
                             ret = GlobalVar.write_single_register(device_index, portnumber2tmp, (ushort)ModbusMemoryLocation.MOD_ADDR_SOCKET_PORT);

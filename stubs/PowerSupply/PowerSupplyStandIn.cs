@@ -76,6 +76,7 @@ namespace PowerSupplyStandIn
         public const ushort COIL_OUTPUT = 405;
         public const ushort COIL_ACK_ALARM = 411;
         public const ushort COIL_MASTER_INIT = 850;
+        public const ushort COIL_MS_INIT = 654;             // 0x028E: the settings dialog's master init
         public const ushort COIL_DHCP = 0x2718;
         public const ushort COIL_MODBUS_ENABLE = 0x271A;
         public const ushort COIL_SCPI_ENABLE = 0x271B;
@@ -409,6 +410,7 @@ namespace PowerSupplyStandIn
                     if (on) alarms = 0;
                     return;             // a command, not a state
                 case COIL_MASTER_INIT:
+                case COIL_MS_INIT:
                     if (on) masterInitDoneAt = DateTime.UtcNow.AddSeconds(1);
                     return;
             }
