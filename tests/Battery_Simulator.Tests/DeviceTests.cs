@@ -159,36 +159,6 @@ namespace Battery_Simulator.Tests
             if (!socat.WaitForExit(3000)) socat.Kill();
         }
 
-        /// <summary>Starts the main window as Main does; its Configuration dialog connects over USB/COM.</summary>
-        private static void RunUsb(string link, Action<Battery_Simulator, DialogWatcher> body)
-        {
-            Ui.Run(() =>
-            {
-                using (var watcher = new DialogWatcher(form =>
-                {
-                    if (!(form is Configuration)) return false;
-                    Priv.Get<CheckBox>(form, "chkUSBEnable").Checked = true;
-                    var ports = Priv.Get<ComboBox>(form, "comboBox_comport");
-                    ports.SelectedIndex = ports.Items.IndexOf(link);
-                    Priv.Click(form, "button_config_connect");
-                    return true;
-                }))
-                {
-                    var main = new Battery_Simulator(0);
-                    Exception failure = null;
-                    main.Shown += (s, e) =>
-                    {
-                        try { body(main, watcher); }
-                        catch (Exception ex) { failure = ex; }
-                        finally { Priv.Click(main, "closeToolStripMenuItem"); }
-                    };
-                    Application.Run(main);
-                    if (failure != null)
-                        throw new Exception(failure.Message, failure);
-                }
-            });
-        }
-
         [Fact]
         public void UsbConnect_ThroughPty_IdentifiesOpensAndPollsDevice()
         {
@@ -200,7 +170,7 @@ namespace Battery_Simulator.Tests
                 var socat = StartSocat(ps.UsbPort, link);
                 try
                 {
-                    RunUsb(link, (main, watcher) =>
+                    MainWindow.Run(ps, (main, watcher) =>
                     {
                         Assert.Equal(1, GlobalVar.config_close_type);
                         Assert.Equal(1, GlobalVar.mDeviceInfo.getConnectType(0));
@@ -214,7 +184,7 @@ namespace Battery_Simulator.Tests
                         Assert.True(Ui.WaitFor(() => Text(main, "labActualVoltage_psb") == "48.00"
                             && Text(main, "label_Access") == GlobalVar.language_general_rem_usb));
                         Assert.Equal(new[] { GlobalVar.language_bs_license_not_valid }, watcher.Messages);
-                    });
+                    }, usbLink: link);
                 }
                 finally { StopSocat(socat); }
             }
@@ -231,7 +201,7 @@ namespace Battery_Simulator.Tests
                 var socat = StartSocat(ps.UsbPort, link);
                 try
                 {
-                    RunUsb(link, (main, watcher) =>
+                    MainWindow.Run(ps, (main, watcher) =>
                     {
                         Assert.True(Ui.WaitFor(() => Text(main, "label_Access") == GlobalVar.language_general_rem_usb));
                         StopSocat(socat);
@@ -239,7 +209,7 @@ namespace Battery_Simulator.Tests
                         Assert.False(GlobalVar.device_connect_ok);
                         Assert.True(GlobalVar.mDeviceInfo.getDisconnect(0));
                         Assert.False(Priv.Get<TabControl>(main, "tabControl_battery_simu").Enabled);
-                    });
+                    }, usbLink: link);
                 }
                 finally { StopSocat(socat); }
             }

@@ -153,12 +153,13 @@ namespace Battery_Simulator.Tests
 
     /// <summary>
     /// Starts the main window as Main does; its Configuration dialog connects over LAN to the
-    /// stand-in, or takes Demo when ps is null. body runs once the window is shown and the first
-    /// tick has read the device; the window is closed after. Other modal forms go to handler.
+    /// stand-in, over USB/COM to usbLink when one is given, or takes Demo when ps is null. body
+    /// runs once the window is shown and the first tick has read the device; the window is closed
+    /// after. Other modal forms go to handler.
     /// </summary>
     internal static class MainWindow
     {
-        public static void Run(PowerSupplyStandIn.PowerSupplyStandIn ps, Action<Battery_Simulator, DialogWatcher> body, Func<Form, bool> handler = null)
+        public static void Run(PowerSupplyStandIn.PowerSupplyStandIn ps, Action<Battery_Simulator, DialogWatcher> body, Func<Form, bool> handler = null, string usbLink = null)
         {
             int port = ps != null ? ps.Start() : 0;
             Ui.Run(() =>
@@ -169,6 +170,14 @@ namespace Battery_Simulator.Tests
                     if (ps == null)
                     {
                         Priv.Click(form, "button_demo");
+                        return true;
+                    }
+                    if (usbLink != null)
+                    {
+                        Priv.Get<CheckBox>(form, "chkUSBEnable").Checked = true;
+                        var ports = Priv.Get<ComboBox>(form, "comboBox_comport");
+                        ports.SelectedIndex = ports.Items.IndexOf(usbLink);
+                        Priv.Click(form, "button_config_connect");
                         return true;
                     }
                     Priv.Get<CheckBox>(form, "chkUSBEnable").Checked = false;
