@@ -159,8 +159,11 @@ namespace Battery_Simulator.Tests
             if (!socat.WaitForExit(3000)) socat.Kill();
         }
 
-        [Fact]
-        public void UsbConnect_ThroughPty_IdentifiesOpensAndPollsDevice()
+        /// <summary>
+        /// The main window connected over USB/COM to the stand-in, through a pty that socat links
+        /// to the stand-in's serial listener; body gets the device, socat and the window.
+        /// </summary>
+        private static void RunOverUsb(Action<Device, Process, string, Battery_Simulator, DialogWatcher> body)
         {
             TestData.Install();
             string link = "/dev/ttyUSB_bs" + Process.GetCurrentProcess().Id;
@@ -170,52 +173,45 @@ namespace Battery_Simulator.Tests
                 var socat = StartSocat(ps.UsbPort, link);
                 try
                 {
-                    MainWindow.Run(ps, (main, watcher) =>
-                    {
-                        Assert.Equal(1, GlobalVar.config_close_type);
-                        Assert.Equal(1, GlobalVar.mDeviceInfo.getConnectType(0));
-                        Assert.Equal(link, GlobalVar.mDeviceInfo.getCOMPort(0));
-                        Assert.Equal("87654321", GlobalVar.mDeviceInfo.getSerialNumber(0));
-                        Assert.Equal(5000f, GlobalVar.mDeviceInfo.getNominalPower(0));
-                        Assert.Contains("@" + link, GlobalVar.get_header_device_info(0));
-                        Assert.Equal(Device.ACCESS_USB, ps.AccessMode);
-                        ps.SetRegister(Device.REG_SET_U, 0x7AE1);
-                        ps.OutputOn = true;
-                        Assert.True(Ui.WaitFor(() => Text(main, "labActualVoltage_psb") == "48.00"
-                            && Text(main, "label_Access") == GlobalVar.language_general_rem_usb));
-                        Assert.Equal(new[] { GlobalVar.language_bs_license_not_valid }, watcher.Messages);
-                    }, usbLink: link);
+                    MainWindow.Run(ps, (main, watcher) => body(ps, socat, link, main, watcher), usbLink: link);
                 }
                 finally { StopSocat(socat); }
             }
+        }
+
+        [Fact]
+        public void UsbConnect_ThroughPty_IdentifiesOpensAndPollsDevice()
+        {
+            RunOverUsb((ps, socat, link, main, watcher) =>
+            {
+                Assert.Equal(1, GlobalVar.config_close_type);
+                Assert.Equal(1, GlobalVar.mDeviceInfo.getConnectType(0));
+                Assert.Equal(link, GlobalVar.mDeviceInfo.getCOMPort(0));
+                Assert.Equal("87654321", GlobalVar.mDeviceInfo.getSerialNumber(0));
+                Assert.Equal(5000f, GlobalVar.mDeviceInfo.getNominalPower(0));
+                Assert.Contains("@" + link, GlobalVar.get_header_device_info(0));
+                Assert.Equal(Device.ACCESS_USB, ps.AccessMode);
+                ps.SetRegister(Device.REG_SET_U, 0x7AE1);
+                ps.OutputOn = true;
+                Assert.True(Ui.WaitFor(() => Text(main, "labActualVoltage_psb") == "48.00"
+                    && Text(main, "label_Access") == GlobalVar.language_general_rem_usb));
+                Assert.Equal(new[] { GlobalVar.language_bs_license_not_valid }, watcher.Messages);
+            });
         }
 
         [Fact]
         public void DeviceThatStopsAnswering_IsReportedAsDisconnected()
         {
-            TestData.Install();
-            string link = "/dev/ttyUSB_bs" + Process.GetCurrentProcess().Id;
-            using (var ps = NewDevice(0))
+            RunOverUsb((ps, socat, link, main, watcher) =>
             {
-                ps.Start();
-                var socat = StartSocat(ps.UsbPort, link);
-                try
-                {
-                    MainWindow.Run(ps, (main, watcher) =>
-                    {
-                        Assert.True(Ui.WaitFor(() => Text(main, "label_Access") == GlobalVar.language_general_rem_usb));
-                        StopSocat(socat);
-                        Assert.True(Ui.WaitFor(() => watcher.Messages.Contains(GlobalVar.language_general_detect_disconnect)));
-                        Assert.False(GlobalVar.device_connect_ok);
-                        Assert.True(GlobalVar.mDeviceInfo.getDisconnect(0));
-                        Assert.False(Priv.Get<TabControl>(main, "tabControl_battery_simu").Enabled);
-                    }, usbLink: link);
-                }
-                finally { StopSocat(socat); }
-            }
+                Assert.True(Ui.WaitFor(() => Text(main, "label_Access") == GlobalVar.language_general_rem_usb));
+                StopSocat(socat);
+                Assert.True(Ui.WaitFor(() => watcher.Messages.Contains(GlobalVar.language_general_detect_disconnect)));
+                Assert.False(GlobalVar.device_connect_ok);
+                Assert.True(GlobalVar.mDeviceInfo.getDisconnect(0));
+                Assert.False(Priv.Get<TabControl>(main, "tabControl_battery_simu").Enabled);
+            });
         }
-
-        // ---------------- rules the jobs rest on ----------------
 
         [Fact]
         public void Configuration_RefusesWrongIpFieldsAndPortAsTheCodeSays()
