@@ -183,7 +183,7 @@ namespace Battery_Simulator
                 INIHelper iniFile = new INIHelper(GlobalVar.USER_PUBLIC_DOC + "\\device_info\\cmd.ini");
 
                 // Ethernet
-                iniFile.Write("SETUP", "NET_PORT", this.txtPort.Text);
+                iniFile.Write("SETUP", "PORT_NUMBER", this.txtPort.Text);
                 
                 //General settings
 

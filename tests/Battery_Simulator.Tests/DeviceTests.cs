@@ -141,7 +141,7 @@ namespace Battery_Simulator.Tests
 
         // ---------------- USB/COM: the stand-in's serial listener behind a pty (socat) ----------------
 
-        private static Process StartSocat(int port, string link)
+        internal static Process StartSocat(int port, string link)
         {
             var socat = Process.Start(new ProcessStartInfo("socat",
                 "pty,link=" + link + ",raw,echo=0 tcp:127.0.0.1:" + port) { UseShellExecute = false });
@@ -152,7 +152,7 @@ namespace Battery_Simulator.Tests
         }
 
         /// <summary>Ends socat by SIGTERM, so that it removes its link as a pulled USB cable would.</summary>
-        private static void StopSocat(Process socat)
+        internal static void StopSocat(Process socat)
         {
             if (socat.HasExited) return;
             Process.Start("kill", socat.Id.ToString()).WaitForExit();

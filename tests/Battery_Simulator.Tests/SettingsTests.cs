@@ -23,11 +23,11 @@ namespace Battery_Simulator.Tests
         const ushort LIMIT_UMAX = 0x2328, LIMIT_IMIN = 0x232B, LIMIT_IMAX_SINK = 0x2330;
         const ushort ANYBUS_TYPE = 0x2724, CAN_BASE_ID = 0x29D0, CAN_BROADCAST_ID = 0x29D2, CAN_CYCLIC_READ = 0x29D6, CAN_CYCLIC_SEND = 0x29D8;
 
-        /// <summary>Fresh data files, and the stand-in on a free port.</summary>
-        private static Device NewDevice()
+        /// <summary>Fresh data files, and the stand-in on a free port (and a serial listener if usb).</summary>
+        private static Device NewDevice(bool usb = false)
         {
             TestData.Install();
-            return new Device(new PowerSupplyOptions { Port = 0 });
+            return new Device(new PowerSupplyOptions { Port = 0, UsbPort = usb ? 0 : -1 });
         }
 
         /// <summary>Raw register value of a real value on the device's 80 V / 170 A / 5000 W scale.</summary>
@@ -41,6 +41,12 @@ namespace Battery_Simulator.Tests
         /// Settings dialog once it is shown, as a user acting on it. Returns the message box texts.
         /// </summary>
         private static List<string> WithSettings(Device device, Func<Form, bool> others, params Action<Settings>[] scripts)
+        {
+            return WithSettings(device, others, null, scripts);
+        }
+
+        /// <summary>As above, connected over USB/COM through usbLink when one is given.</summary>
+        private static List<string> WithSettings(Device device, Func<Form, bool> others, string usbLink, Action<Settings>[] scripts)
         {
             var messages = new List<string>();
             int next = 0;
@@ -57,15 +63,19 @@ namespace Battery_Simulator.Tests
                 if (form is Settings settings)
                 {
                     var script = scripts[next++];
-                    settings.Shown += (s, e) => settings.BeginInvoke(new Action(() =>
+                    Action run = () => settings.BeginInvoke(new Action(() =>
                     {
                         try { script(settings); }
                         catch (Exception ex) { failure = ex; settings.Dispose(); }
                     }));
+                    // the watcher may see the dialog visible while it loads, or only once shown
+                    // (Mono's Form.shown_raised)
+                    if ((bool)typeof(Form).GetField("shown_raised", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(settings)) run();
+                    else settings.Shown += (s, e) => run();
                     return true;
                 }
                 return others != null && others(form);
-            });
+            }, usbLink);
             if (failure != null)
                 throw new Exception(failure.Message, failure);
             Assert.Equal(scripts.Length, next);
@@ -129,42 +139,60 @@ namespace Battery_Simulator.Tests
         }
 
         [Fact]
-        public void Save_WritesTheChangedValuesOnly()
+        public void Save_OverUsb_WritesTheChangedValuesOnlyAndKeepsThePortForTheNextConnect()
         {
-            var device = NewDevice();
+            var device = NewDevice(usb: true);
             device.SetRegister(OUTPUT_AFTER_PO, 0xFFFF);
-            string ovp = null, text = null;
+            string ovp = null, text = null, nextPort = null;
             using (device)
             {
-                WithSettings(device, null, s =>
+                device.Start();
+                string link = "/dev/ttyUSB_bs_settings" + System.Diagnostics.Process.GetCurrentProcess().Id;
+                var socat = DeviceTests.StartSocat(device.UsbPort, link);
+                try
                 {
-                    // a value changed on the device while the dialog is open and not edited here
-                    device.SetRegister(LIMIT_IMIN, Raw(20, 170));
-                    Type(s, "textBox_OVP", "85");
-                    Type(s, "textBox_OCP", "180");
-                    Type(s, "textBox_OPP", "5200");
-                    Type(s, "textBox_OCP_sink", "175");
-                    Type(s, "textBox_Umax", "78");
-                    Type(s, "textBox_Imax_sink", "171");
-                    Type(s, "textBox_UVD", "5");
-                    Type(s, "textBox_OVD", "70");
-                    Type(s, "textBox_OCD", "100");
-                    Combo(s, "comboBox_UVD_adjust").SelectedIndex = 2;
-                    Combo(s, "comboBox_Analog_Interface").SelectedIndex = 0;
-                    Combo(s, "comboBox_Analog_Interface_pin6").SelectedIndex = 1;
-                    Combo(s, "comboBox_master_slave_onoff").SelectedIndex = 2;
-                    Combo(s, "comboBox_MST_SLV_Addr").SelectedIndex = 5;
-                    Combo(s, "comboBox_Output_after_Pow_On").SelectedIndex = 1;
-                    Combo(s, "comboBox_Output_after_PF_alarm").SelectedIndex = 1;
-                    Combo(s, "comboBox_operation_mode").SelectedIndex = 1;
-                    Type(s, "txtUserText", "Bench 7");
-                    Priv.Click(s, "button_Save");
-                }, s =>
+                    WithSettings(device, null, link, new Action<Settings>[] { s =>
+                    {
+                        // the Ethernet fields can be edited over USB
+                        Type(s, "txtPort", "5030");
+                        // a value changed on the device while the dialog is open and not edited here
+                        device.SetRegister(LIMIT_IMIN, Raw(20, 170));
+                        Type(s, "textBox_OVP", "85");
+                        Type(s, "textBox_OCP", "180");
+                        Type(s, "textBox_OPP", "5200");
+                        Type(s, "textBox_OCP_sink", "175");
+                        Type(s, "textBox_Umax", "78");
+                        Type(s, "textBox_Imax_sink", "171");
+                        Type(s, "textBox_UVD", "5");
+                        Type(s, "textBox_OVD", "70");
+                        Type(s, "textBox_OCD", "100");
+                        Combo(s, "comboBox_UVD_adjust").SelectedIndex = 2;
+                        Combo(s, "comboBox_Analog_Interface").SelectedIndex = 0;
+                        Combo(s, "comboBox_Analog_Interface_pin6").SelectedIndex = 1;
+                        Combo(s, "comboBox_master_slave_onoff").SelectedIndex = 2;
+                        Combo(s, "comboBox_MST_SLV_Addr").SelectedIndex = 5;
+                        Combo(s, "comboBox_Output_after_Pow_On").SelectedIndex = 1;
+                        Combo(s, "comboBox_Output_after_PF_alarm").SelectedIndex = 1;
+                        Combo(s, "comboBox_operation_mode").SelectedIndex = 1;
+                        Type(s, "txtUserText", "Bench 7");
+                        Priv.Click(s, "button_Save");
+                    }, s =>
+                    {
+                        // opened again, the dialog reads the saved values back
+                        ovp = Text(s, "textBox_OVP");
+                        text = Text(s, "txtUserText");
+                        Priv.Click(s, "button_Cancel");
+                    } });
+                }
+                finally { DeviceTests.StopSocat(socat); }
+                // the Configuration dialog opened next offers the saved port
+                Ui.Run(() =>
                 {
-                    // opened again, the dialog reads the saved values back
-                    ovp = Text(s, "textBox_OVP");
-                    text = Text(s, "txtUserText");
-                    Priv.Click(s, "button_Cancel");
+                    using (var config = new Configuration())
+                    {
+                        config.Show();
+                        nextPort = Priv.Get<TextBox>(config, "textBox_port").Text;
+                    }
                 });
                 Assert.Equal(Raw(85, 80), device.GetRegister(OVP));
                 Assert.Equal(Raw(180, 170), device.GetRegister(OCP));
@@ -189,6 +217,7 @@ namespace Battery_Simulator.Tests
 
                 Assert.Equal("85.00", ovp);
                 Assert.Equal("Bench 7", text);
+                Assert.Equal("5030", nextPort);
             }
         }
 

@@ -68,6 +68,11 @@ namespace Battery_Simulator.Tests
             return Priv.Get<PictureBox>(main, "pictureBox_battery_simu_start").Enabled;
         }
 
+        private static bool StopEnabled(Battery_Simulator main)
+        {
+            return Priv.Get<PictureBox>(main, "pictureBox_battery_simu_stop").Enabled;
+        }
+
         /// <summary>The start that follows the licence check in battery_simu_start_handler.</summary>
         private static void StartBehindCheck(Battery_Simulator main)
         {
@@ -117,11 +122,15 @@ namespace Battery_Simulator.Tests
                 {
                     Take(watcher);
                     AsLicensed(main);
+                    // Start and Stop wait for a successful Init
+                    Assert.False(StartEnabled(main));
+                    Assert.False(StopEnabled(main));
                     Enter(main, "initial_soc", "50");
                     Enter(main, "initial_capacity", "20000");
                     Priv.Click(main, "button_battery_simu_init");
                     Assert.Empty(Take(watcher));
                     Assert.True(StartEnabled(main));
+                    Assert.False(StopEnabled(main));
                     Assert.Equal(0.5f, GlobalVar.mDeviceInfo.getBatterySimuSocFromDll(0));
 
                     StartBehindCheck(main);
