@@ -8,15 +8,12 @@ namespace Battery_Simulator
     {
         public delegate void EventHandler(object sender, EventArgs e);        
 
-
-
         private bool _IsResistanceSupport = false;
 
         private bool _IsMasterSlaveSupport = false;
         private bool _IsMasterSlaveAdvanceSupport = false;
         private bool _IsResistanceActualSupport = false;
         
-
         private bool _IsFullFunctionGenSupport = false;
         private bool _IsSimpleFunctionGenSupport = false;
         private bool _IsPVFunctionGenSupport = false;
@@ -25,10 +22,6 @@ namespace Battery_Simulator
         private bool _IsBatLoadFunctionGenSupport = false;
         private int  _MinimumTimeFunctionGen = 0;
         private bool _IsMpptFunctionGenSupport = false;
-
-
-
-
 
         float _PresetResistance = 0;
 
@@ -191,7 +184,6 @@ namespace Battery_Simulator
         GlobalVar.EventSAS en50530_sas_start_stop_event = GlobalVar.EventSAS.START_TEST;
         GlobalVar.StateSAS en50530_sas_start_stop_state = GlobalVar.StateSAS.STOPPED;
 
-
         int _DeviceMode = 0;
 
         bool _boolError = false;
@@ -205,9 +197,6 @@ namespace Battery_Simulator
         bool slave_count_change = false;
 
         int active_function = 9999;
-
-
-
 
         int multi_device_icon_index = 0;
         int multi_group_number = 0;

@@ -57,12 +57,7 @@ Options (defaults in brackets):
   --current A         load current in A: >0 charger (sink, charge), <0 load (source, discharge) [-10]
   --class N           device class id [58]
   --type TEXT         device type text [PSB 9000]
-  --manufacturer TEXT [Stand-in]    --serial TEXT [12345678]    --user-text TEXT
-  --article TEXT      article number
-  --fw-hmi V.. [V2.01]  --fw-ke V.. [V2.25]  --fw-lt V.. [V1.6.5]
   --nominal-u V [80]  --nominal-i A [170]  --nominal-p W [5000]
-  --nominal-r-max OHM [12]  --nominal-r-min OHM [0]
-  --mac AA-BB-CC-DD-EE-FF [02-00-00-00-00-01]
   --anybus N          fieldbus type register value [0 = none]
   --modbus-disabled   answer SCPI only (MODBUS:ENABLE? gives DISABLE)
   --verbose           log frames to stdout
@@ -91,19 +86,9 @@ Options (defaults in brackets):
                     case "--current": o.LoadCurrent = ParseDouble(next()); break;
                     case "--class": o.ClassId = ParseInt(next()); break;
                     case "--type": o.DeviceType = next(); break;
-                    case "--manufacturer": o.Manufacturer = next(); break;
-                    case "--serial": o.SerialNumber = next(); break;
-                    case "--user-text": o.UserText = next(); break;
-                    case "--article": o.ArticleNumber = next(); break;
-                    case "--fw-hmi": o.FirmwareHmi = next(); break;
-                    case "--fw-ke": o.FirmwareKe = next(); break;
-                    case "--fw-lt": o.FirmwareLt = next(); break;
                     case "--nominal-u": o.NominalVoltage = (float)ParseDouble(next()); break;
                     case "--nominal-i": o.NominalCurrent = (float)ParseDouble(next()); break;
                     case "--nominal-p": o.NominalPower = (float)ParseDouble(next()); break;
-                    case "--nominal-r-max": o.NominalResistanceMax = (float)ParseDouble(next()); break;
-                    case "--nominal-r-min": o.NominalResistanceMin = (float)ParseDouble(next()); break;
-                    case "--mac": o.Mac = next(); break;
                     case "--anybus": o.AnybusType = ParseInt(next()); break;
                     case "--modbus-disabled": o.ModbusEnabled = false; break;
                     case "--verbose": case "-v": o.Verbose = true; break;

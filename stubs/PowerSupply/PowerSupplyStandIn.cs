@@ -35,7 +35,6 @@ namespace PowerSupplyStandIn
         public const ushort REG_FW_LT = 0x00E7;
         public const int TEXT_REGS = 20;
 
-        public const ushort REG_CONTROL = 0x0190;          // 2 regs, 0 = no master-slave, no R mode
         public const ushort REG_SET_P_SINK = 498;
         public const ushort REG_SET_I_SINK = 499;
         public const ushort REG_SET_U = 500;
@@ -77,7 +76,6 @@ namespace PowerSupplyStandIn
         public const ushort COIL_ACK_ALARM = 411;
         public const ushort COIL_MASTER_INIT = 850;
         public const ushort COIL_MS_INIT = 654;             // 0x028E: the settings dialog's master init
-        public const ushort COIL_DHCP = 0x2718;
         public const ushort COIL_MODBUS_ENABLE = 0x271A;
         public const ushort COIL_SCPI_ENABLE = 0x271B;
 
@@ -91,16 +89,12 @@ namespace PowerSupplyStandIn
         public const int ACCESS_ETHERNET = 6;
         public const uint STATUS_OUTPUT_ON = 1u << 7;
         public const int STATUS_MODE_SHIFT = 9;             // bits 9-10: 0 CV, 1 CR, 2 CC, 3 CP
-        public const int MODE_CV = 0, MODE_CR = 1, MODE_CC = 2, MODE_CP = 3;
+        public const int MODE_CV = 0, MODE_CC = 2, MODE_CP = 3;
         public const uint STATUS_SINK = 1u << 12;
         public const uint ALARM_OVP = 1u << 16;
         public const uint ALARM_OCP = 1u << 17;
         public const uint ALARM_OPP = 1u << 18;
-        public const uint ALARM_UVD = 1u << 24;
         public const uint ALARM_OVD = 1u << 25;
-        public const uint ALARM_UCD = 1u << 26;
-        public const uint ALARM_OCD = 1u << 27;
-        public const uint ALARM_OPD = 1u << 28;
         public const uint ALARM_MASK = 0x1FFF0000;
 
         private readonly object stateLock = new object();
@@ -129,8 +123,6 @@ namespace PowerSupplyStandIn
         public int ConnectionCount { get { return connectionCount; } }
         /// <summary>Optional log sink (the console program writes it to stdout with --verbose).</summary>
         public Action<string> Log;
-
-        public PowerSupplyStandIn() : this(new PowerSupplyOptions()) { }
 
         public PowerSupplyStandIn(PowerSupplyOptions options)
         {
@@ -284,10 +276,6 @@ namespace PowerSupplyStandIn
 
         /// <summary>Status word as the program reads it from 0x01F9/0x01FA.</summary>
         public uint StatusWord { get { lock (stateLock) { Snapshot s = Compute(); return s.Status; } } }
-        public double ActualVoltage { get { lock (stateLock) return Compute().U; } }
-        /// <summary>Magnitude of the actual current in A (direction: StatusWord sink bit).</summary>
-        public double ActualCurrent { get { lock (stateLock) return Compute().I; } }
-        public double ActualPower { get { lock (stateLock) return Compute().U * Compute().I; } }
 
         // ======================= the device model =======================
 
@@ -528,13 +516,6 @@ namespace PowerSupplyStandIn
             {
                 if (cmd.EndsWith("MODBUS:ENABLE?") || cmd.EndsWith("MODB:ENAB?"))
                     return coils[COIL_MODBUS_ENABLE] ? "ENABLE" : "DISABLE";
-                if (cmd.Contains(":MODBUS ") || cmd.Contains(":MODB "))
-                {
-                    if (cmd.EndsWith("DISABLE") || cmd.EndsWith("DIS") || cmd.EndsWith("OFF"))
-                        coils[COIL_MODBUS_ENABLE] = false;
-                    else if (cmd.EndsWith("ENABLE") || cmd.EndsWith("ENAB") || cmd.EndsWith("ON"))
-                        coils[COIL_MODBUS_ENABLE] = true;
-                }
             }
             return null;            // other SCPI lines are ignored
         }

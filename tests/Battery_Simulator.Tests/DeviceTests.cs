@@ -304,6 +304,11 @@ namespace Battery_Simulator.Tests
             Assert.Equal((ushort)0, GlobalVar.RealValueToPercentValue(5, 0));
             Assert.Equal(30.0, GlobalVar.PercentValueToRealValue(26214, 60), 6);
             Assert.Equal(170.0, GlobalVar.PercentValueToRealValue(0xCCCC, 170), 6);
+            // shown with the digits the nominal value gives
+            Assert.Equal("85.00", GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, 80, 85));
+            Assert.Equal("187.0", GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, 170, 187));
+            Assert.Equal("5500", GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, 5000, 5500));
+            Assert.Equal(0x0A000001u, GlobalVar.convert_address_string_to_uint32("10.0.0.1"));
         }
 
         [Fact]

@@ -104,18 +104,18 @@ namespace Battery_Simulator.Tests
             GlobalVar.battery_simu_temperature_unit_reset();
         }
 
-        [Theory]
-        [InlineData("zh-Hans")]
-        [InlineData("De")]
-        [InlineData("Ru")]
-        public void Satellite_HasEveryMessageStringKey(string culture)
+        [Fact]
+        public void Satellites_HaveEveryMessageStringKey()
         {
             var rm = new ResourceManager("Battery_Simulator.MessageStrings", typeof(Battery_Simulator).Assembly);
-            var neutral = rm.GetResourceSet(CultureInfo.InvariantCulture, true, false).Cast<DictionaryEntry>().Select(d => (string)d.Key);
-            var translated = rm.GetResourceSet(new CultureInfo(culture), true, false);
-            Assert.NotNull(translated);
-            var keys = translated.Cast<DictionaryEntry>().Select(d => (string)d.Key);
-            Assert.Empty(neutral.Except(keys));
+            var neutral = rm.GetResourceSet(CultureInfo.InvariantCulture, true, false).Cast<DictionaryEntry>().Select(d => (string)d.Key).ToList();
+            foreach (string culture in new[] { "zh-Hans", "De", "Ru" })
+            {
+                var translated = rm.GetResourceSet(new CultureInfo(culture), true, false);
+                Assert.NotNull(translated);
+                var keys = translated.Cast<DictionaryEntry>().Select(d => (string)d.Key);
+                Assert.Empty(neutral.Except(keys));
+            }
         }
     }
 }

@@ -341,19 +341,6 @@ namespace Battery_Simulator.Tests
         }
 
         [Fact]
-        public void Conversions_PercentOfNominalAndDisplayDigits()
-        {
-            Assert.Equal(Raw(85, 80), GlobalVar.RealValueToPercentValue(85, 80));
-            Assert.Equal(0xCCCC, GlobalVar.RealValueToPercentValue(170, 170));
-            Assert.Equal(0xFFFF, GlobalVar.RealValueToPercentValue(100.1, 80));   // above 125 %
-            Assert.Equal(0, GlobalVar.RealValueToPercentValue(10, 0));
-            Assert.Equal("85.00", GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, 80, 85));
-            Assert.Equal("187.0", GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, 170, 187));
-            Assert.Equal("5500", GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, 5000, 5500));
-            Assert.Equal(0x0A000001u, GlobalVar.convert_address_string_to_uint32("10.0.0.1"));
-        }
-
-        [Fact]
         public void FieldbusCan_ReadsTheCardAndSavesTheChangedIdOnly()
         {
             var device = NewDevice();

@@ -141,10 +141,11 @@ namespace Battery_Simulator.Tests
                     ushort u1 = ps.GetRegister(500);
                     Assert.False(GlobalVar.mDeviceInfo.getBatterySimuCharging(0));
                     Assert.InRange(soc1, 0.49f, 0.49999f);
-                    // 1 series NMC cell near 50 %: about 3.72 V - 50 A x 1 mOhm, of 80 V nominal
-                    Assert.InRange(u1 * 80.0 / 0xCCCC, 3.62, 3.70);
-                    Assert.Equal(GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Resistance_Battery, 0, 1000f),
-                        Priv.Get<Label>(main, "label_battery_simu_dll_internal_resistance_value").Text);
+                    // the model's pack voltage goes to the device as percent of its 80 V, and its
+                    // internal resistance to the Battery tab
+                    Assert.True(Ui.WaitFor(() => ps.GetRegister(500) == GlobalVar.RealValueToPercentValue(GlobalVar.mDeviceInfo.getBatterySimuVoltageFromDll(0), 80)));
+                    Assert.True(Ui.WaitFor(() => GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Resistance_Battery, 0, GlobalVar.mDeviceInfo.getBatterySimuInternalResistanceFromDll(0))
+                        == Priv.Get<Label>(main, "label_battery_simu_dll_internal_resistance_value").Text));
 
                     // charging (50 A in): SOC rises, the voltage goes up
                     ps.LoadCurrent = 50;

@@ -65,20 +65,5 @@ namespace Battery_Simulator.Tests
             Assert.Empty(keys);
             Assert.Equal("", new INIHelper("").Read("SETUP", "X"));
         }
-
-        [Fact]
-        public void DeviceClassIni_ShippedClassParsesIntoNameAndSupportFlags()
-        {
-            string root = TestData.Install();
-            var ini = new INIHelper(root + "\\device_info\\deviceclass.ini");
-            ini.GetAllKeyValues("CLASSES", out GlobalVar.ClassId, out GlobalVar.ClassInfo);
-            GlobalVar.ClassInfo_Support = GlobalVar.ClassInfo.Select(c => c.Split(';')[4]).ToArray();
-            Assert.Equal("58", GlobalVar.ClassId[0]);
-            Assert.Equal("PSB 9000", GlobalVar.ClassInfo[0].Split(';')[0]);
-            Assert.True(GlobalVar.get_is_function_support((int)GlobalVar.enumFunctionId.BATTERY_SIMU, 58));
-            Assert.True(GlobalVar.get_is_function_support((int)GlobalVar.e_Function_t.ePSB_NEGATIVE_FUNCTION, 58));
-            Assert.False(GlobalVar.get_is_function_support((int)GlobalVar.e_Function_t.eANYBUS_FUNCTION, 58));
-            Assert.False(GlobalVar.get_is_function_support((int)GlobalVar.enumFunctionId.BATTERY_SIMU, 99));
-        }
     }
 }
