@@ -54,10 +54,28 @@ namespace Battery_Simulator.Tests
                         Assert.Equal("2", ini.Read("SETUP", "LANGUAGE"));
                         Assert.Equal("Spannung", GlobalVar.language_general_voltage);
                         Assert.Equal("Simulationsstatus: Gestoppt", Priv.Get<Label>(main, "label_battery_simu_state").Text);
+                        Assert.Equal("Datei", Priv.Get<ToolStripMenuItem>(main, "fileToolStripMenuItem").Text);
                     });
                     ResetToEnglish();
-                    StartDemo(null, main =>
-                        Assert.Equal("Simulationsstatus: Gestoppt", Priv.Get<Label>(main, "label_battery_simu_state").Text));
+                    int configurations = 0;
+                    string connectButton = null;
+                    StartDemo(form =>
+                    {
+                        if (++configurations != 2) return;
+                        connectButton = Priv.Get<Button>(form, "button_config_connect").Text;
+                        Priv.Click(form, "checkBox_russia");
+                    }, main =>
+                    {
+                        Assert.Equal("Simulationsstatus: Gestoppt", Priv.Get<Label>(main, "label_battery_simu_state").Text);
+                        Assert.Equal("Datei", Priv.Get<ToolStripMenuItem>(main, "fileToolStripMenuItem").Text);
+                        Assert.Equal("Batteriesimulation", Priv.Get<TabPage>(main, "tabPage_battery_simu").Text);
+                        // Russian through the menu: the open window changes
+                        Priv.Click(main, "configurationToolStripMenuItem");
+                        Assert.Equal("Verbinden", connectButton);
+                        Assert.Equal("Файл", Priv.Get<ToolStripMenuItem>(main, "fileToolStripMenuItem").Text);
+                        Assert.Equal("Симуляция батареи", Priv.Get<TabPage>(main, "tabPage_battery_simu").Text);
+                        Assert.Equal("Состояние симуляции: Остановлено", Priv.Get<Label>(main, "label_battery_simu_state").Text);
+                    });
                 });
             }
             finally
