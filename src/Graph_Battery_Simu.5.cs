@@ -15,7 +15,14 @@ namespace Battery_Simulator
         private const int CHART_UPDATE_INTERVAL_MIN = 100;
 
         // User settings of this window (context menu choices, shown series, triggers, interval).
-        private static string GRAPH_INI_FILE { get { return GlobalVar.USER_PUBLIC_DOC + "\\device_info\\graph_battery_simu.ini"; } }
+        private static string GRAPH_INI_FILE
+        {
+            get
+            {
+                return GlobalVar.USER_PUBLIC_DOC + "\\device_info\\graph_battery_simu.ini";
+            }
+        }
+
         private const string GRAPH_INI_SEC = "Graph_Battery_Simu";
 
         public event CloseEventHandler CloseEvent;
@@ -107,19 +114,16 @@ namespace Battery_Simulator
         private int init_start_label_locationY = 0;
         private int init_save_button_locationY = 0;
 
-        // What the last drawChart drew, for the track line.
-        private double[] graph_x_drawn = new double[0];
+        // What the last drawChart drew.
         private List<GraphSeries> graph_series_drawn = new List<GraphSeries>();
 
         private class GraphSeries
         {
-            public string name;
+            public string title;
             public string unit;
             public int color;
+            public int plot_type;
             public double[] data;
-            public Axis axis;
-            public GlobalVar.Output_Type output_type;
-            public float nominal;
         }
 
         #endregion
@@ -313,76 +317,75 @@ namespace Battery_Simulator
                 XYChart c = new XYChart(width, height, graph_color_background);
 
                 // ### Series to draw ###
+                List<GraphSeries> series = new List<GraphSeries>();
+                series.Add(graph_series(GlobalVar.language_graph_actual_voltage, "V", graph_color_actual_voltage, list_actual_V,
+                    GlobalVar.Output_Type.Voltage, graph_nominal_voltage, graph_plot_type_actual_V, graph_show_label_actual_V));
+                series.Add(graph_series(GlobalVar.language_graph_actual_current, "A", graph_color_actual_current, list_actual_A,
+                    GlobalVar.Output_Type.Current, graph_nominal_current, graph_plot_type_actual_A, graph_show_label_actual_A));
+                series.Add(graph_series(GlobalVar.language_graph_actual_power, "W", graph_color_actual_power, list_actual_W,
+                    GlobalVar.Output_Type.Power, graph_nominal_power, graph_plot_type_actual_W, graph_show_label_actual_W));
+                if (show_soc)
+                {
+                    series.Add(graph_series(GlobalVar.language_graph_soc, "%", graph_color_soc, list_soc,
+                        GlobalVar.Output_Type.Temperature, 0, graph_plot_type_soc, graph_show_label_soc));
+                }
+                if (show_temperature)
+                {
+                    series.Add(graph_series(GlobalVar.language_graph_temperature, GlobalVar.temperature_unit_string, graph_color_temperature, list_temperature,
+                        GlobalVar.Output_Type.Temperature, 0, graph_plot_type_temperature, graph_show_label_temperature));
+                }
+                if (show_resistance)
+                {
+                    series.Add(graph_series(GlobalVar.language_graph_resistance, "μΩ", graph_color_resistance, list_resistance,
+                        GlobalVar.Output_Type.Resistance_Battery, 0, graph_plot_type_resistance, graph_show_label_resistance));
+                }
+
+                // ### Plot area: one y axis per series, left and right by turn, 60 px apart ###
+                int axis_space = 60;
+                int plot_left = 10 + (series.Count + 1) / 2 * axis_space;
+                int plot_right = width - 10 - series.Count / 2 * axis_space;
+                c.setPlotArea(plot_left, 30, Math.Max(50, plot_right - plot_left), Math.Max(50, height - 90),
+                    graph_color_background, -1, graph_color_time_stamp, -1, -1);
+
+                string time = GlobalVar.language_general_time;
+                if (time == null || time == "")
+                {
+                    time = "Time";
+                }
+                c.xAxis().setTitle(time + " (s)", "Arial Bold", 9, graph_color_time_stamp);
+
                 int n = timeStamps.Count;
                 double[] x = new double[n];
-                for (int i = 0; i < n; i++) x[i] = (timeStamps[i] - timeStamps[0]).TotalSeconds;
-
-                List<GraphSeries> series = new List<GraphSeries>();
-                List<int> plot_types = new List<int>();
-                List<bool> show_labels = new List<bool>();
-                { series.Add(graph_series(GlobalVar.language_graph_actual_voltage, "V", graph_color_actual_voltage, list_actual_V, n, GlobalVar.Output_Type.Voltage, graph_nominal_voltage)); plot_types.Add(graph_plot_type_actual_V); show_labels.Add(graph_show_label_actual_V); }
-                { series.Add(graph_series(GlobalVar.language_graph_actual_current, "A", graph_color_actual_current, list_actual_A, n, GlobalVar.Output_Type.Current, graph_nominal_current)); plot_types.Add(graph_plot_type_actual_A); show_labels.Add(graph_show_label_actual_A); }
-                { series.Add(graph_series(GlobalVar.language_graph_actual_power, "W", graph_color_actual_power, list_actual_W, n, GlobalVar.Output_Type.Power, graph_nominal_power)); plot_types.Add(graph_plot_type_actual_W); show_labels.Add(graph_show_label_actual_W); }
-                if (show_soc) { series.Add(graph_series(GlobalVar.language_graph_soc, "%", graph_color_soc, list_soc, n, GlobalVar.Output_Type.Temperature, 0)); plot_types.Add(graph_plot_type_soc); show_labels.Add(graph_show_label_soc); }
-                if (show_temperature) { series.Add(graph_series(GlobalVar.language_graph_temperature, GlobalVar.temperature_unit_string, graph_color_temperature, list_temperature, n, GlobalVar.Output_Type.Temperature, 0)); plot_types.Add(graph_plot_type_temperature); show_labels.Add(graph_show_label_temperature); }
-                if (show_resistance) { series.Add(graph_series(GlobalVar.language_graph_resistance, "μΩ", graph_color_resistance, list_resistance, n, GlobalVar.Output_Type.Resistance_Battery, 0)); plot_types.Add(graph_plot_type_resistance); show_labels.Add(graph_show_label_resistance); }
-
-                // ### Axes: first two on yAxis / yAxis2, the rest further out, left and right by turn ###
-                int left_count = (series.Count + 1) / 2;
-                int right_count = series.Count / 2;
-                int axis_space = 60;
-                int plot_left = 10 + Math.Max(1, left_count) * axis_space;
-                int plot_right = width - 10 - Math.Max(1, right_count) * axis_space;
-                c.setPlotArea(plot_left, 30, Math.Max(50, plot_right - plot_left), Math.Max(50, height - 90),
-                    graph_color_background, -1, graph_color_time_stamp, 0x808080, 0x808080);
-                c.setClipping();
-
-                c.xAxis().setTitle((GlobalVar.language_general_time == "" || GlobalVar.language_general_time == null ? "Time" : GlobalVar.language_general_time) + " (s)", "Arial Bold", 9, graph_color_time_stamp);
-                c.xAxis().setColors(graph_color_time_stamp, graph_color_time_stamp);
-                c.xAxis().setTickDensity(80, 40);
-
-                LegendBox legendBox = c.addLegend(plot_left, 2, false, "Arial Bold", 8);
-                legendBox.setAlignment(Chart.TopLeft);
-                legendBox.setBackground(Chart.Transparent);
-                legendBox.setFontColor(graph_color_time_stamp);
+                for (int i = 0; i < n; i++)
+                {
+                    x[i] = (timeStamps[i] - timeStamps[0]).TotalSeconds;
+                }
 
                 for (int k = 0; k < series.Count; k++)
                 {
                     GraphSeries s = series[k];
-                    if (k == 0) s.axis = c.yAxis();
-                    else if (k == 1) s.axis = c.yAxis2();
-                    else s.axis = c.addAxis((k % 2 == 0) ? Chart.Left : Chart.Right, (k / 2) * axis_space);
-                    s.axis.setTitle(s.name + " (" + s.unit + ")", "Arial Bold", 8, s.color);
-                    s.axis.setColors(s.color, s.color);
-                    s.axis.setTickDensity(40, 20);
-                    if (!graph_auto_scale_y) graph_set_fixed_scale(s);
-
-                    // Show current value: the newest value stands in the legend.
-                    string legend_text = s.name;
-                    if (show_labels[k] && n > 0)
-                        legend_text += " = " + GlobalVar.get_string_with_right_digit_point(s.output_type, s.nominal, (float)s.data[n - 1]) + " " + s.unit;
-
-                    LineLayer layer;
-                    switch (plot_types[k])
+                    Axis axis = c.addAxis((k % 2 == 0) ? Chart.Left : Chart.Right, (k / 2) * axis_space);
+                    axis.setTitle(s.title, "Arial Bold", 8, s.color);
+                    if (!graph_auto_scale_y)
                     {
-                        case (int)GraphPlotType.DOT: layer = c.addScatterLayer(x, s.data, legend_text, Chart.CircleShape, 4, s.color); break;
-                        case (int)GraphPlotType.CURVE_FIT: layer = c.addSplineLayer(x, s.data, legend_text, s.color); break;
-                        default: layer = c.addLineLayer(x, s.data, legend_text, s.color); break;
+                        graph_set_fixed_scale(s, axis);
                     }
-                    layer.setLineWidth(2);
-                    layer.setUseYAxis(s.axis);
+
+                    // Curve fit is drawn as a line.
+                    LineLayer layer;
+                    if (s.plot_type == (int)GraphPlotType.DOT)
+                    {
+                        layer = c.addScatterLayer(x, s.data, s.title, Chart.CircleShape, 4, s.color);
+                    }
+                    else
+                    {
+                        layer = c.addLineLayer(x, s.data, s.title, s.color);
+                    }
+                    layer.setUseYAxis(axis);
                 }
 
                 viewer.Chart = c;
-                graph_x_drawn = x;
                 graph_series_drawn = series;
-
-                // Keep the track line while the mouse stays on the plot area.
-                if (!viewer.IsInMouseMoveEvent && viewer.IsMouseOnPlotArea)
-                {
-                    trackLineLabel(c, viewer.PlotAreaMouseX);
-                    viewer.updateDisplay();
-                }
             }
             catch
             {
@@ -390,28 +393,48 @@ namespace Battery_Simulator
             }
         }
 
-        private GraphSeries graph_series(string name, string unit, int color, List<float> list, int count, GlobalVar.Output_Type type, float nominal)
+        private GraphSeries graph_series(string name, string unit, int color, List<float> list, GlobalVar.Output_Type type, float nominal, int plot_type, bool show_label)
         {
-            GraphSeries s = new GraphSeries();
             // Until the language strings are read, the unit stands for the name.
-            s.name = (name == null || name == "") ? unit : name;
+            if (name == null || name == "")
+            {
+                name = unit;
+            }
+
+            GraphSeries s = new GraphSeries();
+            s.title = name + " (" + unit + ")";
             s.unit = unit;
             s.color = color;
-            s.output_type = type;
-            s.nominal = nominal;
-            s.data = new double[count];
-            for (int i = 0; i < count && i < list.Count; i++) s.data[i] = list[i];
+            s.plot_type = plot_type;
+            s.data = new double[list.Count];
+            for (int i = 0; i < list.Count; i++)
+            {
+                s.data[i] = list[i];
+            }
+
+            // Show current value: the newest value stands in the axis title.
+            if (show_label && list.Count > 0)
+            {
+                s.title += " = " + GlobalVar.get_string_with_right_digit_point(type, nominal, list[list.Count - 1]) + " " + unit;
+            }
             return s;
         }
 
         /// <summary>
         /// Without auto scale each axis shows the whole range of its quantity.
         /// </summary>
-        private void graph_set_fixed_scale(GraphSeries s)
+        private void graph_set_fixed_scale(GraphSeries s, Axis axis)
         {
-            double lower = 0, upper = 0;
+            double lower = 0;
+            double upper = 0;
             double data_min = 0;
-            foreach (double v in s.data) if (v < data_min) data_min = v;
+            foreach (double v in s.data)
+            {
+                if (v < data_min)
+                {
+                    data_min = v;
+                }
+            }
             switch (s.unit)
             {
                 case "V": upper = graph_nominal_voltage; break;
@@ -429,49 +452,15 @@ namespace Battery_Simulator
             }
             // Sink values are negative: the scale then reaches as far below 0 as above.
             if (data_min < 0 && lower == 0) lower = -upper;
-            if (upper > lower) s.axis.setLinearScale(lower, upper, 0);
+            if (upper > lower) axis.setLinearScale(lower, upper, 0);
         }
 
         /// <summary>
-        /// Draws a vertical line at the sample nearest to the mouse, with the time stamp below it
-        /// and the value of each shown series beside its point.
+        /// Called by timer_track_line_Tick after a mouse move on the plot area. The chart
+        /// stand-in raises no mouse events and draws no track line, so there is nothing to do.
         /// </summary>
         private void trackLineLabel(XYChart c, int mouseX)
         {
-            try
-            {
-                DrawArea d = c.initDynamicLayer();
-                PlotArea plotArea = c.getPlotArea();
-                double[] x = graph_x_drawn;
-                if (x.Length == 0 || timeStamps.Count < x.Length) return;
-
-                // Nearest sample to the mouse
-                double xValue = c.getXValue(mouseX);
-                int nearest = 0;
-                for (int i = 1; i < x.Length; i++)
-                    if (Math.Abs(x[i] - xValue) < Math.Abs(x[nearest] - xValue)) nearest = i;
-
-                int xCoor = c.getXCoor(x[nearest]);
-                if (xCoor < plotArea.getLeftX() || xCoor > plotArea.getRightX()) return;
-                d.vline(plotArea.getTopY(), plotArea.getBottomY(), xCoor, graph_color_time_stamp);
-
-                string box = graph_back_ground_white ? "FFFFDD" : "333333";
-                string xlabel = "<*block,bgColor=" + box + "*>" + timeStamps[nearest].ToString("HH:mm:ss.fff") + "<*/*>";
-                d.text(xlabel, "Arial Bold", 8).draw(xCoor, plotArea.getBottomY() + 5, graph_color_time_stamp, Chart.Top);
-
-                foreach (GraphSeries s in graph_series_drawn)
-                {
-                    if (nearest >= s.data.Length) continue;
-                    int yCoor = c.getYCoor(s.data[nearest], s.axis);
-                    if (yCoor < plotArea.getTopY() || yCoor > plotArea.getBottomY()) continue;
-                    string label = "<*block,bgColor=" + box + "*>" + GlobalVar.get_string_with_right_digit_point(s.output_type, s.nominal, (float)s.data[nearest]) + " " + s.unit + "<*/*>";
-                    d.text(label, "Arial Bold", 8).draw(xCoor + 5, yCoor, s.color, Chart.Left);
-                }
-            }
-            catch
-            {
-                Debug.WriteLine("### Graph ### trackLineLabel() exception!");
-            }
         }
 
         #region User setting (ini file)
@@ -548,9 +537,15 @@ namespace Battery_Simulator
             }
         }
 
-        private static string graph_ini_bool(bool b) { return b ? "1" : "0"; }
+        private static string graph_ini_bool(bool b)
+        {
+            return b ? "1" : "0";
+        }
 
-        private static string graph_ini_float(float f) { return f.ToString(CultureInfo.InvariantCulture); }
+        private static string graph_ini_float(float f)
+        {
+            return f.ToString(CultureInfo.InvariantCulture);
+        }
 
         /// <summary>
         /// Reads the kept settings (a missing key keeps the default) and sets the controls.
