@@ -59,7 +59,6 @@ namespace Battery_Simulator
 
         private string _KeXyVersionFunctionGen;
 
-
         private float _NominalResistanceMax;
         private float _NominalResistanceMin;
 

@@ -193,7 +193,6 @@ partial class GlobalVar
         APP_MULTI_CONTROL_GRAY = 8
     }
 
-
     public enum ModBusCmdType
     {
         /// <summary>
