@@ -141,7 +141,7 @@ namespace Battery_Simulator.Tests
 
         // ---------------- USB/COM: the stand-in's serial listener behind a pty (socat) ----------------
 
-        internal static Process StartSocat(int port, string link)
+        private static Process StartSocat(int port, string link)
         {
             var socat = Process.Start(new ProcessStartInfo("socat",
                 "pty,link=" + link + ",raw,echo=0 tcp:127.0.0.1:" + port) { UseShellExecute = false });
@@ -152,7 +152,7 @@ namespace Battery_Simulator.Tests
         }
 
         /// <summary>Ends socat by SIGTERM, so that it removes its link as a pulled USB cable would.</summary>
-        internal static void StopSocat(Process socat)
+        private static void StopSocat(Process socat)
         {
             if (socat.HasExited) return;
             Process.Start("kill", socat.Id.ToString()).WaitForExit();
@@ -166,17 +166,27 @@ namespace Battery_Simulator.Tests
         private static void RunOverUsb(Action<Device, Process, string, Battery_Simulator, DialogWatcher> body)
         {
             TestData.Install();
-            string link = "/dev/ttyUSB_bs" + Process.GetCurrentProcess().Id;
             using (var ps = NewDevice(0))
             {
-                ps.Start();
-                var socat = StartSocat(ps.UsbPort, link);
-                try
-                {
-                    MainWindow.Run(ps, (main, watcher) => body(ps, socat, link, main, watcher), usbLink: link);
-                }
-                finally { StopSocat(socat); }
+                OverUsb(ps, (socat, link) =>
+                    MainWindow.Run(ps, (main, watcher) => body(ps, socat, link, main, watcher), usbLink: link));
             }
+        }
+
+        /// <summary>
+        /// Starts the stand-in and runs with a pty that socat links to its serial listener;
+        /// socat is ended after.
+        /// </summary>
+        internal static void OverUsb(Device ps, Action<Process, string> run)
+        {
+            ps.Start();
+            string link = "/dev/ttyUSB_bs" + Process.GetCurrentProcess().Id;
+            var socat = StartSocat(ps.UsbPort, link);
+            try
+            {
+                run(socat, link);
+            }
+            finally { StopSocat(socat); }
         }
 
         [Fact]

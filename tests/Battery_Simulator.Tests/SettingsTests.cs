@@ -146,45 +146,39 @@ namespace Battery_Simulator.Tests
             string ovp = null, text = null, nextPort = null;
             using (device)
             {
-                device.Start();
-                string link = "/dev/ttyUSB_bs_settings" + System.Diagnostics.Process.GetCurrentProcess().Id;
-                var socat = DeviceTests.StartSocat(device.UsbPort, link);
-                try
-                {
+                DeviceTests.OverUsb(device, (socat, link) =>
                     WithSettings(device, null, link, new Action<Settings>[] { s =>
-                    {
-                        // the Ethernet fields can be edited over USB
-                        Type(s, "txtPort", "5030");
-                        // a value changed on the device while the dialog is open and not edited here
-                        device.SetRegister(LIMIT_IMIN, Raw(20, 170));
-                        Type(s, "textBox_OVP", "85");
-                        Type(s, "textBox_OCP", "180");
-                        Type(s, "textBox_OPP", "5200");
-                        Type(s, "textBox_OCP_sink", "175");
-                        Type(s, "textBox_Umax", "78");
-                        Type(s, "textBox_Imax_sink", "171");
-                        Type(s, "textBox_UVD", "5");
-                        Type(s, "textBox_OVD", "70");
-                        Type(s, "textBox_OCD", "100");
-                        Combo(s, "comboBox_UVD_adjust").SelectedIndex = 2;
-                        Combo(s, "comboBox_Analog_Interface").SelectedIndex = 0;
-                        Combo(s, "comboBox_Analog_Interface_pin6").SelectedIndex = 1;
-                        Combo(s, "comboBox_master_slave_onoff").SelectedIndex = 2;
-                        Combo(s, "comboBox_MST_SLV_Addr").SelectedIndex = 5;
-                        Combo(s, "comboBox_Output_after_Pow_On").SelectedIndex = 1;
-                        Combo(s, "comboBox_Output_after_PF_alarm").SelectedIndex = 1;
-                        Combo(s, "comboBox_operation_mode").SelectedIndex = 1;
-                        Type(s, "txtUserText", "Bench 7");
-                        Priv.Click(s, "button_Save");
-                    }, s =>
-                    {
-                        // opened again, the dialog reads the saved values back
-                        ovp = Text(s, "textBox_OVP");
-                        text = Text(s, "txtUserText");
-                        Priv.Click(s, "button_Cancel");
-                    } });
-                }
-                finally { DeviceTests.StopSocat(socat); }
+                {
+                    // the Ethernet fields can be edited over USB
+                    Type(s, "txtPort", "5030");
+                    // a value changed on the device while the dialog is open and not edited here
+                    device.SetRegister(LIMIT_IMIN, Raw(20, 170));
+                    Type(s, "textBox_OVP", "85");
+                    Type(s, "textBox_OCP", "180");
+                    Type(s, "textBox_OPP", "5200");
+                    Type(s, "textBox_OCP_sink", "175");
+                    Type(s, "textBox_Umax", "78");
+                    Type(s, "textBox_Imax_sink", "171");
+                    Type(s, "textBox_UVD", "5");
+                    Type(s, "textBox_OVD", "70");
+                    Type(s, "textBox_OCD", "100");
+                    Combo(s, "comboBox_UVD_adjust").SelectedIndex = 2;
+                    Combo(s, "comboBox_Analog_Interface").SelectedIndex = 0;
+                    Combo(s, "comboBox_Analog_Interface_pin6").SelectedIndex = 1;
+                    Combo(s, "comboBox_master_slave_onoff").SelectedIndex = 2;
+                    Combo(s, "comboBox_MST_SLV_Addr").SelectedIndex = 5;
+                    Combo(s, "comboBox_Output_after_Pow_On").SelectedIndex = 1;
+                    Combo(s, "comboBox_Output_after_PF_alarm").SelectedIndex = 1;
+                    Combo(s, "comboBox_operation_mode").SelectedIndex = 1;
+                    Type(s, "txtUserText", "Bench 7");
+                    Priv.Click(s, "button_Save");
+                }, s =>
+                {
+                    // opened again, the dialog reads the saved values back
+                    ovp = Text(s, "textBox_OVP");
+                    text = Text(s, "txtUserText");
+                    Priv.Click(s, "button_Cancel");
+                } }));
                 // the Configuration dialog opened next offers the saved port
                 Ui.Run(() =>
                 {
