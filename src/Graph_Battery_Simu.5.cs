@@ -114,8 +114,9 @@ namespace Battery_Simulator
         private int init_start_label_locationY = 0;
         private int init_save_button_locationY = 0;
 
-        // What the last drawChart drew.
+        // What the last drawChart drew, for the track line.
         private List<GraphSeries> graph_series_drawn = new List<GraphSeries>();
+        private double[] graph_x_drawn = new double[0];
 
         private class GraphSeries
         {
@@ -124,6 +125,9 @@ namespace Battery_Simulator
             public int color;
             public int plot_type;
             public double[] data;
+            public GlobalVar.Output_Type output_type;
+            public float nominal;
+            public Axis axis;
         }
 
         #endregion
@@ -365,6 +369,7 @@ namespace Battery_Simulator
                 {
                     GraphSeries s = series[k];
                     Axis axis = c.addAxis((k % 2 == 0) ? Chart.Left : Chart.Right, (k / 2) * axis_space);
+                    s.axis = axis;
                     axis.setTitle(s.title, "Arial Bold", 8, s.color);
                     if (!graph_auto_scale_y)
                     {
@@ -386,6 +391,13 @@ namespace Battery_Simulator
 
                 viewer.Chart = c;
                 graph_series_drawn = series;
+                graph_x_drawn = x;
+
+                // The track line stays while the mouse is on the plot area.
+                if (viewer.IsMouseOnPlotArea)
+                {
+                    trackLineLabel(c, viewer.PlotAreaMouseX);
+                }
             }
             catch
             {
@@ -406,6 +418,8 @@ namespace Battery_Simulator
             s.unit = unit;
             s.color = color;
             s.plot_type = plot_type;
+            s.output_type = type;
+            s.nominal = nominal;
             s.data = new double[list.Count];
             for (int i = 0; i < list.Count; i++)
             {
@@ -456,11 +470,41 @@ namespace Battery_Simulator
         }
 
         /// <summary>
-        /// Called by timer_track_line_Tick after a mouse move on the plot area. The chart
-        /// stand-in raises no mouse events and draws no track line, so there is nothing to do.
+        /// Draws a vertical line at the sample nearest to the mouse, with the sample's time under
+        /// the plot area and the value of each drawn series beside its point.
         /// </summary>
         private void trackLineLabel(XYChart c, int mouseX)
         {
+            try
+            {
+                DrawArea d = c.initDynamicLayer();
+                PlotArea plotArea = c.getPlotArea();
+                double[] x = graph_x_drawn;
+                if (x.Length == 0 || timeStamps.Count < x.Length) return;
+
+                // Nearest sample to the mouse
+                double xValue = c.getXValue(mouseX);
+                int nearest = 0;
+                for (int i = 1; i < x.Length; i++)
+                {
+                    if (Math.Abs(x[i] - xValue) < Math.Abs(x[nearest] - xValue)) nearest = i;
+                }
+
+                int xCoor = c.getXCoor(x[nearest]);
+                d.vline(plotArea.getTopY(), plotArea.getBottomY(), xCoor, graph_color_time_stamp);
+                d.text(timeStamps[nearest].ToString("HH:mm:ss.fff"), "Arial Bold", 8).draw(xCoor, plotArea.getBottomY() + 5, graph_color_time_stamp, Chart.Top);
+
+                foreach (GraphSeries s in graph_series_drawn)
+                {
+                    if (nearest >= s.data.Length) continue;
+                    string label = GlobalVar.get_string_with_right_digit_point(s.output_type, s.nominal, (float)s.data[nearest]) + " " + s.unit;
+                    d.text(label, "Arial Bold", 8).draw(xCoor + 5, c.getYCoor(s.data[nearest], s.axis), s.color, Chart.Left);
+                }
+            }
+            catch
+            {
+                Debug.WriteLine("### Graph ### trackLineLabel() exception!");
+            }
         }
 
         #region User setting (ini file)

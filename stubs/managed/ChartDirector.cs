@@ -2,8 +2,10 @@
 // package registry). Written from this program's callers only (Graph_Battery_Simu*.cs and
 // FrmXYZoomScroll.cs/.Designer.cs). A plain stand-in: WinChartViewer draws the line and scatter
 // layers of an XYChart as plain lines or dots scaled into the plot area, in the layer's colour,
-// with the min and max value of each axis as labels and the axis titles, with System.Drawing.
-// The rest (legend, axis styles, view port, mouse events, dynamic layer, image map, image files;
+// with the min and max value of each axis as labels and the axis titles, with System.Drawing,
+// and over them the lines and texts of the chart's dynamic layer. It raises MouseMovePlotArea
+// while the mouse moves inside the plot area, and converts between values and pixels with the
+// scales that it draws with. The rest (legend, axis styles, view port, image map, image files;
 // mostly used by FrmXYZoomScroll, which no screen opens) only compiles and is ignored.
 // Colours are ints 0xRRGGBB.
 using System;
@@ -56,17 +58,50 @@ namespace ChartDirector
         internal abstract void paint(Graphics g);
     }
 
+    // The dynamic layer: the lines and texts drawn on it, in order, drawn over the chart.
     public class DrawArea
     {
+        internal readonly List<Action<Graphics>> items = new List<Action<Graphics>>();
+
         public int dashLineColor(int color, int dashPattern) { return color; }
-        public void vline(int y1, int y2, int x, int color) { }
-        public void hline(int x1, int x2, int y, int color) { }
-        public TTFText text(string str, string font, double fontSize) { return new TTFText(); }
+        public void vline(int y1, int y2, int x, int color) { line(x, y1, x, y2, color); }
+        public void hline(int x1, int x2, int y, int color) { line(x1, y, x2, y, color); }
+        public TTFText text(string str, string font, double fontSize) { return new TTFText { area = this, str = str, fontSize = fontSize }; }
+
+        private void line(int x1, int y1, int x2, int y2, int color)
+        {
+            items.Add(g =>
+            {
+                using (Pen pen = new Pen(XYChart.color(color)))
+                    g.DrawLine(pen, x1, y1, x2, y2);
+            });
+        }
     }
 
     public class TTFText
     {
-        public void draw(int x, int y, int color, int alignment) { }
+        internal DrawArea area;
+        internal string str;
+        internal double fontSize;
+        private int x, y, color, alignment;
+
+        // The alignment tells which point of the text stands at (x, y).
+        public void draw(int x, int y, int color, int alignment)
+        {
+            this.x = x;
+            this.y = y;
+            this.color = color;
+            this.alignment = alignment;
+            area.items.Add(paint);
+        }
+
+        private void paint(Graphics g)
+        {
+            StringAlignment[] side = { StringAlignment.Near, StringAlignment.Center, StringAlignment.Far };
+            using (Font font = new Font("Arial", (float)fontSize, FontStyle.Bold))
+            using (SolidBrush brush = new SolidBrush(XYChart.color(color)))
+                XYChart.text(g, str, font, brush, x, y, side[(alignment - 1) % 3], side[2 - (alignment - 1) / 3]);
+        }
     }
 
     public class LegendBox
@@ -115,10 +150,15 @@ namespace ChartDirector
             upper = upperLimit;
         }
 
-        // Pixel of value v on an axis drawn from pixel start over length pixels.
+        // Pixel of value v on an axis drawn from pixel start over length pixels, and back.
         internal float pixel(double v, int start, int length)
         {
             return (float)(start + (v - min) * length / (max - min));
+        }
+
+        internal double value(int pixel, int start, int length)
+        {
+            return min + (pixel - start) * (max - min) / length;
         }
     }
 
@@ -144,6 +184,7 @@ namespace ChartDirector
         private readonly Axis y = new Axis();
         private readonly Axis y2 = new Axis { right = true };
         private readonly List<LineLayer> layers = new List<LineLayer>();
+        private readonly DrawArea dynamicLayer = new DrawArea();
 
         public XYChart(int width, int height, int bgColor)
         {
@@ -166,9 +207,32 @@ namespace ChartDirector
         public Axis yAxis2() { return y2; }
         public Axis addAxis(int alignment, int offset) { return new Axis { right = alignment == Chart.Right, offset = offset }; }
         public string formatValue(double value, string format) { return value.ToString(); }
-        public double getXValue(int xCoor) { return 0; }
         public double getYValue(int yCoor, Axis axis) { return 0; }
-        public DrawArea initDynamicLayer() { return new DrawArea(); }
+
+        public double getXValue(int xCoor)
+        {
+            layout();
+            return x.value(xCoor, plotArea.rect.Left, plotArea.rect.Width);
+        }
+
+        public int getXCoor(double v)
+        {
+            layout();
+            return (int)Math.Round(x.pixel(v, plotArea.rect.Left, plotArea.rect.Width));
+        }
+
+        public int getYCoor(double v, Axis yAxis)
+        {
+            layout();
+            return (int)Math.Round(yAxis.pixel(v, plotArea.rect.Bottom, -plotArea.rect.Height));
+        }
+
+        // Clears the dynamic layer.
+        public DrawArea initDynamicLayer()
+        {
+            dynamicLayer.items.Clear();
+            return dynamicLayer;
+        }
 
         public LineLayer addLineLayer(double[] xData, double[] yData, string name, int color)
         {
@@ -185,31 +249,7 @@ namespace ChartDirector
         internal override void paint(Graphics g)
         {
             Rectangle pa = plotArea.rect;
-
-            // The y axes drawn are those of the layers. Each axis shows its fixed scale, or else
-            // the range of its values.
-            List<Axis> axes = new List<Axis>();
-            x.min = double.MaxValue;
-            x.max = double.MinValue;
-            foreach (LineLayer layer in layers)
-            {
-                if (!axes.Contains(layer.axis))
-                {
-                    axes.Add(layer.axis);
-                    layer.axis.min = double.MaxValue;
-                    layer.axis.max = double.MinValue;
-                }
-                for (int i = 0; i < Math.Min(layer.xData.Length, layer.yData.Length); i++)
-                {
-                    x.min = Math.Min(x.min, layer.xData[i]);
-                    x.max = Math.Max(x.max, layer.xData[i]);
-                    layer.axis.min = Math.Min(layer.axis.min, layer.yData[i]);
-                    layer.axis.max = Math.Max(layer.axis.max, layer.yData[i]);
-                }
-            }
-            scale(x);
-            foreach (Axis a in axes)
-                scale(a);
+            List<Axis> axes = layout();
 
             using (Font font = new Font("Arial", 8, FontStyle.Bold))
             using (SolidBrush brush = new SolidBrush(color(bgColor)))
@@ -267,6 +307,37 @@ namespace ChartDirector
                 }
                 g.ResetClip();
             }
+            foreach (Action<Graphics> item in dynamicLayer.items)
+                item(g);
+        }
+
+        // The y axes drawn are those of the layers. Each axis shows its fixed scale, or else the
+        // range of its values.
+        private List<Axis> layout()
+        {
+            List<Axis> axes = new List<Axis>();
+            x.min = double.MaxValue;
+            x.max = double.MinValue;
+            foreach (LineLayer layer in layers)
+            {
+                if (!axes.Contains(layer.axis))
+                {
+                    axes.Add(layer.axis);
+                    layer.axis.min = double.MaxValue;
+                    layer.axis.max = double.MinValue;
+                }
+                for (int i = 0; i < Math.Min(layer.xData.Length, layer.yData.Length); i++)
+                {
+                    x.min = Math.Min(x.min, layer.xData[i]);
+                    x.max = Math.Max(x.max, layer.xData[i]);
+                    layer.axis.min = Math.Min(layer.axis.min, layer.yData[i]);
+                    layer.axis.max = Math.Max(layer.axis.max, layer.yData[i]);
+                }
+            }
+            scale(x);
+            foreach (Axis a in axes)
+                scale(a);
+            return axes;
         }
 
         // The range drawn: the fixed scale, or else the range of the values, widened when flat.
@@ -286,12 +357,12 @@ namespace ChartDirector
             }
         }
 
-        private static Color color(int rgb)
+        internal static Color color(int rgb)
         {
             return Color.FromArgb(255, Color.FromArgb(rgb));
         }
 
-        private static void text(Graphics g, string s, Font font, Brush brush, float x, float y, StringAlignment alignment, StringAlignment lineAlignment)
+        internal static void text(Graphics g, string s, Font font, Brush brush, float x, float y, StringAlignment alignment, StringAlignment lineAlignment)
         {
             using (StringFormat format = new StringFormat())
             {
@@ -334,10 +405,10 @@ namespace ChartDirector
         public double ViewPortLeft { get; set; }
         public double ViewPortWidth { get; set; }
         public bool IsInMouseMoveEvent { get; }
-        public bool IsMouseOnPlotArea { get; }
+        public bool IsMouseOnPlotArea { get; private set; }
         public bool IsMouseDragging { get; }
-        public int PlotAreaMouseX { get; }
-        public int PlotAreaMouseY { get; }
+        public int PlotAreaMouseX { get; private set; }
+        public int PlotAreaMouseY { get; private set; }
 
         public void BeginInit() { }
         public void EndInit() { }
@@ -346,6 +417,25 @@ namespace ChartDirector
         public void syncLinearAxisWithViewPort(string id, Axis axis) { }
         public void updateDisplay() { Invalidate(); }
         public void removeDynamicLayer(string eventName) { }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            XYChart c = chart as XYChart;
+            IsMouseOnPlotArea = c != null && c.getPlotArea().rect.Contains(e.Location);
+            if (IsMouseOnPlotArea)
+            {
+                PlotAreaMouseX = e.X;
+                PlotAreaMouseY = e.Y;
+                MouseMovePlotArea?.Invoke(this, e);
+            }
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            IsMouseOnPlotArea = false;
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {

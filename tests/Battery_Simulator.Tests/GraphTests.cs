@@ -69,6 +69,35 @@ namespace Battery_Simulator.Tests
             Priv.Call(g, "pictureBox_stop_Click", null, EventArgs.Empty);
         }
 
+        /// <summary>The texts on the dynamic layer of the chart that the viewer shows.</summary>
+        private static List<string> TrackTexts(ChartDirector.WinChartViewer viewer)
+        {
+            var items = Priv.Get<List<Action<System.Drawing.Graphics>>>(Priv.Get<object>(viewer.Chart, "dynamicLayer"), "items");
+            return items.Select(a => a.Target).OfType<ChartDirector.TTFText>().Select(t => Priv.Get<string>(t, "str")).ToList();
+        }
+
+        [Fact]
+        public void TrackLine_MouseOnThePlotShowsTheNearestSamplesTimeAndValuesAndKeepsThemOnRedraw()
+        {
+            WithGraph((main, watcher) =>
+            {
+                var g = OpenGraph(main);
+                Record(g, 3);
+                var viewer = Priv.Get<ChartDirector.WinChartViewer>(g, "winChartViewer1");
+                var plot = ((ChartDirector.XYChart)viewer.Chart).getPlotArea();
+                Priv.Call(viewer, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, plot.getRightX() - 2, plot.getTopY() + 10, 0));
+                Assert.True(Ui.WaitFor(() => TrackTexts(viewer).Count > 0));
+
+                var texts = TrackTexts(viewer);
+                Assert.Equal(Priv.Get<List<DateTime>>(g, "timeStamps").Last().ToString("HH:mm:ss.fff"), texts[0]);
+                Assert.Contains(GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0, 80f) + " %", texts);
+                Assert.Equal(7, texts.Count);
+
+                Priv.Call(g, "drawChart", viewer);
+                Assert.Equal(texts, TrackTexts(viewer));
+            });
+        }
+
         [Fact]
         public void GraphIcon_OpensOnceSecondGivesMessageAndClosingFreesTheSlot()
         {
