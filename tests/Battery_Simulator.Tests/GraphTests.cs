@@ -86,7 +86,8 @@ namespace Battery_Simulator.Tests
                 var viewer = Priv.Get<ChartDirector.WinChartViewer>(g, "winChartViewer1");
                 var plot = ((ChartDirector.XYChart)viewer.Chart).getPlotArea();
                 Priv.Call(viewer, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, plot.getRightX() - 2, plot.getTopY() + 10, 0));
-                Assert.True(Ui.WaitFor(() => TrackTexts(viewer).Count > 0));
+                // The move is handled on the next track line tick.
+                Assert.True(Ui.WaitFor(() => !Priv.Get<bool>(g, "event_MouseMovePlotArea")));
 
                 var texts = TrackTexts(viewer);
                 Assert.Equal(Priv.Get<List<DateTime>>(g, "timeStamps").Last().ToString("HH:mm:ss.fff"), texts[0]);
