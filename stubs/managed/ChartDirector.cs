@@ -185,6 +185,8 @@ namespace ChartDirector
         private readonly Axis y2 = new Axis { right = true };
         private readonly List<LineLayer> layers = new List<LineLayer>();
         private readonly DrawArea dynamicLayer = new DrawArea();
+        // The y axes laid out, once all layers are added; null until then.
+        private List<Axis> axes;
 
         public XYChart(int width, int height, int bgColor)
         {
@@ -243,6 +245,7 @@ namespace ChartDirector
         {
             LineLayer layer = new LineLayer { xData = xData, yData = yData, color = color, symbolSize = symbolSize, axis = y };
             layers.Add(layer);
+            axes = null;
             return layer;
         }
 
@@ -312,10 +315,12 @@ namespace ChartDirector
         }
 
         // The y axes drawn are those of the layers. Each axis shows its fixed scale, or else the
-        // range of its values.
+        // range of its values. Laid out once for painting and the value/pixel conversions.
         private List<Axis> layout()
         {
-            List<Axis> axes = new List<Axis>();
+            if (axes != null)
+                return axes;
+            axes = new List<Axis>();
             x.min = double.MaxValue;
             x.max = double.MinValue;
             foreach (LineLayer layer in layers)
