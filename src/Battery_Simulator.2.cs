@@ -275,8 +275,8 @@ namespace Battery_Simulator
                     return;
 
                 // The timer stays disabled for the rest of the tick. A message box opened below
-                // cannot let another tick re-enter. Every path that returns or throws before the
-                // re-enable at the end leaves polling stopped.
+                // cannot let another tick re-enter. Every path that returns before the re-enable
+                // at the end leaves polling stopped; after a throw it starts again while connected.
                 timer1.Enabled = false;
 
                 // Detect Device Disconnect
@@ -510,6 +510,9 @@ namespace Battery_Simulator
             catch
             {
                 System.Diagnostics.Debug.WriteLine("### Bat Simu ### timer1_Tick() exception!");
+
+                if (GlobalVar.device_connect_ok)
+                    timer1.Enabled = true;
             }
         }
 
