@@ -177,10 +177,18 @@ namespace Battery_Simulator
                     // create next file name
                     string new_logging_file_name = GlobalVar.create_logging_file_name_with_serial_num(logging_file_name);
                     // An empty name from the serial-number helper means no further file name can
-                    // be made; returning false makes the write thread drop this record.
+                    // be made; returning false drops this record, and logging stops once.
                     if ("" == new_logging_file_name)
                     {
-                        MessageBox.Show(GlobalVar.language_seq_stop_by_max_file_num);
+                        if (this.InvokeRequired)
+                            this.BeginInvoke((MethodInvoker)delegate
+                            {
+                                if (timer_logging.Enabled == false) return;
+                                stop_logging();
+                                MessageBox.Show(GlobalVar.language_seq_stop_by_max_file_num);
+                            });
+                        else
+                            MessageBox.Show(GlobalVar.language_seq_stop_by_max_file_num);
                         return false;
                     }
 

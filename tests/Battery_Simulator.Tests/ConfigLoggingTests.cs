@@ -341,6 +341,15 @@ namespace Battery_Simulator.Tests
                 Priv.Set(main, "logging_file_name", Path.Combine(root, "long_998.csv"));
                 Assert.False((bool)Priv.Call(main, "write_a_record_to_logging_file"));
                 Assert.Equal(new[] { GlobalVar.language_seq_stop_by_max_file_num }, watcher.Messages);
+
+                // running logging that meets it stops, with the message once
+                watcher.Messages.Clear();
+                var timer = Priv.Get<System.Windows.Forms.Timer>(main, "timer_logging");
+                timer.Interval = 100;
+                timer.Enabled = true;
+                Assert.True(Ui.WaitFor(() => !timer.Enabled, 3000));
+                Ui.WaitFor(() => false, 300);
+                Assert.Equal(new[] { GlobalVar.language_seq_stop_by_max_file_num }, watcher.Messages);
             });
         }
     }
