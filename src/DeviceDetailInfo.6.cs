@@ -234,6 +234,7 @@ namespace Battery_Simulator
         /// </summary>
         public void Stop_SAS()
         {
+            lock (en50530_sas_lock)
             try
             {
                 if (null == Timer_SAS)
@@ -242,8 +243,8 @@ namespace Battery_Simulator
                     return;
                 }
 
-                // The timer is disposed and set to null before the PV start coil is cleared. If a
-                // tick is still running, it sees null and does not re-enable the timer.
+                // A running tick finishes before this point. The timer is disposed and set to null
+                // before the PV start coil is cleared, so later ticks do not re-enable it.
                 Timer_SAS.Enabled = false;
                 Timer_SAS.Dispose();
                 Timer_SAS = null;
@@ -430,6 +431,8 @@ namespace Battery_Simulator
         #endregion
 
         #region Functions for Europe Standard SAS
+        private readonly object en50530_sas_lock = new object();
+
     private bool en50530_sas_set_op_mode(GlobalVar.FgMode mode, bool enable)
         {
             ushort MOBUS_addr;
@@ -494,6 +497,7 @@ namespace Battery_Simulator
         /// <param name="e"></param>
         private void Timer_SAS_Event(Object source, ElapsedEventArgs e)
         {
+            lock (en50530_sas_lock)
             try
             {
                 // The timer is disabled during the step so that ticks do not pile up on slow
