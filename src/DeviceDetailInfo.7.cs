@@ -327,9 +327,9 @@ namespace Battery_Simulator
                     return;
                 }
 
-                // next_index equal to count is treated as nothing new, so when count moves on by
-                // one, the loop reads from the old next_index again.
-                if(en50530_sas_pv_record_next_index == en50530_sas_pv_record_count)
+                // next_index above count means nothing new has been recorded since the previous
+                // call.
+                if(en50530_sas_pv_record_next_index > en50530_sas_pv_record_count)
                 {
                     System.Diagnostics.Debug.WriteLine("### Device ### There is no new pv record to read! device_index = {0}", _index);
                     return;
