@@ -3227,8 +3227,8 @@ namespace Battery_Simulator
             string FWVersion_HMI, string FWVersion_KE, string FWVersion_LT, string UserText, string strDest, string DeviceName)
         {
             DeviceDetailInfo info = new DeviceDetailInfo();
-            // _index is set to the position the entry will take after Add. DisconnectEvent later
-            // uses it to find the entry.
+            // _index is set to the position the entry will take after Add. DisconnectEvent finds
+            // the entry by its current position in the list instead.
             info._index = mDeviceDetail.Count();
             info.setConnectionType(conntype);
 
@@ -3360,7 +3360,7 @@ namespace Battery_Simulator
 
         /// <summary>
         /// Returns the remaining count, or 0 for an index past the end. Later entries move down one
-        /// position, while their _index values stay as they were.
+        /// position, and their _index values follow.
         /// </summary>
         public int deleteDevice(int device_index)
         {
@@ -3370,6 +3370,8 @@ namespace Battery_Simulator
                     return 0;
 
                 mDeviceDetail.RemoveAt(device_index);
+                for (int i = device_index; i < mDeviceDetail.Count(); i++)
+                    mDeviceDetail[i]._index = i;
                 return mDeviceDetail.Count();
             }
             catch
@@ -3382,13 +3384,17 @@ namespace Battery_Simulator
 
         /// <summary>
         /// Marks the device disabled before telling listeners, so a handler that calls getEnable
-        /// already sees false. The lookup uses the entry's stored _index.
+        /// already sees false. The lookup uses the entry's current position in the list.
         /// </summary>
         private void DisconnectEvent(object sender, System.EventArgs e)
         {
-            mDeviceDetail[((DeviceDetailInfo)sender)._index].setEnable(false);
+            int index = mDeviceDetail.IndexOf((DeviceDetailInfo)sender);
+            if (index < 0)
+                return;
 
-            Disconnect_Event(((DeviceDetailInfo)sender)._index);
+            mDeviceDetail[index].setEnable(false);
+
+            Disconnect_Event(index);
         }
 
         public void UserTextChange_Event(int index, string s)
