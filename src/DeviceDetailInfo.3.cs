@@ -1638,10 +1638,9 @@ namespace Battery_Simulator
                 // field.
                 for (int i = 0; i < (reg_num * 2); i++)
                 {
-                    // This compares against the character count, not the encoded byte count. If
-                    // Encoding.Default turns a character into more than one byte, the field is cut
-                    // at the character count and the remaining bytes are not sent.
-                    if (i < str_text.Length)
+                    // This compares against the encoded byte count, so a character that
+                    // Encoding.Default turns into more than one byte is sent whole.
+                    if (i < array_ascii.Length)
                         array[index++] = array_ascii[i];
                     else
                         array[index++] = 0;

@@ -2571,9 +2571,8 @@ namespace Battery_Simulator
                 ASCIIValues = Encoding.Default.GetBytes(data_str);
                 for (int i = 0; i < reg_num*2; i++)
                 {
-                    // The limit is the character count, not the byte count. The two match only
-                    // when each character encodes to one byte.
-                    if (i < data_str.Length)
+                    // The limit is the encoded byte count, so multi-byte characters are sent whole.
+                    if (i < ASCIIValues.Length)
                         cmdbuf[index] = ASCIIValues[i];
                     else
                         cmdbuf[index] = 0;

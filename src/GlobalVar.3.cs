@@ -40,10 +40,10 @@ namespace Battery_Simulator
            byte_contents = System.Text.Encoding.Default.GetBytes(str_text);
            for (int i = 0; i < reg_num*2; i++)
            {
-               // The bound is the character count, not byte_contents.Length. Positions at or
-               // beyond the text length are filled with 0 so the device sees a zero-terminated,
+               // The bound is the encoded byte count, byte_contents.Length. Positions at or
+               // beyond the encoded length are filled with 0 so the device sees a zero-terminated,
                // fixed-width field.
-               if (i < str_text.Length)
+               if (i < byte_contents.Length)
                    buffer[buff_index++] = byte_contents[i];
                else
                    buffer[buff_index++] = 0;
