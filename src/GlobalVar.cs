@@ -685,8 +685,8 @@ namespace Battery_Simulator
         /// <summary>
         /// For each detection fault bit that is set, this reads the matching alarm-adjust register
         /// and looks at byte 4 of the reply. The reply must have at least 5 bytes or the indexing
-        /// throws. be_set starts as true and is only ever set to true, so the method returns true
-        /// on every path that does not throw.
+        /// throws. be_set starts as true and is cleared when any checked alarm register does not
+        /// read Set, so the method returns true only when every set detection fault has its alarm.
         /// </summary>
         public static bool is_alarm_set_for_detection(int device_index)
         {
@@ -716,8 +716,8 @@ namespace Battery_Simulator
                     tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_UVD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
 
                 if ((device_state & STATE_ERR_OVD) != 0)
@@ -726,8 +726,8 @@ namespace Battery_Simulator
                     tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_OVD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
                 if ((device_state & STATE_ERR_UCD) != 0)
                 {
@@ -738,8 +738,8 @@ namespace Battery_Simulator
                         tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_UCD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
                 if ((device_state & STATE_ERR_OCD) != 0)
                 {
@@ -750,8 +750,8 @@ namespace Battery_Simulator
                         tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_OCD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
                 if ((device_state & STATE_ERR_OPD) != 0)
                 {
@@ -762,8 +762,8 @@ namespace Battery_Simulator
                         tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_OPD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
             }
             else
@@ -774,8 +774,8 @@ namespace Battery_Simulator
                     tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_UVD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
 
                 if ((device_state & STATE_ERR_OVD) != 0)
@@ -784,8 +784,8 @@ namespace Battery_Simulator
                     tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_OVD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
                 if ((device_state & STATE_ERR_UCD) != 0)
                 {
@@ -793,8 +793,8 @@ namespace Battery_Simulator
                     tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_UCD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
                 if ((device_state & STATE_ERR_OCD) != 0)
                 {
@@ -802,8 +802,8 @@ namespace Battery_Simulator
                     tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_OCD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
                 if ((device_state & STATE_ERR_OPD) != 0)
                 {
@@ -811,8 +811,8 @@ namespace Battery_Simulator
                     tx_byte = GlobalVar.ArabicNumStrToHexValue(GET_OPD_ADJ);
                     rx_byte = mDeviceInfo.sendMOBUSCommand(device_index, tx_byte);
                     adjust_value = rx_byte[4];
-                    if (adjust_value == (int)DETECTION_ALARM_ON_OFF_T.Set)
-                        be_set = true;
+                    if (adjust_value != (int)DETECTION_ALARM_ON_OFF_T.Set)
+                        be_set = false;
                 }
             }
             if (!be_set)

@@ -354,6 +354,13 @@ namespace Battery_Simulator.Tests
                     Assert.Equal(GlobalVar.STATE_ERR_OPP | GlobalVar.STATE_ERR_OVD, state & 0x1FFF0000);
                     Assert.Equal("OPP", GlobalVar.get_device_error(0));
 
+                    // a detection fault is an alarm to acknowledge only when its alarm is set
+                    ps.Alarms = Device.ALARM_OVD;
+                    read();
+                    Assert.False(GlobalVar.is_alarm_set_for_detection(0));
+                    ps.SetRegister(0x0232, (ushort)GlobalVar.DETECTION_ALARM_ON_OFF_T.Set);
+                    Assert.True(GlobalVar.is_alarm_set_for_detection(0));
+
                     ps.Alarms = 0;
                     ps.OutputOn = false;
                     read();
