@@ -368,7 +368,7 @@ namespace Battery_Simulator
 
                         // Rows are indexed by the count of list_actual_V. The other five lists and
                         // timeStamps are read at the same index, so they must be at least as long.
-                        // A shorter list throws, the catch below swallows it, and the file is left
+                        // A shorter list throws, the catch below reports it, and the file is left
                         // holding only the rows written so far.
                         for (int i=0; i < list_actual_V.Count; i++)
                         {
@@ -417,9 +417,10 @@ namespace Battery_Simulator
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 Debug.WriteLine("### Graph Dynamic ### button_save_data_Click() exception!");
+                MessageBox.Show(ex.Message);
             }
 
         }
