@@ -79,6 +79,7 @@ internal class SocketClient
             // connects raise it more than once.
             e.Completed += new EventHandler<SocketAsyncEventArgs>(e_Completed);
             bool completeA = mSocket.ConnectAsync(e);
+            if (!completeA) e_Completed(mSocket, e);
 
             if (timer_connection != null)
             {
