@@ -490,10 +490,10 @@ namespace Battery_Simulator
                         break;
 
                     case GlobalVar.BatterySimuUserInputType.Initial_soc:
-                        // SOC is entered in percent, and only values above 100 are rejected here.
-                        if (value > 100)
+                        // SOC is entered in percent, and only values from 0 to 100 are accepted here.
+                        if (value < 0 || value > 100)
                         {
-                            string range_string = " " + GlobalVar.language_general_maximum + " = " + 100.0f.ToString()+"";
+                            string range_string = " " + GlobalVar.language_general_maximum + " = " + 100.0f.ToString() + ", " + GlobalVar.language_general_minimum + " = " + (0.0f).ToString();
                             string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
                             MessageBox.Show(string_string);
                             return false;

@@ -189,6 +189,7 @@ namespace Battery_Simulator.Tests
 
                     Enter(main, "parallels", "101");
                     Enter(main, "initial_soc", "101");
+                    Enter(main, "initial_soc", "-5");
                     Enter(main, "initial_capacity", "90000");
                     Enter(main, "initial_temp", "46");
                     Enter(main, "time", "5");
@@ -196,7 +197,7 @@ namespace Battery_Simulator.Tests
                     Enter(main, "cutoff_lower", "2.5");
                     Enter(main, "cutoff_upper", "4.3");
                     var messages = Take(watcher);
-                    Assert.Equal(8, messages.Length);
+                    Assert.Equal(9, messages.Length);
                     Assert.All(messages, m => Assert.StartsWith(range, m));
                     Assert.Equal(1, GlobalVar.mDeviceInfo.getBatterySimuParallelNum(0));
                     Assert.Equal(1f, GlobalVar.mDeviceInfo.getBatterySimuSoc(0));
