@@ -555,6 +555,9 @@ namespace Battery_Simulator
             catch
             {
                 Debug.WriteLine("### Timer_SAS ### Timer_SAS_Event() exception! device_index = {0}", _index);
+
+                if (null != Timer_SAS)
+                    Timer_SAS.Enabled = true;
             }
         }
 
