@@ -534,9 +534,10 @@ namespace Battery_Simulator
                     set_logging_file_name(saveFileDialog_arbitrary.FileName);
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 System.Diagnostics.Debug.WriteLine("### Bat Simu ### button_log_new_Click() exception!");
+                MessageBox.Show(ex.Message);
             }
         }
 

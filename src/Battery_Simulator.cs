@@ -441,9 +441,10 @@ namespace Battery_Simulator
                     battery_simu_write_setting_to_config_file();
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 Debug.WriteLine("### Bat Simu ### button_save_config_Click() exception!");
+                MessageBox.Show(ex.Message);
             }
         }
 
