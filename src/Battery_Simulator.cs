@@ -642,8 +642,8 @@ namespace Battery_Simulator
                     Debug.WriteLine("### Bat Simu #### battery_simu_time out of range!");
                     return false;
                 }
-                // State of charge is checked only against 100. There is no lower bound here.
-                if (battery_simu_soc > 100f)
+                // State of charge must be between 0 and 100, inclusive.
+                if (battery_simu_soc > 100f || battery_simu_soc < 0f)
                 {
                     Debug.WriteLine("### Bat Simu #### battery_simu_soc out of range!");
                     return false;

@@ -115,21 +115,23 @@ namespace Battery_Simulator.Tests
         {
             string root = TestData.Install();
             string bad = Path.Combine(root, "bad.ini"), range = Path.Combine(root, "range.ini"), lead = Path.Combine(root, "lead.ini");
+            string negative = Path.Combine(root, "negative.ini");
             WriteConfig(bad, "Series=seven");
             WriteConfig(range, "Series=101");
+            WriteConfig(negative, "Soc=-5");
             WriteConfig(lead, "Cell_Type=2", "Capacity=50000", "Cutoff_Lower=11", "Cutoff_Upper=15");
             string pick = null;
             MainWindow.Run(null, (main, watcher) =>
             {
                 PassLicence(main, 1);
                 watcher.Messages.Clear();
-                foreach (string file in new[] { bad, range, lead })
+                foreach (string file in new[] { bad, range, negative, lead })
                 {
                     pick = file;
                     Priv.Click(main, "button_battery_simu_load_config");
                 }
                 Assert.Equal(new[] { GlobalVar.language_fg_load_config_err, GlobalVar.language_fg_load_config_err,
-                    GlobalVar.language_bs_type_not_support_by_dongle }, watcher.Messages);
+                    GlobalVar.language_fg_load_config_err, GlobalVar.language_bs_type_not_support_by_dongle }, watcher.Messages);
                 Assert.Equal("", GlobalVar.FENDAREX_CONF_PATH);
                 Assert.Equal("", CmdIni(root, "CONFIG_PATH"));
                 Assert.NotEqual(2, GlobalVar.mDeviceInfo.getBatterySimuCellType(0));
