@@ -7,7 +7,7 @@
  *
  * Build: gcc -shared -fPIC -O2 -Wall -o libfendarex.so fendarex.c -lm
  *
- * Layout follows the C# structs (TypeDef.cs, data_t in Battery_Simulator.7.cs) with default
+ * Layout follows the C# structs (TypeDef.cs, data_t in Battery_Simulator.DataTypes.cs) with default
  * sequential marshalling: every C# bool inside a struct, and the `init` argument, marshals as
  * a 4-byte Win32 BOOL (int); the return values of the two bool functions are marked I1, so
  * they are one-byte C bools here.
