@@ -34,7 +34,7 @@ namespace Battery_Simulator
                 if (!GlobalVar.device_connect_ok)
                     return;
 
-                bool lock_remote_ok = true;
+                bool master_init_ok = true;
                 bool alarm_flag = false;
 
                 uint device_status = GlobalVar.mDeviceInfo.getDeviceState(device_index);
@@ -60,9 +60,9 @@ namespace Battery_Simulator
                     {
                         //--Send ini Master Off command-------------------
                         ushort dataValue = 0xff00;
-                        lock_remote_ok = GlobalVar.write_single_coil(this.device_index, dataValue, 850);
+                        master_init_ok = GlobalVar.write_single_coil(this.device_index, dataValue, 850);
 
-                        if (false == lock_remote_ok)	//problem with transaction
+                        if (false == master_init_ok)	//problem with transaction
                         {
                             Debug.WriteLine("### " + GlobalVar.TAB_BATTERY_SIMU + " ### Master init cmd with error reply!");
                         }
@@ -239,7 +239,7 @@ namespace Battery_Simulator
                 // The device takes presets as a percentage of the nominal value, so each type must
                 // pair with its own nominal: voltage, current or power.
                 ushort percent_value = GlobalVar.RealValueToPercentValue(input_value, float_nominal_value);
-                int buffer_length = GlobalVar.mDeviceInfo.createMOBUSCommand(0, 6,
+                int buffer_length = GlobalVar.mDeviceInfo.createMOBUSCommand(0, (int)GlobalVar.CtrlCode.WRITE_SINGLE_REGISTERS,
                                                             ctrl_item, percent_value, byteCmd);
 
                 //Initial command byte array based on exact length used in createMOBUSCommand function
@@ -395,9 +395,7 @@ namespace Battery_Simulator
                 byte[] byteCmd = new byte[GlobalVar.LEN_MODBUS_Command_Packet_Buffer];
 
                 //to set Remote ON
-                bool OK1 = battery_simu_set_remote_on();
-
-                if (!OK1)
+                if (!battery_simu_set_remote_on())
                     return false;
 
                 Thread.Sleep(100);
@@ -441,9 +439,7 @@ namespace Battery_Simulator
                 byte[] byteCmd = new byte[GlobalVar.LEN_MODBUS_Command_Packet_Buffer];
 
                 //to set Remote ON
-                bool OK1 = battery_simu_set_remote_on();
-
-                if (!OK1)
+                if (!battery_simu_set_remote_on())
                     Debug.WriteLine("### " + GlobalVar.TAB_BATTERY_SIMU + " ### battery_simu_send_stop_cmd_new() reply error 1!");
 
                 // Send off command as DC_OUTPUT_OFF
@@ -949,11 +945,11 @@ namespace Battery_Simulator
         {
             try
             {
-                bool ReadOnly_en_sink_source = this.battery_simu_remote_on;
-                bool ReadOnly_en_vol = this.battery_simu_remote_on;
+                bool editable_sink_source = this.battery_simu_remote_on;
+                bool editable_vol = this.battery_simu_remote_on;
 
                 if (this.battery_simu_is_running)	//Only work when system is Stop
-                    ReadOnly_en_vol = false;
+                    editable_vol = false;
 
                 Color back_color_vol = Color.FromArgb(0, 77, 163);
                 Color back_color_curr = Color.FromArgb(197, 0, 0);
@@ -976,30 +972,30 @@ namespace Battery_Simulator
                     }
                 }
 
-                this.numericUpDown_preset_voltage_psb.ReadOnly = !ReadOnly_en_vol;
-                this.numericUpDown_preset_current_psb_source.ReadOnly = !ReadOnly_en_sink_source;
-                this.numericUpDown_preset_current_psb_sink.ReadOnly = !ReadOnly_en_sink_source;
-                this.numericUpDown_preset_power_psb_source.ReadOnly = !ReadOnly_en_sink_source;
-                this.numericUpDown_preset_power_psb_sink.ReadOnly = !ReadOnly_en_sink_source;
+                this.numericUpDown_preset_voltage_psb.ReadOnly = !editable_vol;
+                this.numericUpDown_preset_current_psb_source.ReadOnly = !editable_sink_source;
+                this.numericUpDown_preset_current_psb_sink.ReadOnly = !editable_sink_source;
+                this.numericUpDown_preset_power_psb_source.ReadOnly = !editable_sink_source;
+                this.numericUpDown_preset_power_psb_sink.ReadOnly = !editable_sink_source;
 
                 // The spin buttons are shown only when the field is editable.
-                this.numericUpDown_preset_voltage_psb.Controls[0].Visible = ReadOnly_en_vol;
+                this.numericUpDown_preset_voltage_psb.Controls[0].Visible = editable_vol;
                 this.numericUpDown_preset_voltage_psb.Visible = false; //need this to refresh the color of up-down button
                 this.numericUpDown_preset_voltage_psb.Visible = true;
 
-                this.numericUpDown_preset_current_psb_source.Controls[0].Visible = ReadOnly_en_sink_source;
+                this.numericUpDown_preset_current_psb_source.Controls[0].Visible = editable_sink_source;
                 this.numericUpDown_preset_current_psb_source.Visible = false; //need this to refresh the color of up-down button
                 this.numericUpDown_preset_current_psb_source.Visible = true;
 
-                this.numericUpDown_preset_current_psb_sink.Controls[0].Visible = ReadOnly_en_sink_source;
+                this.numericUpDown_preset_current_psb_sink.Controls[0].Visible = editable_sink_source;
                 this.numericUpDown_preset_current_psb_sink.Visible = false; //need this to refresh the color of up-down button
                 this.numericUpDown_preset_current_psb_sink.Visible = true;
 
-                this.numericUpDown_preset_power_psb_source.Controls[0].Visible = ReadOnly_en_sink_source;
+                this.numericUpDown_preset_power_psb_source.Controls[0].Visible = editable_sink_source;
                 this.numericUpDown_preset_power_psb_source.Visible = false; //need this to refresh the color of up-down button
                 this.numericUpDown_preset_power_psb_source.Visible = true;
 
-                this.numericUpDown_preset_power_psb_sink.Controls[0].Visible = ReadOnly_en_sink_source;
+                this.numericUpDown_preset_power_psb_sink.Controls[0].Visible = editable_sink_source;
                 this.numericUpDown_preset_power_psb_sink.Visible = false; //need this to refresh the color of up-down button
                 this.numericUpDown_preset_power_psb_sink.Visible = true;
 

@@ -736,11 +736,11 @@ namespace Battery_Simulator
                 float default_temperature = 0;
                 if (GlobalVar.temperature_unit_degree_c == true)
                 {
-                    default_temperature = (float)23.0;
+                    default_temperature = GlobalVar.BATTERY_SIMU_TEMP_DEFAULT_C;
                 }
                 else
                 {
-                    default_temperature = (float)73.4;
+                    default_temperature = GlobalVar.BATTERY_SIMU_TEMP_DEFAULT_F;
                 }
 
                 battery_simu_set_one_parameter(GlobalVar.BatterySimuUserInputType.Initial_temp, default_temperature, 0);
@@ -939,7 +939,7 @@ namespace Battery_Simulator
                 remote_recByte = GlobalVar.mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.REMOTE_ON);
                 // No reply, or a status byte above 0x10, means remote mode was refused; REMOTE_OFF
                 // is sent only when remote was accepted.
-                if ((null == remote_recByte) || (remote_recByte[1] > 0x10))
+                if ((null == remote_recByte) || (remote_recByte[GlobalVar.MB_RET_Error_code_index] > 0x10))
                 {
                     MessageBox.Show(GlobalVar.language_terminal_can_not_set_remote);
                     bAllowRemote = false;

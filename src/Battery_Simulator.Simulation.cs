@@ -366,18 +366,17 @@ namespace Battery_Simulator
                         if (value < 1 || value > 100)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + 100.0f.ToString() + ", " + GlobalVar.language_general_minimum + " = " + (1.0f).ToString();
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         // With the upper cutoff enabled, a new series count must keep series ×
                         // upper cutoff at or below the nominal voltage.
                         if (battery_simu_cutoff_upper_enable == true)
                         {
-                            float user_series_number = value;
                             // Example: 4 in series × 4.2 V upper cutoff = 16.8 V, which is
                             // rejected if the nominal voltage is below 16.8 V.
-                            float max_cutoff_voltage_by_user_series = user_series_number * battery_simu_cutoff_upper;
+                            float max_cutoff_voltage_by_user_series = value * battery_simu_cutoff_upper;
                             if (max_cutoff_voltage_by_user_series > battery_simu_nominal_voltage)
                             {
                                 MessageBox.Show(GlobalVar.language_bs_upper_cutoff_nominal_error);
@@ -390,8 +389,8 @@ namespace Battery_Simulator
                         if (value < 1 || value > 100)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + 100.0f.ToString() + ", " + GlobalVar.language_general_minimum + " = " + (1.0f).ToString();
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -403,8 +402,8 @@ namespace Battery_Simulator
                         if (value < GlobalVar.temperature_min || value > GlobalVar.temperature_max_ui)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + GlobalVar.temperature_max_ui.ToString() + GlobalVar.temperature_unit_string + ", " + GlobalVar.language_general_minimum + " = " + GlobalVar.temperature_min.ToString() + GlobalVar.temperature_unit_string;
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -413,8 +412,8 @@ namespace Battery_Simulator
                         if (value < GlobalVar.temperature_min || value > GlobalVar.temperature_max)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + GlobalVar.temperature_max.ToString() + GlobalVar.temperature_unit_string + ", " + GlobalVar.language_general_minimum + " = " + GlobalVar.temperature_min.ToString() + GlobalVar.temperature_unit_string;
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -425,8 +424,8 @@ namespace Battery_Simulator
                         if (value < 10 || value > 200)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + (200).ToString() + ", " + GlobalVar.language_general_minimum + " = " + (10).ToString();
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -446,8 +445,8 @@ namespace Battery_Simulator
                         if (value < Rmin || value > Rmax)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + Rmax.ToString() + "μΩ, " + GlobalVar.language_general_minimum + " = " + Rmin.ToString() + "μΩ";
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -467,8 +466,7 @@ namespace Battery_Simulator
                         // the new upper cutoff must not exceed the nominal voltage.
                         if (battery_simu_cutoff_upper_enable == true)
                         {
-                            float user_value = value;
-                            float max_cutoff_voltage_by_user = battery_simu_series_number * user_value;
+                            float max_cutoff_voltage_by_user = battery_simu_series_number * value;
                             if (max_cutoff_voltage_by_user > battery_simu_nominal_voltage)
                             {
                                 MessageBox.Show(GlobalVar.language_bs_upper_cutoff_nominal_error);
@@ -483,8 +481,8 @@ namespace Battery_Simulator
                         if (value > battery_simu_nominal_current_110)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + battery_simu_nominal_current_110.ToString()+ "A";
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -494,8 +492,8 @@ namespace Battery_Simulator
                         if (value < 0 || value > 100)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + 100.0f.ToString() + ", " + GlobalVar.language_general_minimum + " = " + (0.0f).ToString();
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -514,8 +512,8 @@ namespace Battery_Simulator
                         if (value < Cmin || value > Cmax)
                         {
                             string range_string = " " + GlobalVar.language_general_maximum + " = " + Cmax.ToString() + "mAh, " + GlobalVar.language_general_minimum + " = " + Cmin.ToString() + "mAh";
-                            string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                            MessageBox.Show(string_string);
+                            string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                            MessageBox.Show(message);
                             return false;
                         }
                         break;
@@ -542,21 +540,21 @@ namespace Battery_Simulator
         {
             try
             {
-                float Rmin = 0.0f;
-                float Rmax = 0.0f;
+                float Vmin = 0.0f;
+                float Vmax = 0.0f;
                 switch (battery_simu_battery_type)
                 {
-                    case 1: Rmin = 2.75f; Rmax = 4.2f; break;
-                    case 2: Rmin = 10.5f; Rmax = 16.0f; break;
+                    case 1: Vmin = 2.75f; Vmax = 4.2f; break;
+                    case 2: Vmin = 10.5f; Vmax = 16.0f; break;
                     // With an unknown type, both bounds stay 0 and every nonzero cutoff is
                     // rejected.
                     default: Debug.WriteLine("### Bat Simu ### battery_simu_check_user_input() Cutoff_lower type error!"); break;
                 }
-                if (cutoff_value < Rmin || cutoff_value > Rmax)
+                if (cutoff_value < Vmin || cutoff_value > Vmax)
                 {
-                    string range_string = " " + GlobalVar.language_general_maximum + " = " + Rmax.ToString() + "V, " + GlobalVar.language_general_minimum + " = " + Rmin.ToString() + "V";
-                    string string_string = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
-                    MessageBox.Show(string_string);
+                    string range_string = " " + GlobalVar.language_general_maximum + " = " + Vmax.ToString() + "V, " + GlobalVar.language_general_minimum + " = " + Vmin.ToString() + "V";
+                    string message = GlobalVar.language_general_error_value_out_of_range + " : " + range_string;
+                    MessageBox.Show(message);
                     return false;
                 }
                 return true;
@@ -639,8 +637,8 @@ namespace Battery_Simulator
                         // → 8025.
                         double soc_double_number = Math.Round((double)(battery_simu_soc * 100.0f));
                         progressBar_battery_simu_current_soc.Value = (int)soc_double_number;
-                        string string_string = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0.0f, battery_simu_soc);
-                        label_battery_simu_current_soc_percent_number.Text = GlobalVar.language_bs_battery_soc + ": " + string_string + " %";
+                        string soc_text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0.0f, battery_simu_soc);
+                        label_battery_simu_current_soc_percent_number.Text = GlobalVar.language_bs_battery_soc + ": " + soc_text + " %";
                         break;
 
                     case GlobalVar.BatterySimuUserInputType.Initial_capacity:
@@ -930,11 +928,9 @@ namespace Battery_Simulator
                     act_i_s_p = act_i_s_p.Replace(wrong_dot_local, right_dot_local);
                     act_p_s = act_p_s.Replace(wrong_dot_local, right_dot_local);
                 }
-                string string_local = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0.0f, battery_simu_soc_from_dll);
-                dev_soc = string_local;
+                dev_soc = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0.0f, battery_simu_soc_from_dll);
                 dev_soc = dev_soc.Replace(wrong_dot_local, right_dot_local);
-                string_local = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0.0f, battery_simu_temperature_from_dll);
-                dev_temp = string_local;
+                dev_temp = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0.0f, battery_simu_temperature_from_dll);
                 dev_temp = dev_temp.Replace(wrong_dot_local, right_dot_local);
                 // Internal resistance is logged as a whole number. The fraction is dropped by the
                 // int cast, not rounded.

@@ -257,11 +257,11 @@ namespace Battery_Simulator
                 // real device, and anything else closes the program.
                 mConfiguration.ShowDialog();
 
-                if (GlobalVar.config_close_type == 2) // demo. should init with demo device
+                if (GlobalVar.config_close_type == GlobalVar.PSB_CLOSE_TYPE_CONFIG) // demo. should init with demo device
                 {
                     System.Diagnostics.Debug.WriteLine("### Bat Simu ### First open: BS should init with Demo");
                 } 
-                else if (GlobalVar.config_close_type == 1) // create a new device
+                else if (GlobalVar.config_close_type == (int)GlobalVar.ConfigCloseType.Connect_OK) // create a new device
                 {
                     // Should init with new device
                     System.Diagnostics.Debug.WriteLine("### Bat Simu ### First open: BS should init with new device");
@@ -490,10 +490,10 @@ namespace Battery_Simulator
                 // value. For example, a 3000 W device gets 3300 W, and the percent sent is 110 %
                 // of full scale.
                 percent_value = GlobalVar.RealValueToPercentValue(battery_simu_nominal_power_110, battery_simu_nominal_power);
-                b_ack = GlobalVar.write_single_register(device_index, percent_value, 556);
+                b_ack = GlobalVar.write_single_register(device_index, percent_value, (ushort)ModbusMemoryLocation.MOD_ADDR_OPP);
                 if (!b_ack)
                     System.Diagnostics.Debug.WriteLine("### Bat Simu ### Send CMD MOD_ADDR_OPP error!");
-                b_ack = GlobalVar.write_single_register(device_index, percent_value, 570);
+                b_ack = GlobalVar.write_single_register(device_index, percent_value, (ushort)ModbusMemoryLocation.MOD_ADDR_OPP_SINK);
                 if (!b_ack)
                     System.Diagnostics.Debug.WriteLine("### Bat Simu ### Send CMD MOD_ADDR_OPP_SINK error!");
             }
@@ -524,10 +524,10 @@ namespace Battery_Simulator
                 // A device, a cutoff of 120 A is clamped to 110 A and is sent as 110 % of full
                 // scale.
                 percent_value = GlobalVar.RealValueToPercentValue(ocp_value, battery_simu_nominal_current);
-                b_ack = GlobalVar.write_single_register(device_index, percent_value, 553);
+                b_ack = GlobalVar.write_single_register(device_index, percent_value, (ushort)ModbusMemoryLocation.MOD_ADDR_OCP);
                 if (!b_ack)
                     System.Diagnostics.Debug.WriteLine("### Bat Simu ### battery_simu_set_cutoff_current_as_ocp() CMD OCP error!");
-                b_ack = GlobalVar.write_single_register(device_index, percent_value, 569);
+                b_ack = GlobalVar.write_single_register(device_index, percent_value, (ushort)ModbusMemoryLocation.MOD_ADDR_OCP_SINK);
                 if (!b_ack)
                     System.Diagnostics.Debug.WriteLine("### Bat Simu ### battery_simu_set_cutoff_current_as_ocp() CMD OCP sink error!");
             }
@@ -552,7 +552,7 @@ namespace Battery_Simulator
                 else
                     uir_en = 0x0000;
 
-                Boolean b_ack = GlobalVar.write_single_coil(device_index, uir_en, 409);
+                Boolean b_ack = GlobalVar.write_single_coil(device_index, uir_en, (ushort)ModbusMemoryLocation.MOD_ADDR_OPERATION_MODE);
                 if (!b_ack)
                     System.Diagnostics.Debug.WriteLine("### Bat Simu ### battery_simu_set_UIR_enable() reply error!");
                 else

@@ -362,22 +362,22 @@ namespace Battery_Simulator
                             // The first matching bit wins, so the order of these tests decides the
                             // label when several bits are set. A bit inside the mask that none of
                             // these tests matches keeps the default label set above.
-                            if ((device_stat & 0x00010000u) != 0)
+                            if ((device_stat & GlobalVar.STATE_ERR_OVP) != 0)
                                 str_label_Error = "OVP";
-                            else if ((device_stat & 0x00020000u) != 0)
+                            else if ((device_stat & GlobalVar.STATE_ERR_OCP) != 0)
                                 str_label_Error = "OCP";
-                            else if ((device_stat & 0x00040000u) != 0)
+                            else if ((device_stat & GlobalVar.STATE_ERR_OPP) != 0)
                                 str_label_Error = "OPP";
 
-                            else if ((device_stat & 0x01000000u) != 0)
+                            else if ((device_stat & GlobalVar.STATE_ERR_UVD) != 0)
                                 str_label_Error = "UVD";
-                            else if ((device_stat & 0x02000000u) != 0)
+                            else if ((device_stat & GlobalVar.STATE_ERR_OVD) != 0)
                                 str_label_Error = "OVD";
-                            else if ((device_stat & 0x04000000u) != 0)
+                            else if ((device_stat & GlobalVar.STATE_ERR_UCD) != 0)
                                 str_label_Error = "UCD";
-                            else if ((device_stat & 0x08000000u) != 0)
+                            else if ((device_stat & GlobalVar.STATE_ERR_OCD) != 0)
                                 str_label_Error = "OCD";
-                            else if ((device_stat & 0x10000000u) != 0)
+                            else if ((device_stat & GlobalVar.STATE_ERR_OPD) != 0)
                                 str_label_Error = "OPD";
 
                             // The simulation is stopped before the blocking message box, so the
@@ -547,7 +547,7 @@ namespace Battery_Simulator
             // Reads access, mode, state and master/slave flags for this tick, and stops the
             // simulation if the device reports it is no longer running.
             byte[] data = new byte[512];
-            bool device_alarm_ok = true;
+            bool device_still_running = true;
 
             try
             {
@@ -588,10 +588,10 @@ namespace Battery_Simulator
                 if (battery_simu_is_running)
                 {
                     // Status Read OK ?
-                    device_alarm_ok = GlobalVar.mDeviceInfo.getBatterySimuStatusRunning(device_index);
+                    device_still_running = GlobalVar.mDeviceInfo.getBatterySimuStatusRunning(device_index);
 
                     // Stop by load alarm, sync. manual stop on AP
-                    if (!device_alarm_ok)
+                    if (!device_still_running)
                     {
                         // Error Handler - battery_simu_stop
                         System.Diagnostics.Debug.WriteLine("### Bat Simu ### battery_simu_refresh_running_status() detects device stop!");
@@ -768,7 +768,7 @@ namespace Battery_Simulator
                     {
                         // The counter cycles through 0, 1 and 2 while running.
                         counter++;
-                        if (counter == 3)
+                        if (counter == counter_max)
                             counter = 0;
 
                         battery_simu_set_battery_status_text();
@@ -983,7 +983,7 @@ namespace Battery_Simulator
 
                 // A null reply, or one whose second byte is above 16, counts as the device
                 // refusing the change.
-                if (data == null || data[1] > 16)
+                if (data == null || data[GlobalVar.MB_RET_Error_code_index] > 16)
                     MessageBox.Show(GlobalVar.language_terminal_can_not_set_remote);
             }
             catch
