@@ -337,9 +337,9 @@ namespace Battery_Simulator
                 return _UCD;
             }
 
-            public void setUCD(float vol)
+            public void setUCD(float current)
             {
-                _UCD = vol;
+                _UCD = current;
             }
 
             public float getUCD_sink()
@@ -416,9 +416,9 @@ namespace Battery_Simulator
                 return _OCD;
             }
 
-            public void setOCD(float vol)
+            public void setOCD(float current)
             {
-                _OCD = vol;
+                _OCD = current;
             }
 
             public float getOPD()
@@ -426,9 +426,9 @@ namespace Battery_Simulator
                 return _OPD;
             }
 
-            public void setOPD(float vol)
+            public void setOPD(float power)
             {
-                _OPD = vol;
+                _OPD = power;
             }
 
             public UInt16 getUVD_adjust()
@@ -572,9 +572,9 @@ namespace Battery_Simulator
                 return _Master_Slave_Share_Bus;
             }
 
-            public void setMaster_Slave_Share_Bus(bool master)
+            public void setMaster_Slave_Share_Bus(bool share)
             {
-                _Master_Slave_Share_Bus = master;
+                _Master_Slave_Share_Bus = share;
             }
 
 
@@ -1771,7 +1771,7 @@ namespace Battery_Simulator
                     // above, so the guard and the parsing below can look at different buffers.
                     // Byte 1 of the reply is the function code, and a value above 16 (0x10) is
                     // treated as an error reply.
-                    if ((byteReceive == null) || (byteReceive[1] > 16))
+                    if ((byteReceive == null) || (byteReceive[GlobalVar.MB_RET_Error_code_index] > 16))
                     {
                         System.Diagnostics.Debug.WriteLine("### Device ### refresh_nominal_value() read error!");
                         return;
@@ -1781,7 +1781,6 @@ namespace Battery_Simulator
                     Byte[] data_byte_nominal_v = new byte[4];
                     Byte[] data_byte_nominal_a = new byte[4];
                     Byte[] data_byte_nominal_w = new byte[4];
-                    float fl=0;
 
                     // The reply carries three 4-byte floats starting at offset 3, after the
                     // address, function code and byte count, so it must hold at least 15 bytes. A
@@ -1804,18 +1803,15 @@ namespace Battery_Simulator
                     // reads in machine order, little-endian on Windows. Reversing first turns 0x42
                     // 0xC8 0x00 0x00 into 100.0f.
                     Array.Reverse(data_byte_nominal_v);
-                    fl = BitConverter.ToSingle(data_byte_nominal_v, 0);
-                    _NominalVoltage = fl;
+                    _NominalVoltage = BitConverter.ToSingle(data_byte_nominal_v, 0);
 
 
                     Array.Reverse(data_byte_nominal_a);
-                    fl = BitConverter.ToSingle(data_byte_nominal_a, 0);
-                    _NominalCurrent = fl;
+                    _NominalCurrent = BitConverter.ToSingle(data_byte_nominal_a, 0);
 
 
                     Array.Reverse(data_byte_nominal_w);
-                    fl = BitConverter.ToSingle(data_byte_nominal_w, 0);
-                    _NominalPower = fl;
+                    _NominalPower = BitConverter.ToSingle(data_byte_nominal_w, 0);
 
 
 

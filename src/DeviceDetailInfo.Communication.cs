@@ -41,21 +41,21 @@ namespace Battery_Simulator
                     Array.Reverse(PVolArray);
                     value1_int = BitConverter.ToUInt16(PVolArray, 0);
                     value1 = GlobalVar.PercentValueToRealValue(value1_int, _NominalVoltage);
-                    _PresetVoltage = (float)GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Voltage, _NominalVoltage, (float)value1);
+                    _PresetVoltage = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Voltage, _NominalVoltage, (float)value1);
                     break;
                 case GlobalVar.Preset_Source_Sink_VAWR.Preset_Current_Source:
                     Array.Reverse(PCurArray);
                     value1_int = BitConverter.ToUInt16(PCurArray, 0);
                     value1 = GlobalVar.PercentValueToRealValue(value1_int, _NominalCurrent);
                     
-                    _PresetCurrent = (float)GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)value1); 
+                    _PresetCurrent = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)value1); 
                     break;
                 case GlobalVar.Preset_Source_Sink_VAWR.Preset_Power_Source:
                     Array.Reverse(PPowArray);
                     value1_int = BitConverter.ToUInt16(PPowArray, 0);
                     value1 = GlobalVar.PercentValueToRealValue(value1_int, _NominalPower);
 
-                    _PresetPower = (float)GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)value1);
+                    _PresetPower = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)value1);
                     break;
                 case GlobalVar.Preset_Source_Sink_VAWR.Preset_Resistance_Source:
                     Array.Reverse(PResArray);
@@ -64,28 +64,28 @@ namespace Battery_Simulator
                     // nominal value.
                     value1 = GlobalVar.PercentValueToRealValue(value1_int, _NominalResistanceMax);
 
-                    _PresetResistance = (float)GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Resistance, _NominalResistanceMax, (float)value1);
+                    _PresetResistance = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Resistance, _NominalResistanceMax, (float)value1);
                     break;
                 case GlobalVar.Preset_Source_Sink_VAWR.Preset_Power_Sink:
                     Array.Reverse(PresetPowSinkArray);
                     value1_int = BitConverter.ToUInt16(PresetPowSinkArray, 0);
                     value1 = GlobalVar.PercentValueToRealValue(value1_int, _NominalPower);
 
-                    _PresetPower_sink = (float)GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)value1);
+                    _PresetPower_sink = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)value1);
                     break;
                 case GlobalVar.Preset_Source_Sink_VAWR.Preset_Current_Sink:
                     Array.Reverse(PresetCurSinkArray);
                     value1_int = BitConverter.ToUInt16(PresetCurSinkArray, 0);
                     value1 = GlobalVar.PercentValueToRealValue(value1_int, _NominalCurrent);
 
-                    _PresetCurrent_sink = (float)GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)value1);
+                    _PresetCurrent_sink = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)value1);
                     break;
                 case GlobalVar.Preset_Source_Sink_VAWR.Preset_Resistance_Sink:
                     Array.Reverse(PresetResSinkArray);
                     value1_int = BitConverter.ToUInt16(PresetResSinkArray, 0);
                     value1 = GlobalVar.PercentValueToRealValue(value1_int, _NominalResistanceMax);
 
-                    _PresetResistance_sink = (float)GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Resistance, _NominalResistanceMax, (float)value1);
+                    _PresetResistance_sink = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Resistance, _NominalResistanceMax, (float)value1);
                     break;
                 default:
                     Debug.WriteLine("### Device ### set_preset_source_sink_VAWR() type error");
@@ -326,7 +326,7 @@ namespace Battery_Simulator
                         {
                             txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CONTROL);
                             rxBytes1 = sendMOBUSCommand(txBytes1);
-                            if ((rxBytes1 == null) || (rxBytes1[1] > 0x10))
+                            if ((rxBytes1 == null) || (rxBytes1[GlobalVar.MB_RET_Error_code_index] > 0x10))
                             {
                                 Debug.WriteLine("### Device ### Timer GET_CONTROL reply error!");
                             }
@@ -358,25 +358,25 @@ namespace Battery_Simulator
                                     {
                                         txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_ADDR);
                                         rxBytes1 = sendMOBUSCommand(txBytes1);
-                                        if ((rxBytes1 == null) || (rxBytes1[1] > 0x10))
+                                        if ((rxBytes1 == null) || (rxBytes1[GlobalVar.MB_RET_Error_code_index] > 0x10))
                                         {
                                             Debug.WriteLine("### Device ### Timer GET_MASTER_SLAVE_ADDR reply error!");
                                         }
                                         else
                                             _Master_Slave_Addr = GlobalVar.get_ushort_value(rxBytes1);
                                     }
-                                    int tmp = 0;
+                                    int slave_count = 0;
                                     txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_COUNT);
                                     rxBytes1 = sendMOBUSCommand(txBytes1);
-                                    tmp = rxBytes1[4];
+                                    slave_count = rxBytes1[4];
                                     // A change in the reported slave count is latched in
                                     // slave_count_change for other code to act on.
                                     // previous_slave_count is updated every poll.
-                                    if (previous_slave_count != tmp)
+                                    if (previous_slave_count != slave_count)
                                     {
                                         slave_count_change = true;
                                     }
-                                    previous_slave_count = tmp;
+                                    previous_slave_count = slave_count;
                                 }
                             }
                         }
@@ -417,20 +417,20 @@ namespace Battery_Simulator
                 bool receive_ok = true;
                 read_nominal_value();
 
-                int tmp = 0;
+                int slave_count = 0;
                 if (receive_ok)
                 {
                     txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_COUNT);
                     rxBytes1 = sendMOBUSCommand(txBytes1);
-                    tmp = rxBytes1[4];
+                    slave_count = rxBytes1[4];
                     // The slave count is capped at 15. A larger reported count is shown to the
                     // user as an error and then clamped.
-                    if (tmp > 15)
+                    if (slave_count > 15)
                     {
                         MessageBox.Show(GlobalVar.language_search_rs232_slave_count_ng);
-                        tmp = 15;
+                        slave_count = 15;
                     }
-                    Debug.WriteLine("### Device ### RS232 slave count = {0}", tmp);
+                    Debug.WriteLine("### Device ### RS232 slave count = {0}", slave_count);
                 }
 
                 // The reply carries two 4-byte big-endian IEEE floats, first the maximum and then
@@ -441,22 +441,22 @@ namespace Battery_Simulator
                 for (int i = 0; i < 8; i++)
                     temp1Array[i] = rxBytes1[3 + i];
 
-                byte[] temp1ResArray = new byte[4];
-                byte[] temp1PresetArray = new byte[4];
+                byte[] res_max_bytes = new byte[4];
+                byte[] res_min_bytes = new byte[4];
                 for (int i = 0; i < 4; i++)
-                    temp1ResArray[i] = temp1Array[i];
+                    res_max_bytes[i] = temp1Array[i];
                 for (int i = 0; i < 4; i++)
-                    temp1PresetArray[i] = temp1Array[4 + i];
+                    res_min_bytes[i] = temp1Array[4 + i];
 
                 // Reversing each 4-byte group makes BitConverter.ToSingle read the big-endian
                 // float correctly on a little-endian host.
-                Array.Reverse(temp1ResArray);
-                value1 = BitConverter.ToSingle(temp1ResArray, 0);
+                Array.Reverse(res_max_bytes);
+                value1 = BitConverter.ToSingle(res_max_bytes, 0);
                 _NominalResistanceMax = value1; // R
                 Debug.WriteLine("### Device ### _NominalResistanceMax = {0}", value1);
 
-                Array.Reverse(temp1PresetArray);
-                value1 = BitConverter.ToSingle(temp1PresetArray, 0);
+                Array.Reverse(res_min_bytes);
+                value1 = BitConverter.ToSingle(res_min_bytes, 0);
                 _NominalResistanceMin = value1;  // R
                 Debug.WriteLine("### Device ### _NominalResistanceMin = {0}", value1);
 
@@ -528,7 +528,7 @@ namespace Battery_Simulator
             // A Modbus exception reply sets the high bit of the function code, so any value above
             // 0x10 (the highest function code sent here) marks an error, and byte 2 then holds the
             // error code.
-            if(rx_data[1] > 0x10) // error
+            if(rx_data[GlobalVar.MB_RET_Error_code_index] > 0x10) // error
             {
                 UInt32 error_code = rx_data[2];
                 switch (error_code)
@@ -720,7 +720,7 @@ namespace Battery_Simulator
                 txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SOURCE_SINK_PSB);
 
             byte[] rxBytes1 = sendMOBUSCommand(txBytes1);
-            if ((rxBytes1 == null) || (rxBytes1[1] > 0x10))
+            if ((rxBytes1 == null) || (rxBytes1[GlobalVar.MB_RET_Error_code_index] > 0x10))
             {
                 Debug.WriteLine("### Device ### read_device_status_preset_actual(GET_PRESET_ALL) read error! " + _COMPort + " " + _IPAddr);
                 return;
@@ -786,7 +786,7 @@ namespace Battery_Simulator
                 txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SOURCE_SINK_PSB);
 
             byte[] rxBytes1 = sendMOBUSCommand(txBytes1);
-            if ((rxBytes1 == null) || (rxBytes1[1] > 0x10))
+            if ((rxBytes1 == null) || (rxBytes1[GlobalVar.MB_RET_Error_code_index] > 0x10))
             {
                 Debug.WriteLine("### Device ### battery_simu_read_device_status_preset_actual() read error! " + _COMPort + " " + _IPAddr);
                 return;
@@ -844,7 +844,7 @@ namespace Battery_Simulator
 
                 byte[] rxBytes1 = sendMOBUSCommand(txBytes1);
                 
-                if ((rxBytes1 == null) || (rxBytes1[1] > 0x10))
+                if ((rxBytes1 == null) || (rxBytes1[GlobalVar.MB_RET_Error_code_index] > 0x10))
                 {
                     Debug.WriteLine("### Device ### device_read_preset_values() read error! ");
                     return;
@@ -893,7 +893,7 @@ namespace Battery_Simulator
             {
                 txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_STATUS_ACTUAL);
                 rxBytes1 = sendMOBUSCommand(txBytes1);
-                if ((rxBytes1 == null) || (rxBytes1[1] > 0x10))
+                if ((rxBytes1 == null) || (rxBytes1[GlobalVar.MB_RET_Error_code_index] > 0x10))
                 {
                     Debug.WriteLine("### Device ### device_read_status_actual() GET_STATUS_ACTUAL reply error!");
                 }
@@ -944,18 +944,18 @@ namespace Battery_Simulator
                     // Bits 1 and 2 of the second byte give a regulation mode from 0 to 3.
                     byte tmp = (byte)(StatusArray[1] & 0x06);
                     if (tmp == 0x00)
-                        _DeviceMode = 0;
+                        _DeviceMode = (int)GlobalVar.MODE_T.MODE_CV;
                     else if (tmp == 0x02)
-                        _DeviceMode = 1;
+                        _DeviceMode = (int)GlobalVar.MODE_T.MODE_CR;
                     else if (tmp == 0x04)
-                        _DeviceMode = 2;
+                        _DeviceMode = (int)GlobalVar.MODE_T.MODE_CC;
                     else if (tmp == 0x06)
-                        _DeviceMode = 3;
+                        _DeviceMode = (int)GlobalVar.MODE_T.MODE_CP;
                     // The same 0x80 bit as _Output is tested here. Output off overrides the mode
                     // with 4.
                     if (((StatusArray[0] & 0x80) == 0))
                     {
-                        _DeviceMode = 4;
+                        _DeviceMode = (int)GlobalVar.MODE_T.MODE_OFF;
                     }
                     // Any nonzero value in the third status byte counts as an error.
                     if (StatusArray[2] != 0)
@@ -1006,7 +1006,7 @@ namespace Battery_Simulator
                 {
                     txBytes1 = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_STATUS2);
                     rxBytes1 = sendMOBUSCommand(txBytes1);
-                    if ((rxBytes1 == null) || (rxBytes1[1] > 0x10))
+                    if ((rxBytes1 == null) || (rxBytes1[GlobalVar.MB_RET_Error_code_index] > 0x10))
                     {
                         Debug.WriteLine("### Device ### refreshDeviceStatus() GET_STATUS2 reply error!");
                         return;

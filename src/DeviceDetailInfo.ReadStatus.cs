@@ -118,7 +118,7 @@ namespace Battery_Simulator
                     // The reply is treated as an error when it is null or when byte 1 is above
                     // 0x10. Requests with this check never touch byteReceive[3] or [4] on an error
                     // reply.
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_MASTER_SLAVE = null!");
                     }
@@ -137,19 +137,19 @@ namespace Battery_Simulator
                     // Address read
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_ADDR);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_MASTER_SLAVE_ADDR = null!");
                     }
                     else
                     {
-                        this._Master_Slave_Addr = (ushort)GlobalVar.get_ushort_value(byteReceive);
+                        this._Master_Slave_Addr = GlobalVar.get_ushort_value(byteReceive);
                     }
 
                     // Enable read
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_EN);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_MASTER_SLAVE_EN = null!");
                     }
@@ -192,7 +192,7 @@ namespace Battery_Simulator
                     #region Advance
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_SHARE_BUS);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_MASTER_SLAVE_SHARE_BUS = null!");
                     }
@@ -211,13 +211,13 @@ namespace Battery_Simulator
                     // Init status read
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_INIT_STATUS);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_MASTER_SLAVE_INIT_STATUS = null!");
                     }
                     else
                     {
-                        this._Master_Slave_Init_Status = (ushort)GlobalVar.get_ushort_value(byteReceive);
+                        this._Master_Slave_Init_Status = GlobalVar.get_ushort_value(byteReceive);
                     }
                     // The count and detected mask are only read when the init status is exactly
                     // 0xFFFF. With any other status, including a failed read that left the
@@ -226,17 +226,17 @@ namespace Battery_Simulator
                     {
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_COUNT);
                         byteReceive = sendMOBUSCommand(command);
-                        if (null == byteReceive || byteReceive[1] > 0x10)
+                        if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### GET_MASTER_SLAVE_COUNT = null!");
                         }
                         else
                         {
-                            this._Slave_Number = (ushort)GlobalVar.get_ushort_value(byteReceive);
+                            this._Slave_Number = GlobalVar.get_ushort_value(byteReceive);
                         }
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_DETECTED);
                         byteReceive = sendMOBUSCommand(command);
-                        if (null == byteReceive || byteReceive[1] > 0x10)
+                        if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### GET_MASTER_SLAVE_DETECTED = null!");
                         }
@@ -244,7 +244,7 @@ namespace Battery_Simulator
                         {
                             // Uses the class's own get_uint_value, not the GlobalVar one used
                             // elsewhere, for the 32-bit detected value.
-                            this._Slave_Detected = (uint)get_uint_value(byteReceive);
+                            this._Slave_Detected = get_uint_value(byteReceive);
                         }
                         #endregion
                     }
@@ -263,7 +263,7 @@ namespace Battery_Simulator
                     {
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_SHARE_BUS);
                         byteReceive = sendMOBUSCommand(command);
-                        if (null == byteReceive || byteReceive[1] > 0x10)
+                        if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### GET_MASTER_SLAVE_SHARE_BUS = null!");
                         }
@@ -287,7 +287,7 @@ namespace Battery_Simulator
                 {
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_BUS_TERMINATION);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_MASTER_SLAVE_BUS_TERMINATION reply error!");
                     }
@@ -305,7 +305,7 @@ namespace Battery_Simulator
 
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MASTER_SLAVE_BUS_BIAS);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_MASTER_SLAVE_BUS_BIAS reply error!");
                     }
@@ -337,7 +337,7 @@ namespace Battery_Simulator
                 {
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPERATION_MODE);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### refreshSetting(GlobalVar.GET_OPERATION_MODE) error! " + _COMPort + _IPAddr);
                         // This return leaves the method. The catch is not involved, and all later
@@ -366,7 +366,7 @@ namespace Battery_Simulator
 
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_VOLTAGE_CONTROL_SPEED);
                     byteReceive = sendMOBUSCommand(command);
-                    if (null == byteReceive || byteReceive[1] > 0x10)
+                    if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### refreshSetting(_Voltage_Control_Speed) read error!" + _COMPort + _IPAddr);
                         return;
@@ -393,11 +393,11 @@ namespace Battery_Simulator
                 #region CAN
                 try
                 {
-                    if (25 == anyBus_type)
+                    if (anybus_type.CAN == anyBus_type)
                     {
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_BAUDRATE);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(CAN Baudrate) read error!" + _COMPort + _IPAddr);
                             return;
@@ -407,7 +407,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_ID_FORMAT);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_ID_FORMAT) read error!" + _COMPort + _IPAddr);
                             return;
@@ -423,7 +423,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_TERMINATION);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_TERMINATION) read error!" + _COMPort + _IPAddr);
                             return;
@@ -439,7 +439,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_DATA_LEN);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_DATA_LEN) read error!" + _COMPort + _IPAddr);
                             return;
@@ -455,7 +455,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_BASE_ID);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_BASE_ID) read error!" + _COMPort + _IPAddr);
                             return;
@@ -466,7 +466,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_BROADCAST_ID);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_BROADCAST_ID) read error!" + _COMPort + _IPAddr);
                             return;
@@ -475,7 +475,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_CYCLIC_READ);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_CYCLIC_READ) read error!" + _COMPort + _IPAddr);
                             return;
@@ -484,7 +484,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_CYCLIC_SEND);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_CYCLIC_SEND) read error!" + _COMPort + _IPAddr);
                             return;
@@ -493,7 +493,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_CYCLIC_READ_TIME_STATUS);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_CYCLIC_TIME_STATUS) read error!" + _COMPort + _IPAddr);
                             return;
@@ -502,7 +502,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_CYCLIC_READ_TIME_SET);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_CYCLIC_TIME_SET) read error!" + _COMPort + _IPAddr);
                             return;
@@ -514,7 +514,7 @@ namespace Battery_Simulator
                         // LIMIT1 stale while LIMIT2 is already updated.
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_CYCLIC_READ_TIME_LIMIT2);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_CYCLIC_TIME_LIMIT2) read error!" + _COMPort + _IPAddr);
                             return;
@@ -523,7 +523,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_CYCLIC_READ_TIME_LIMIT1);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_CYCLIC_TIME_LIMIT1) read error!" + _COMPort + _IPAddr);
                             return;
@@ -532,7 +532,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CAN_CYCLIC_READ_TIME_ACTUAL);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_CAN_CYCLIC_READ_TIME_ACTUAL) read error!" + _COMPort + _IPAddr);
                             return;
@@ -553,11 +553,11 @@ namespace Battery_Simulator
                     // Runs after the CAN section and writes the same anyBus_baudrate field. Only
                     // one type matches at a time, so they do not overwrite each other in a single
                     // call.
-                    if (16 == anyBus_type)
+                    if (anybus_type.CANOPEN == anyBus_type)
                     {
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_BAUDRATE);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_ANYBUS_BAUDRATE) read error!" + _COMPort + _IPAddr);
                             return;
@@ -566,12 +566,12 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_SLAVE_ADDRESS);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_ANYBUS_SLAVE_ADDRESS) read error!" + _COMPort + _IPAddr);
                             return;
                         }
-                        anyBus_slave_address = (ushort)GlobalVar.get_ushort_value(byteReceive);
+                        anyBus_slave_address = GlobalVar.get_ushort_value(byteReceive);
                         Debug.WriteLine("### Device ### anyBus_slave_address = {0}", anyBus_slave_address);
 
 
@@ -585,11 +585,11 @@ namespace Battery_Simulator
                 #region RS232
                 try
                 {
-                    if (9 == anyBus_type)
+                    if (anybus_type.RS232 == anyBus_type)
                     {
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_BAUDRATE);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(RS232 Baudrate) read error!" + _COMPort + _IPAddr);
                             return;
@@ -600,7 +600,7 @@ namespace Battery_Simulator
                         // from _ethernet_connect_timeout read earlier.
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CONNECTION_TIMEOUT_MS);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(RS232 timeout) read error!" + _COMPort + _IPAddr);
                             return;
@@ -618,7 +618,7 @@ namespace Battery_Simulator
                 #region Profibus
                 try
                 {
-                    if (5 == anyBus_type)
+                    if (anybus_type.PROFIBUS == anyBus_type)
                     {
                         // The text replies have no null or error-code check. The string runs from
                         // byte 3 up to the first zero byte that find_zero_byte_index reports. If
@@ -654,7 +654,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_PROFIBUS_ID_NUM);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_ANYBUS_PROFIBUS_ID_NUM) read error!" + _COMPort + _IPAddr);
                             return;
@@ -664,12 +664,12 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_SLAVE_ADDRESS);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(GET_ANYBUS_SLAVE_ADDRESS) read error!" + _COMPort + _IPAddr);
                             return;
                         }
-                        anyBus_slave_address = (ushort)GlobalVar.get_ushort_value(byteReceive);
+                        anyBus_slave_address = GlobalVar.get_ushort_value(byteReceive);
                         Debug.WriteLine("### Device ### anyBus_slave_address = {0}", anyBus_slave_address);
 
 
@@ -686,8 +686,8 @@ namespace Battery_Simulator
                     // Types 19 and 23 read the same tags as Profibus plus a station name. They are
                     // also in the Ethernet list below, so they get their TCP/IP settings read
                     // there too.
-                    if ((19 == anyBus_type) ||
-                        (23 == anyBus_type))
+                    if ((anybus_type.PROFINET == anyBus_type) ||
+                        (anybus_type.PN_SLAVE == anyBus_type))
                     {
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_USER_FUNCTION_TAG);
                         byteReceive = sendMOBUSCommand(command);
@@ -722,7 +722,7 @@ namespace Battery_Simulator
 
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_BAUDRATE);
                         byteReceive = sendMOBUSCommand(command);
-                        if (byteReceive == null || byteReceive[1] > 0x10)
+                        if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### refreshSetting(CAN Baudrate) read error!" + _COMPort + _IPAddr);
                             return;
@@ -746,8 +746,8 @@ namespace Battery_Simulator
                         (22 == anyBus_type) ||
                         (20 == anyBus_type) ||
                         (21 == anyBus_type) ||
-                        (19 == anyBus_type) ||
-                        (23 == anyBus_type))
+                        (anybus_type.PROFINET == anyBus_type) ||
+                        (anybus_type.PN_SLAVE == anyBus_type))
                     {
                         device_read_TCPIP(true);
                     }
@@ -768,7 +768,7 @@ namespace Battery_Simulator
                 {
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_GPIB_ADDRESS);
                     byteReceive = sendMOBUSCommand(command);
-                    if (byteReceive == null || byteReceive[1] > 0x10)
+                    if (byteReceive == null || byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### refreshSetting(GET_GPIB_ADDRESS) read error!" + _COMPort + _IPAddr);
                         return;

@@ -286,12 +286,12 @@ namespace Battery_Simulator
                 ushort RawI_ist = 0;
                 ushort RawU_ist = 0;
 
-                double P_mpp_percentage = 0;
-                double I_mpp_percentage = 0;
-                double U_mpp_percentage = 0;
-                double P_ist_percentage = 0;
-                double I_ist_percentage = 0;
-                double U_ist_percentage = 0;
+                double P_mpp_no_rounding = 0;
+                double I_mpp_no_rounding = 0;
+                double U_mpp_no_rounding = 0;
+                double P_ist_no_rounding = 0;
+                double I_ist_no_rounding = 0;
+                double U_ist_no_rounding = 0;
 
                 float P_mpp_value = 0;
                 float I_mpp_value = 0;
@@ -306,7 +306,7 @@ namespace Battery_Simulator
                 recv = sendMOBUSCommand(sendByte);
                 // recv[1] is the Modbus function code in the reply; a value above 0x10 is taken as
                 // an exception reply.
-                if ((recv == null) || (recv[1] > 0x10))
+                if ((recv == null) || (recv[GlobalVar.MB_RET_Error_code_index] > 0x10))
                 {
                     System.Diagnostics.Debug.WriteLine("### Device ### en50530_sas_efficiency_calculation() GET_FG_PV_RECORD_COUNT CMD error! device_index = {0}", _index);
                     en50530_sas_set_state_event(GlobalVar.StateSAS.RUNNING, GlobalVar.EventSAS.STOP_BY_ERROR);
@@ -314,12 +314,12 @@ namespace Battery_Simulator
                     return;
                 }
 
-                byte[] TempArray10 = new byte[4];
+                byte[] record_count_bytes = new byte[4];
                 // The record count is a 32-bit big-endian value starting after the address,
                 // function and byte-count bytes; it is reversed for BitConverter.
-                Array.Copy(recv, 3, TempArray10, 0, 4);
-                Array.Reverse(TempArray10);
-                this.en50530_sas_pv_record_count = BitConverter.ToInt32(TempArray10, 0);
+                Array.Copy(recv, 3, record_count_bytes, 0, 4);
+                Array.Reverse(record_count_bytes);
+                this.en50530_sas_pv_record_count = BitConverter.ToInt32(record_count_bytes, 0);
                 System.Diagnostics.Debug.WriteLine("### Device ### en50530_sas_pv_record_count = {0}, en50530_sas_pv_record_next_index= {1}", en50530_sas_pv_record_count, en50530_sas_pv_record_next_index);
                 if(en50530_sas_pv_record_count == 0)
                 {
@@ -374,7 +374,7 @@ namespace Battery_Simulator
                     Thread.Sleep(10);
                     sendByte = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_FG_PV_RECORD_DATA);
                     recv = sendMOBUSCommand(sendByte);
-                    if ((recv == null) || (recv[1] > 0x10))
+                    if ((recv == null) || (recv[GlobalVar.MB_RET_Error_code_index] > 0x10))
                     {
                         //before retry, let's check if this CMD really sent ok but just no enough time to get a reply, and try to get reply once again
                         for (int retry_count = 0; retry_count < 50; retry_count++)
@@ -388,7 +388,7 @@ namespace Battery_Simulator
 
                             Thread.Sleep(10);
                             recv = sendMOBUSCommand(sendByte);
-                            if ((recv == null) || (recv[1] > 0x10)) //repeat until get one reply or exceed retry limit
+                            if ((recv == null) || (recv[GlobalVar.MB_RET_Error_code_index] > 0x10)) //repeat until get one reply or exceed retry limit
                             {
                                 continue;
                             }
@@ -430,21 +430,21 @@ namespace Battery_Simulator
 
                     //start calculate each record
 
-                    U_ist_percentage = GlobalVar.PercentValueToRealValue(RawU_ist, _NominalVoltage);
+                    U_ist_no_rounding = GlobalVar.PercentValueToRealValue(RawU_ist, _NominalVoltage);
                     // Raw values are converted against the device's nominal voltage, current and
                     // power, then rounded to the digits shown for that quantity.
-                    U_ist_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Voltage, _NominalVoltage, (float)U_ist_percentage);
-                    I_ist_percentage = GlobalVar.PercentValueToRealValue(RawI_ist, _NominalCurrent);
-                    I_ist_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)I_ist_percentage);
-                    P_ist_percentage = GlobalVar.PercentValueToRealValue(RawP_ist, _NominalPower);
-                    P_ist_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)P_ist_percentage);
+                    U_ist_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Voltage, _NominalVoltage, (float)U_ist_no_rounding);
+                    I_ist_no_rounding = GlobalVar.PercentValueToRealValue(RawI_ist, _NominalCurrent);
+                    I_ist_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)I_ist_no_rounding);
+                    P_ist_no_rounding = GlobalVar.PercentValueToRealValue(RawP_ist, _NominalPower);
+                    P_ist_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)P_ist_no_rounding);
 
-                    U_mpp_percentage = GlobalVar.PercentValueToRealValue(RawU_mpp, _NominalVoltage);
-                    U_mpp_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Voltage, _NominalVoltage, (float)U_mpp_percentage);
-                    I_mpp_percentage = GlobalVar.PercentValueToRealValue(RawI_mpp, _NominalCurrent);
-                    I_mpp_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)I_mpp_percentage);
-                    P_mpp_percentage = GlobalVar.PercentValueToRealValue(RawP_mpp, _NominalPower);
-                    P_mpp_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)P_mpp_percentage);
+                    U_mpp_no_rounding = GlobalVar.PercentValueToRealValue(RawU_mpp, _NominalVoltage);
+                    U_mpp_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Voltage, _NominalVoltage, (float)U_mpp_no_rounding);
+                    I_mpp_no_rounding = GlobalVar.PercentValueToRealValue(RawI_mpp, _NominalCurrent);
+                    I_mpp_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Current, _NominalCurrent, (float)I_mpp_no_rounding);
+                    P_mpp_no_rounding = GlobalVar.PercentValueToRealValue(RawP_mpp, _NominalPower);
+                    P_mpp_value = GlobalVar.get_value_with_right_digit_point(GlobalVar.Output_Type.Power, _NominalPower, (float)P_mpp_no_rounding);
 
                     //---------[Start]save pv measurement based on index ----------
                     en50530_sas_pv_record_data_array[i_pv_rec_index - 1].index = (uint)i_pv_rec_index;
@@ -682,7 +682,7 @@ namespace Battery_Simulator
                 byte[] sendByte = new byte[wPDUActualLength];
                 Array.Copy(createData, 0, sendByte, 0, wPDUActualLength);
                 byte[] recv = sendMOBUSCommand(sendByte);
-                if ((recv == null) || (recv[1] > 0x10))
+                if ((recv == null) || (recv[GlobalVar.MB_RET_Error_code_index] > 0x10))
                 {
                     System.Diagnostics.Debug.WriteLine("### Device ### device_write_single_coil() reply error! Modbus address = {0}", modbus_addr);
                     return false;
@@ -705,7 +705,7 @@ namespace Battery_Simulator
                 byte[] sendByte = new byte[wPDUActualLength];
                 Array.Copy(createData, 0, sendByte, 0, wPDUActualLength);
                 byte[] recv = sendMOBUSCommand(sendByte);
-                if ((recv == null) || (recv[1] > 0x10))
+                if ((recv == null) || (recv[GlobalVar.MB_RET_Error_code_index] > 0x10))
                 {
                     System.Diagnostics.Debug.WriteLine("### Device ### device_write_single_register() reply error! Modbus address = {0}", modbus_addr);
                     return false;
@@ -732,7 +732,7 @@ namespace Battery_Simulator
                 byte[] sendByte = new byte[wPDUActualLength];
                 Array.Copy(createData, 0, sendByte, 0, wPDUActualLength);
                 byte[] recv = sendMOBUSCommand(sendByte);
-                if ((recv == null) || (recv[1] > 0x10))
+                if ((recv == null) || (recv[GlobalVar.MB_RET_Error_code_index] > 0x10))
                 {
                     System.Diagnostics.Debug.WriteLine("### Device ### device_write_multiple_register_data_uint32() reply error! Modbus address = {0}", modbus_addr);
                     return false;

@@ -299,12 +299,9 @@ namespace Battery_Simulator
             return en50530_sas_dynamic_test_result_energy_array[row_index];
         }
 
-        /// <summary>
-        /// The parameter is named efficiency, but it is stored in the energy array.
-        /// </summary>
-        public void setEN50530SasDynamicTestResultEnergy(int row_index, float efficiency)
+        public void setEN50530SasDynamicTestResultEnergy(int row_index, float energy)
         {
-            en50530_sas_dynamic_test_result_energy_array[row_index] = efficiency;
+            en50530_sas_dynamic_test_result_energy_array[row_index] = energy;
         }
 
         public int getEN50530SasDynamicPvTech() { return en50530_sas_dynamic_pv_tech; }
@@ -550,7 +547,7 @@ namespace Battery_Simulator
             // A reply counts as failed when it is null or when its function byte is above 0x10. In
             // Modbus, an exception reply sets the high bit of the function code, so it reads as
             // 0x90 and is treated as a failure.
-            if (receiveByteArray == null || receiveByteArray[1] > 0x10)
+            if (receiveByteArray == null || receiveByteArray[GlobalVar.MB_RET_Error_code_index] > 0x10)
             {
                 Debug.WriteLine("### Device ### Write day trend reply error!");
                 // After the first failure, the same frame is resent up to 300 more times. Each
@@ -561,7 +558,7 @@ namespace Battery_Simulator
                     Thread.Sleep(10);
                     retryCount++;
                     receiveByteArray = sendMOBUSCommand(send_byte_array_clone);
-                    if (receiveByteArray == null || receiveByteArray[1] > 0x10)
+                    if (receiveByteArray == null || receiveByteArray[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### Write day trend retry count = {0}, data_index = {1}", retryCount, data_index);
                         Thread.Sleep(10);

@@ -137,14 +137,14 @@ namespace Battery_Simulator
                 // in volts. Register 500 is written with function code 6 (write single register),
                 // so it takes a single 16-bit value.
                 ushort u = GlobalVar.RealValueToPercentValue(device_battery_simu_voltage_from_dll, _NominalVoltage);
-                int len = GlobalVar.mDeviceInfo.createMOBUSCommand(0, 6, channel_or_address, u, MOBUS_frame);
+                int len = GlobalVar.mDeviceInfo.createMOBUSCommand(0, (int)GlobalVar.CtrlCode.WRITE_SINGLE_REGISTERS, channel_or_address, u, MOBUS_frame);
                 byte[] cmd_in_array = new byte[len];
                 Array.Copy(MOBUS_frame, 0, cmd_in_array, 0, len);
                 byte[] reply_in_array = GlobalVar.mDeviceInfo.sendMOBUSCommand(_index, cmd_in_array);
                 // A function code above 16 in byte 1 of the reply is treated as an error reply. A
                 // failed write is only logged; the simulation keeps running and retries with the
                 // next model voltage on the next tick.
-                if (null == reply_in_array || reply_in_array[1] > 16)
+                if (null == reply_in_array || reply_in_array[GlobalVar.MB_RET_Error_code_index] > 16)
                     Debug.WriteLine("### Device ### Battery simu set new voltage reply error!");
                 
                 bool status_output = true;
@@ -252,10 +252,10 @@ namespace Battery_Simulator
                 en50530_sas_status_running = false;
 
                 // if SAS testing, then stop MOD_ADDR_PV_START
-                ushort channel_or_address = 0;
+                ushort data = 0;
                 // Clears coil 12000 (PV start) by writing value 0. A failed write is only logged,
                 // and the stop continues.
-                bool ret_val = device_write_single_coil(channel_or_address, 12000);
+                bool ret_val = device_write_single_coil(data, 12000);
                 if (false == ret_val)
                 {
                     Debug.WriteLine("### Device ### Stop_SAS() MOD_ADDR_PV_START cmd error! device_index = {0}", _index);
@@ -480,8 +480,7 @@ namespace Battery_Simulator
                     data = 0xff << 8;
                 else
                     data = 0x00;
-                bool ret_val = device_write_single_coil(data, MOBUS_addr);
-                return ret_val;
+                return device_write_single_coil(data, MOBUS_addr);
             }
             catch
             {
@@ -838,7 +837,7 @@ namespace Battery_Simulator
                 HexValue = GlobalVar.ArabicNumStrToHexValue(GlobalVar.REMOTE_ON);
                 reply = sendMOBUSCommand(HexValue);
                 // This checks byteReceive, not the returned reply. The reply value is not read.
-                if (null == byteReceive || byteReceive[1] > 16)
+                if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 16)
                 {
                     Debug.WriteLine("### Device ### en50530_sas_load_new_handler(REMOTE_ON) reply error! device_index = {0}", _index);
                 }
@@ -849,7 +848,7 @@ namespace Battery_Simulator
                     HexValue = GlobalVar.ArabicNumStrToHexValue(GlobalVar.DC_OUTPUT_OFF);
                     reply = sendMOBUSCommand(HexValue);
                 }
-                if (null == byteReceive || byteReceive[1] > 16)
+                if (null == byteReceive || byteReceive[GlobalVar.MB_RET_Error_code_index] > 16)
                 {
                     Debug.WriteLine("### Device ### en50530_sas_load_new_handler(DC_OUTPUT_OFF) reply error! device_index = {0}", _index);
                 }
@@ -942,7 +941,7 @@ namespace Battery_Simulator
                 byte[] cmd_in_array = new byte[len];
                 Array.Copy(MOBUS_frame, 0, cmd_in_array, 0, len);
                 byte[] reply_in_array = sendMOBUSCommand(cmd_in_array);
-                if (null == reply_in_array || reply_in_array[1] > 16)
+                if (null == reply_in_array || reply_in_array[GlobalVar.MB_RET_Error_code_index] > 16)
                 {
                     Debug.WriteLine("### Device ### en50530_sas_device_monitor_handler() MOD_ADDR_PV_START CMD error! device_index = {0}", _index);
                 }
@@ -1010,7 +1009,7 @@ namespace Battery_Simulator
                     byte[] get_irrad_in_array = null, get_irrad_in_array_reply = null, get_irrad_in_array_res = null;
                     get_irrad_in_array = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_FG_PV_IRRADIATION);
                     get_irrad_in_array_reply = GlobalVar.mDeviceInfo.sendMOBUSCommand(_index,get_irrad_in_array);
-                    if(null == get_irrad_in_array_reply || get_irrad_in_array_reply[1] > 16)
+                    if(null == get_irrad_in_array_reply || get_irrad_in_array_reply[GlobalVar.MB_RET_Error_code_index] > 16)
                     {
                     }
                     else

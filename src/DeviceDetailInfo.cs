@@ -135,8 +135,6 @@ namespace Battery_Simulator
         /// </summary>
         private float get_ushort_to_float_value(byte[] bytereceive, double nominal)
         {
-            double percent;
-            float ret;
             ushort tmp;
 
             byte[] arr_tmp = {0,0};
@@ -151,10 +149,7 @@ namespace Battery_Simulator
 
             // The raw register is a fraction of the nominal, so a nominal of zero, read before the
             // nominal values are set, makes every result scale against zero.
-            percent = GlobalVar.PercentValueToRealValue(tmp, nominal);
-            ret = (float)percent; ;
-
-            return ret;
+            return (float)GlobalVar.PercentValueToRealValue(tmp, nominal);
         }
         /// <summary>
         /// Reads the 32-bit value in reply bytes 3 to 6, high byte first. The reply must be at
@@ -162,7 +157,6 @@ namespace Battery_Simulator
         /// </summary>
         private uint get_uint_value(byte[] bytereceive)
         {
-            uint ret;
             byte[] arr_tmp = { 0, 0, 0, 0 };
             arr_tmp[0] = bytereceive[3];
             arr_tmp[1] = bytereceive[4];
@@ -170,9 +164,7 @@ namespace Battery_Simulator
             arr_tmp[3] = bytereceive[6];
             
             Array.Reverse(arr_tmp);
-            ret = BitConverter.ToUInt32(arr_tmp, 0);
-
-            return ret;
+            return BitConverter.ToUInt32(arr_tmp, 0);
         }
         /// <summary>
         /// Rounds to the number of decimals that GlobalVar picks for this output type and nominal,
@@ -186,9 +178,7 @@ namespace Battery_Simulator
             try
             {
                 int Decimal_round = GlobalVar.get_decimal_point( enSel, flNom);
-                double temp = Math.Round(original, Decimal_round);
-
-                result = (float)temp;
+                result = (float)Math.Round(original, Decimal_round);
             }
             catch
             {
@@ -204,7 +194,7 @@ namespace Battery_Simulator
         /// </summary>
         public void refreshUdvStatus()
         {
-            Byte[] scpi_string = null;
+            Byte[] command = null;
             Byte[] bytereceive = null;
                         
             try
@@ -212,14 +202,14 @@ namespace Battery_Simulator
                 if (_IsDetectionSupport)
                 {
                     // UVD
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD);
+                    bytereceive = this.sendMOBUSCommand(command);
                     // The scaling needs _NominalVoltage to be loaded already. Rounding happens
                     // only after scaling, because the number of decimals depends on the nominal.
                     _UVD = get_ushort_to_float_value(bytereceive, _NominalVoltage);
                     _UVD = truncate_unnecessary_decimal(_UVD, GlobalVar.Output_Type.Voltage, _NominalVoltage);
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD_ADJ);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD_ADJ);
+                    bytereceive = this.sendMOBUSCommand(command);
                     _UVD_adjust = GlobalVar.get_ushort_value(bytereceive);
                 }
             }
@@ -234,38 +224,38 @@ namespace Battery_Simulator
         /// </summary>
         private void device_read_TCPIP(bool support_connection_speed)
         {
-            Byte[] scpi_string = null;
+            Byte[] command = null;
             Byte[] bytereceive;
 
             try
             {
                 {
                     // IP Address
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_IP_ADDRESS);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_IP_ADDRESS);
+                    bytereceive = this.sendMOBUSCommand(command);
                     _IPAddr = string.Format("{0}.{1}.{2}.{3}", bytereceive[3], bytereceive[4], bytereceive[5], bytereceive[6]);
 
                     // Port
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_PORT_NUMBER);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_PORT_NUMBER);
+                    bytereceive = this.sendMOBUSCommand(command);
                     // The port number comes high byte first: 0x13 then 0x88 give 0x1388 = 5000.
                     _Port = bytereceive[3];
                     _Port <<= 8;
                     _Port += bytereceive[4];
 
                     // Subnet Mask
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SUBNET_MASK);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SUBNET_MASK);
+                    bytereceive = this.sendMOBUSCommand(command);
                     _NetMask = string.Format("{0}.{1}.{2}.{3}\n", bytereceive[3], bytereceive[4], bytereceive[5], bytereceive[6]);
 
                     // Gateway
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_GATEWAY);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_GATEWAY);
+                    bytereceive = this.sendMOBUSCommand(command);
                     _Gateway = string.Format("{0}.{1}.{2}.{3}\n", bytereceive[3], bytereceive[4], bytereceive[5], bytereceive[6]);
 
                     // DHCP
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DHCP);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DHCP);
+                    bytereceive = this.sendMOBUSCommand(command);
                     // Only 255 counts as DHCP on; any other byte, including 1, means off.
                     if (bytereceive[3] == 255)
                         _DHCP = true;
@@ -273,28 +263,26 @@ namespace Battery_Simulator
                         _DHCP = false;
 
                     // DNS
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DNS_ADDRESS);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DNS_ADDRESS);
+                    bytereceive = this.sendMOBUSCommand(command);
                     _DNSAddr = string.Format("{0}.{1}.{2}.{3}\n", bytereceive[3], bytereceive[4], bytereceive[5], bytereceive[6]);
 
                     // Host Name
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_HOST_NAME);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_HOST_NAME);
+                    bytereceive = this.sendMOBUSCommand(command);
                     // The name runs from byte 3 up to the first zero byte. If the index returned
                     // is below 3, the length is negative, GetString throws, and the catch skips
                     // the rest of the reads, including the domain name.
                     int start_index = 3;
                     int end_index = GlobalVar.find_zero_byte_index(bytereceive);
-                    string host_name = Encoding.UTF8.GetString(bytereceive, start_index, end_index-start_index);
-                    _HostName = host_name;
+                    _HostName = Encoding.UTF8.GetString(bytereceive, start_index, end_index-start_index);
 
                     // Domain Name
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DOMAIN_NAME);
-                    bytereceive = this.sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DOMAIN_NAME);
+                    bytereceive = this.sendMOBUSCommand(command);
                     start_index = 3;
                     end_index = GlobalVar.find_zero_byte_index(bytereceive);
-                    string domain_name = Encoding.UTF8.GetString(bytereceive, start_index, end_index - start_index);
-                    _DomainName = domain_name;
+                    _DomainName = Encoding.UTF8.GetString(bytereceive, start_index, end_index - start_index);
 
                     // Only some interfaces report link speed, so the caller decides whether to
                     // ask. Without this check, an unsupported read could throw and cost nothing
@@ -302,15 +290,15 @@ namespace Battery_Simulator
                     if (support_connection_speed)
                     {
                         // TCP Connection Speed Port1                                    
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_TCP_CONNECTION_SPEED_PORT1);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_TCP_CONNECTION_SPEED_PORT1);
+                        bytereceive = sendMOBUSCommand(command);
                         // The speed is taken from byte 4 alone, the low byte of the register; byte
                         // 3 is ignored.
                         this.anyBus_connection_speed_port1 = bytereceive[4];
 
                         // TCP Connection Speed Port2                                    
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_TCP_CONNECTION_SPEED_PORT2);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_TCP_CONNECTION_SPEED_PORT2);
+                        bytereceive = sendMOBUSCommand(command);
                         this.anyBus_connection_speed_port2 = bytereceive[4];
                     }
                 }
@@ -327,27 +315,27 @@ namespace Battery_Simulator
         /// </summary>
         private void device_read_OXP()
         {
-            Byte[] scpi_string = null;
+            Byte[] command = null;
             Byte[] bytereceive;
 
             try
             {
                 {
                     // OVP
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OVP);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OVP);
+                    bytereceive = sendMOBUSCommand(command);
                     _OVP = get_ushort_to_float_value(bytereceive, _NominalVoltage);
                     _OVP = truncate_unnecessary_decimal(_OVP, GlobalVar.Output_Type.Voltage, _NominalVoltage);
 
                     // OCP
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCP);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCP);
+                    bytereceive = sendMOBUSCommand(command);
                     _OCP = get_ushort_to_float_value(bytereceive, _NominalCurrent);
                     _OCP = truncate_unnecessary_decimal(_OCP, GlobalVar.Output_Type.Current, _NominalCurrent);
 
                     // OPP
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPP);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPP);
+                    bytereceive = sendMOBUSCommand(command);
                     _OPP = get_ushort_to_float_value(bytereceive, _NominalPower);
                     _OPP = truncate_unnecessary_decimal(_OPP, GlobalVar.Output_Type.Power, _NominalPower);
 
@@ -356,14 +344,14 @@ namespace Battery_Simulator
                     if (_IsPsbNegativeSupport)
                     {
                         // OCP_sink
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCP_SINK);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCP_SINK);
+                        bytereceive = sendMOBUSCommand(command);
                         _OCP_sink = get_ushort_to_float_value(bytereceive, _NominalCurrent);
                         _OCP_sink = truncate_unnecessary_decimal(_OCP_sink, GlobalVar.Output_Type.Current, _NominalCurrent);
 
                         // OPP_sink
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPP_SINK);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPP_SINK);
+                        bytereceive = sendMOBUSCommand(command);
                         _OPP_sink = get_ushort_to_float_value(bytereceive, _NominalPower);
                         _OPP_sink = truncate_unnecessary_decimal(_OPP_sink, GlobalVar.Output_Type.Power, _NominalPower);
                     }                    
@@ -381,7 +369,7 @@ namespace Battery_Simulator
         /// </summary>
         private void device_read_limit()
         {
-            Byte[] scpi_string = null;
+            Byte[] command = null;
             Byte[] bytereceive = null;
 
             // Devices without limit support are never queried, so their limit fields keep whatever
@@ -392,12 +380,12 @@ namespace Battery_Simulator
             {
                 {
                     // U_MIN
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_U_MIN);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_U_MIN);
+                    bytereceive = sendMOBUSCommand(command);
                     // A reply whose second byte is above 0x10 is treated as an error reply and is
                     // not decoded.
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_limit(GET_U_MIN) reply error!");
                     }
@@ -408,10 +396,10 @@ namespace Battery_Simulator
                     }
 
                     // U_MAX
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_U_MAX);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_U_MAX);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_limit(GET_U_MAX) reply error!");
                     }
@@ -422,10 +410,10 @@ namespace Battery_Simulator
                     }
 
                     // I_MIN
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MIN);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MIN);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_limit(GET_I_MIN) reply error!");
                     }
@@ -436,10 +424,10 @@ namespace Battery_Simulator
                     }
 
                     // I_MAX
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MAX);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MAX);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_limit(GET_I_MAX) reply error!");
                     }
@@ -450,10 +438,10 @@ namespace Battery_Simulator
                     }
 
                     // P_MAX
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_P_MAX);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_P_MAX);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_limit(GET_P_MAX) reply error!");
                     }
@@ -469,10 +457,10 @@ namespace Battery_Simulator
                     if (_IsResistanceSupport)
                     {
                         // R_MAX
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_R_MAX);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_R_MAX);
+                        bytereceive = sendMOBUSCommand(command);
                         if (byteReceive == null ||
-                            byteReceive[1] > 0x10)
+                            byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### device_refresh_limit(GET_R_MAX) reply error!");
                         }
@@ -488,10 +476,10 @@ namespace Battery_Simulator
                     if (_IsPsbNegativeSupport)
                     {
                         // MinCurrentSink
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MIN_SINK);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MIN_SINK);
+                        bytereceive = sendMOBUSCommand(command);
                         if (byteReceive == null ||
-                            byteReceive[1] > 0x10)
+                            byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### device_refresh_limit(GET_LIMIT_I_MIN_SINK) reply error!");
                         }
@@ -502,10 +490,10 @@ namespace Battery_Simulator
                         }
 
                         // MaxCurrentSink
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MAX_SINK);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_I_MAX_SINK);
+                        bytereceive = sendMOBUSCommand(command);
                         if (byteReceive == null ||
-                            byteReceive[1] > 0x10)
+                            byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### device_refresh_limit(GET_LIMIT_I_MAX_SINK) reply error!");
                         }
@@ -516,10 +504,10 @@ namespace Battery_Simulator
                         }
 
                         // MaxPowerSink
-                        scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_P_MAX_SINK);
-                        bytereceive = sendMOBUSCommand(scpi_string);
+                        command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_P_MAX_SINK);
+                        bytereceive = sendMOBUSCommand(command);
                         if (byteReceive == null ||
-                            byteReceive[1] > 0x10)
+                            byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Device ### device_refresh_limit(GET_LIMIT_P_MAX_SINK) reply error!");
                         }
@@ -532,10 +520,10 @@ namespace Battery_Simulator
                         if (_IsResistanceSupport)
                         {
                             // MaxResistanceSink
-                            scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_R_MAX_SINK);
-                            bytereceive = sendMOBUSCommand(scpi_string);
+                            command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_LIMIT_R_MAX_SINK);
+                            bytereceive = sendMOBUSCommand(command);
                             if (byteReceive == null ||
-                                byteReceive[1] > 0x10)
+                                byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                             {
                                 Debug.WriteLine("### Device ### device_refresh_limit(GET_LIMIT_R_MAX_SINK) reply error!");
                             }
@@ -560,7 +548,7 @@ namespace Battery_Simulator
         /// </summary>
         private void device_read_detection()
         {
-            Byte[] scpi_string = null;
+            Byte[] command = null;
             Byte[] bytereceive = null;
 
             if (_IsDetectionSupport == false)
@@ -569,10 +557,10 @@ namespace Battery_Simulator
             try
             {
                 // UVD
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_UVD) reply error!");
                 }
@@ -583,10 +571,10 @@ namespace Battery_Simulator
                 }
 
                 // OVD
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OVD);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OVD);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_OVD) reply error!");
                 }
@@ -597,10 +585,10 @@ namespace Battery_Simulator
                 }
 
                 // UCD
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_UCD) reply error!");
                 }
@@ -611,10 +599,10 @@ namespace Battery_Simulator
                 }
 
                 // OCD
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_OCD) reply error!");
                 }
@@ -625,10 +613,10 @@ namespace Battery_Simulator
                 }
 
                 // OPD
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_OPD) reply error!");
                 }
@@ -639,10 +627,10 @@ namespace Battery_Simulator
                 }
 
                 // UVD_Adj
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD_ADJ);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UVD_ADJ);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_UVD_ADJ) reply error!");
                 }
@@ -650,10 +638,10 @@ namespace Battery_Simulator
                     _UVD_adjust = GlobalVar.get_ushort_value(bytereceive);
 
                 // OVD_Adj
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OVD_ADJ);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OVD_ADJ);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_OVD_ADJ) reply error!");
                 }
@@ -661,10 +649,10 @@ namespace Battery_Simulator
                     _OVD_adjust = GlobalVar.get_ushort_value(bytereceive);
 
                 // UCD_Adj
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD_ADJ);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD_ADJ);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_UCD_ADJ) reply error!");
                 }
@@ -680,10 +668,10 @@ namespace Battery_Simulator
                     }
                 }
                 // OCD_Adj
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD_ADJ);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD_ADJ);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_OCD_ADJ) reply error!");
                 }
@@ -697,10 +685,10 @@ namespace Battery_Simulator
                     }
                 }
                 // OPD_Adj
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD_ADJ);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD_ADJ);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_detection(GET_OPD_ADJ) reply error!");
                 }
@@ -719,10 +707,10 @@ namespace Battery_Simulator
                 if (_IsPsbNegativeSupport)
                 {
                     // UCD_Sink
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD_SINK);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD_SINK);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_detection(GET_UCD_SINK) reply error!");
                     }
@@ -733,10 +721,10 @@ namespace Battery_Simulator
                     }
 
                     // OCD_Sink
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD_SINK);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD_SINK);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_detection(GET_OCD_SINK) reply error!");
                     }
@@ -747,10 +735,10 @@ namespace Battery_Simulator
                     }
 
                     // OPD_Sink
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD_SINK);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD_SINK);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_detection(GET_OPD_SINK) reply error!");
                     }
@@ -761,10 +749,10 @@ namespace Battery_Simulator
                     }
 
                     // UCD_Adj_Sink
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD_ADJ_SINK);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_UCD_ADJ_SINK);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_detection(GET_UCD_ADJ_SINK) reply error!");
                     }
@@ -781,10 +769,10 @@ namespace Battery_Simulator
                     }
 
                     // OCD_Adj_Sink
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD_ADJ_SINK);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OCD_ADJ_SINK);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_detection(GET_OCD_ADJ_SINK) reply error!");
                     }
@@ -799,10 +787,10 @@ namespace Battery_Simulator
                     }
 
                     // OPD_Adj_Sink
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD_ADJ_SINK);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_OPD_ADJ_SINK);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### device_refresh_detection(GET_OPD_ADJ_SINK) reply error!");
                     }
@@ -829,7 +817,7 @@ namespace Battery_Simulator
         /// </summary>
         private void device_read_analog()
         {
-            Byte[] scpi_string = null;
+            Byte[] command = null;
             Byte[] bytereceive = null;
 
             if (_IsAnalogInterfaceSupport == false)
@@ -837,10 +825,10 @@ namespace Battery_Simulator
             try
             {
                 // VREF_ANALOG
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_VREF_ANALOG);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_VREF_ANALOG);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_analog(GET_VREF_ANALOG) reply error!");
                 }
@@ -848,10 +836,10 @@ namespace Battery_Simulator
                     _VrefAnalog = bytereceive[3] == 0 ? true : false;
                 
                 // AnalogRem
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_REM);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_REM);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_analog(GET_ANALOG_REM) reply error!");
                 }
@@ -859,10 +847,10 @@ namespace Battery_Simulator
                     _AnalogRem = bytereceive[3] == 0xff ? true : false;
 
                 // AnalogRemAct
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_REM_ACT);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_REM_ACT);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### device_refresh_analog(GET_ANALOG_REM_ACT) reply error!");
                 }
@@ -870,10 +858,10 @@ namespace Battery_Simulator
                     _AnalogRemAct = bytereceive[3] == 0xff ? true : false;
 
                 // AnalogPin 14
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_14);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_14);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### GET_ANALOG_PIN_14 error!");
                 }
@@ -881,10 +869,10 @@ namespace Battery_Simulator
                     _AnalogPin14 = GlobalVar.get_ushort_value(bytereceive);
 
                 // AnalogPin 6
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_6);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_6);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### GET_ANALOG_PIN_6 error!");
                 }
@@ -892,10 +880,10 @@ namespace Battery_Simulator
                     _AnalogPin6 = GlobalVar.get_ushort_value(bytereceive);
 
                 // AnalogPin 15
-                scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_15);
-                bytereceive = sendMOBUSCommand(scpi_string);
+                command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_15);
+                bytereceive = sendMOBUSCommand(command);
                 if (byteReceive == null ||
-                    byteReceive[1] > 0x10)
+                    byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Device ### GET_ANALOG_PIN_15 error!");
                 }
@@ -906,10 +894,10 @@ namespace Battery_Simulator
                 if (_IsPsbNegativeSupport)
                 {
                     // AnalogPin 9 10
-                    scpi_string = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_9_10);
-                    bytereceive = sendMOBUSCommand(scpi_string);
+                    command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANALOG_PIN_9_10);
+                    bytereceive = sendMOBUSCommand(command);
                     if (byteReceive == null ||
-                        byteReceive[1] > 0x10)
+                        byteReceive[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Device ### GET_ANALOG_PIN_9_10 reply error!");
                     }
