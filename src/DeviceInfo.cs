@@ -326,9 +326,7 @@ namespace Battery_Simulator
         {
             if (index >= mDeviceDetail.Count())
                 return "";
-            string response = "";
-            response = mDeviceDetail[index].sendSCPICommand(cmd);
-            return response;
+            return mDeviceDetail[index].sendSCPICommand(cmd);
         }
 
         public int getIndex(int index)
@@ -1159,11 +1157,11 @@ namespace Battery_Simulator
             return mDeviceDetail[index].getMaster_Slave_Bus_Bias();
         }
 
-        public void setMaster_Slave_Share_Bus(int index, bool master)
+        public void setMaster_Slave_Share_Bus(int index, bool share)
         {
             if (index >= mDeviceDetail.Count())
                 return;
-            mDeviceDetail[index].setMaster_Slave_Share_Bus(master);
+            mDeviceDetail[index].setMaster_Slave_Share_Bus(share);
         }
 
         public bool getMaster_Slave_Share_Bus(int index)
@@ -3295,9 +3293,7 @@ namespace Battery_Simulator
             b = GlobalVar.get_is_function_support((int)GlobalVar.e_Function_t.eFG_XY_TABLE_FUNCTION, classid);
             info.setIsXyTableFunctionGenSupport(b);
 
-            int i = 0;
-            i = GlobalVar.get_fg_minimum_time((int)GlobalVar.e_Function_t.eFG_MINIMUM_TIME, classid);
-            info.setMinimumTimeFunctionGen(i);
+            info.setMinimumTimeFunctionGen(GlobalVar.get_fg_minimum_time((int)GlobalVar.e_Function_t.eFG_MINIMUM_TIME, classid));
             
             //Ethernet
             b = GlobalVar.get_is_function_support((int)GlobalVar.e_Function_t.eETHERNET_FUNCTION, classid);
@@ -3323,8 +3319,7 @@ namespace Battery_Simulator
             b = GlobalVar.get_is_function_support((int)GlobalVar.e_Function_t.ePSB_NEGATIVE_FUNCTION, classid);
             info.setIsPsbNegativeSupport(b);
 
-            string version = GlobalVar.get_fg_ke_xy_version((int)GlobalVar.e_Function_t.eFG_KE_XY_VERSION, classid);
-            info.setKeXyVersionFunctionGen(version);
+            info.setKeXyVersionFunctionGen(GlobalVar.get_fg_ke_xy_version((int)GlobalVar.e_Function_t.eFG_KE_XY_VERSION, classid));
 
             b = GlobalVar.get_is_function_support((int)GlobalVar.e_Function_t.eDEVICE_10000, classid);
             info.setIsDevice10000Support(b);
@@ -3997,12 +3992,12 @@ namespace Battery_Simulator
             return mDeviceDetail[index].getEN50530SasDynamicTestResultEnergy(row_index);
         }
 
-        public void setEN50530SasDynamicTestResultEnergy(int index, int row_index, float efficiency)
+        public void setEN50530SasDynamicTestResultEnergy(int index, int row_index, float energy)
         {
             if (index >= mDeviceDetail.Count())
                 return;
 
-            mDeviceDetail[index].setEN50530SasDynamicTestResultEnergy(row_index, efficiency);
+            mDeviceDetail[index].setEN50530SasDynamicTestResultEnergy(row_index, energy);
         }
 
         public int getEN50530SasDynamicPvTech(int index)

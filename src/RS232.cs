@@ -193,7 +193,7 @@ namespace Battery_Simulator
                         if (recvCount <= 0)
                             return null;
                         recvPointer += recvCount;
-                        if (responseLen != 0 && (recvPointer >= responseLen || (recvPointer > 1 && response[1] > 0x10)))
+                        if (responseLen != 0 && (recvPointer >= responseLen || (recvPointer > 1 && response[GlobalVar.MB_RET_Error_code_index] > 0x10)))
                             break;
                         if (recvPointer >= response.Length)
                             break;

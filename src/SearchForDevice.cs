@@ -224,7 +224,7 @@ namespace Battery_Simulator
             string[] IP_Address_ID_Start = GlobalVar.SEARCH_START_IP.Split('.');                    //Ex: start ip ID : 172.16.11.10
             string[] IP_Address_ID_End = GlobalVar.SEARCH_END_IP.Split('.');                       //Ex: end ip ID : 172.16.11.200
             int tempClassId = 0;
-            int tmep_found_index = 0;
+            int device_count = 0;
             for (int ii = 0; ii < ping_ok_ip_list.Count; ii++)
             {
                 if (GlobalVar.search_form_closed_by_user)
@@ -272,13 +272,13 @@ namespace Battery_Simulator
                     {
                         Debug.WriteLine("### Search ### Socket connect success with " + ping_ok_ip_list[ii]);
 
-                        string buf_ = "";
-                        string buf3_ = "";
-                        string buf4_ = "";
-                        string buf5_ = "";
-                        string buf6_ = "";
-                        string buf7_ = "";
-                        string buf8_ = "";
+                        string user_text = "";
+                        string serial_number = "";
+                        string model_name = "";
+                        string fw_ver_hmi = "";
+                        string fw_ver_ke = "";
+                        string fw_ver_lt = "";
+                        string manufacturer = "";
 
                         //Read ClassID first                        
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DEVICE_CLASS);
@@ -370,7 +370,7 @@ namespace Battery_Simulator
 
                         // A function byte above 0x10 is a Modbus exception reply (the high bit is
                         // set), so the class falls back to 0.
-                        if (R_Buffer == null || R_Buffer[1] > 0x10)
+                        if (R_Buffer == null || R_Buffer[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Search ### LAN GET_DEVICE_CLASS error! Set ID to 0!");
                             tempClassId = 0;         //Default!
@@ -388,13 +388,12 @@ namespace Battery_Simulator
                         // bytes are taken, for example "V1.02"; anything else is shown as "V0.00".
                         if (R_Buffer[3] != 0x56)
                         {
-                            buf5_ = "V0.00";
+                            fw_ver_hmi = "V0.00";
                             Debug.WriteLine("### Search ### LAN Modbus HMI ver read error!");
                         }
                         else
                         {
-                            string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
-                            buf5_ = ASCII_VER;
+                            fw_ver_hmi = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
                         }
 
                         //Read 0x1100 SW ver for KE
@@ -405,13 +404,12 @@ namespace Battery_Simulator
 
                             if (R_Buffer[3] != 0x56)
                             {
-                                buf6_ = "V0.00";
+                                fw_ver_ke = "V0.00";
                                 Debug.WriteLine("### Search ### LAN Modbus KE ver read error!");
                             }
                             else
                             {
-                                string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
-                                buf6_ = ASCII_VER;
+                                fw_ver_ke = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
                             }
                         }
 
@@ -422,7 +420,7 @@ namespace Battery_Simulator
 
                         if (R_Buffer[3] != 0x56)
                         {
-                            buf7_ = "V0.00";
+                            fw_ver_lt = "V0.00";
                             Debug.WriteLine("### Search ### LAN Modbus LT ver read error!");
                         }
                         else
@@ -430,13 +428,11 @@ namespace Battery_Simulator
                             //On SPD3303C G6.04.01 has only 0561 on R_Buffer[9]. So need to check if it's zero.
                             if (R_Buffer[9] == 0)
                             {
-                                string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 6);
-                                buf7_ = ASCII_VER;
+                                fw_ver_lt = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 6);
                             }
                             else
                             {
-                                string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 7);
-                                buf7_ = ASCII_VER;
+                                fw_ver_lt = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 7);
                             }
                         }
 
@@ -450,32 +446,28 @@ namespace Battery_Simulator
                         // throws, which the outer catch turns into skipping this host.
                         int byte_start_offset = 3;
                         int check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        string ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        buf_ = ASCII_number;
+                        user_text = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
 
                         //Read Serial number
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SERIAL_NUM);
                         R_Buffer = socketClient_LAN.sendMOBUSCommand(R_MODBUS_DATA);
 
                         check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        buf3_ = ASCII_number;
+                        serial_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
 
                         //Read Device type name
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DEVICE_TYPE);
                         R_Buffer = socketClient_LAN.sendMOBUSCommand(R_MODBUS_DATA);
 
                         check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        buf4_ = ASCII_number;
+                        model_name = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
 
                         //Read Manufacture name
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MANUFACTURER);
                         R_Buffer = socketClient_LAN.sendMOBUSCommand(R_MODBUS_DATA);
 
                         check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        buf8_ = ASCII_number;
+                        manufacturer = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
 
 
                         // Only these three classes are checked for a display variant. When both
@@ -487,7 +479,7 @@ namespace Battery_Simulator
                             R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_HW_VER_HMI);
                             R_Buffer = socketClient_LAN.sendMOBUSCommand(R_MODBUS_DATA);
 
-                            if (R_Buffer == null || R_Buffer[1] > 0x10)
+                            if (R_Buffer == null || R_Buffer[GlobalVar.MB_RET_Error_code_index] > 0x10)
                             {
                                 Debug.WriteLine("### Search ### LAN Read GET_HW_VER_HMI error!");
                             }
@@ -504,13 +496,13 @@ namespace Battery_Simulator
                         // A device already known by the same serial and model, reached over
                         // another path, is not added twice. A host that was listed but disabled is
                         // still re-added.
-                        if (serial_already_exist(buf3_, buf4_) && in_list_already==false)
+                        if (serial_already_exist(serial_number, model_name) && in_list_already==false)
                         {
                             socketClient_LAN.Disconnect();
                             continue;
                         }
                         // Type 2 marks a network entry; the IP stands in the port/address field.
-                        tmep_found_index = GlobalVar.mDeviceInfo.addDevice(2, tempClassId, buf8_, buf4_, buf3_, buf5_, buf6_, buf7_, buf_, ping_ok_ip_list[ii], tmep_device_name);
+                        device_count = GlobalVar.mDeviceInfo.addDevice(2, tempClassId, manufacturer, model_name, serial_number, fw_ver_hmi, fw_ver_ke, fw_ver_lt, user_text, ping_ok_ip_list[ii], tmep_device_name);
                         // The new last entry is mapped to its own position so that
                         // serial_already_exist can look it up through getIndex.
                         GlobalVar.mDeviceInfo.setIndex(GlobalVar.mDeviceInfo.DeviceCount() - 1, GlobalVar.mDeviceInfo.DeviceCount() - 1);
@@ -524,7 +516,7 @@ namespace Battery_Simulator
                             // Bit 0 of the control word marks master-slave as enabled; both bits 0
                             // and 1 must be set before the parallel state is queried.
                             if (0x01 == (R_Buffer[4] & 0x01))
-                                GlobalVar.mDeviceInfo.setMaster_Slave_Enable(tmep_found_index - 1, true);
+                                GlobalVar.mDeviceInfo.setMaster_Slave_Enable(device_count - 1, true);
 
                             //check if support Master-Slave
                             if (0x03 == (R_Buffer[4] & 0x03))
@@ -681,7 +673,7 @@ namespace Battery_Simulator
                             R_Buffer = socketClient_LAN.sendMOBUSCommand(R_MODBUS_DATA);
                             // An absent or exception reply is stored as 0xFF, meaning no option
                             // card.
-                            if (R_Buffer == null || R_Buffer[1] > 0x10)
+                            if (R_Buffer == null || R_Buffer[GlobalVar.MB_RET_Error_code_index] > 0x10)
                             {
                                 Debug.WriteLine("### Search ### LAN Read error for AnyBus type!");
                                 ANY_TYPE = 0xFF;     //No anybus card!
@@ -769,7 +761,7 @@ namespace Battery_Simulator
             // Both arrays are sized to the number of ports. all_device_info is ordered like
             // COMPortList; a port with no matching WMI entry keeps a null slot.
             String[] all_device_info = new String[GlobalVar.COMPortList.Length];
-            String[] all_device_info_subtraction = new String[GlobalVar.COMPortList.Length];
+            String[] wmi_port_names = new String[GlobalVar.COMPortList.Length];
 
             //Get device info 
             try
@@ -784,7 +776,7 @@ namespace Battery_Simulator
                     {
                         // If WMI lists more devices than GetPortNames, the index runs past the
                         // array and the whole name table is abandoned in the catch.
-                        all_device_info_subtraction[ii] = device["Name"].ToString();
+                        wmi_port_names[ii] = device["Name"].ToString();
                         ii = ii + 1;
                     }
 
@@ -797,9 +789,9 @@ namespace Battery_Simulator
                             // The name is matched to a port by the "(COMn)" suffix. The brackets
                             // keep COM1 from matching COM10.
                             temp_COM = "(" + GlobalVar.COMPortList[j] + ")";
-                            if (all_device_info_subtraction[i].Contains(temp_COM))
+                            if (wmi_port_names[i].Contains(temp_COM))
                             {                                                                                                       
-                                all_device_info[j] = all_device_info_subtraction[i];
+                                all_device_info[j] = wmi_port_names[i];
                                 break;
                             }
                         }
@@ -941,19 +933,19 @@ namespace Battery_Simulator
                                 continue;
                             }
                         }
-                        String USB_buf, USB_buf3, USB_buf4, USB_buf5, USB_buf6, USB_buf7, USB_buf8;
+                        String USB_user_text, USB_serial_number, USB_model_name, USB_fw_ver_hmi, USB_fw_ver_ke, USB_fw_ver_lt, USB_manufacturer;
                         //Read ClassID first
-                        USB_buf = "";
-                        USB_buf3 = "";
-                        USB_buf4 = "";
-                        USB_buf5 = "";
-                        USB_buf6 = "";
-                        USB_buf7 = "";
-                        USB_buf8 = "";
+                        USB_user_text = "";
+                        USB_serial_number = "";
+                        USB_model_name = "";
+                        USB_fw_ver_hmi = "";
+                        USB_fw_ver_ke = "";
+                        USB_fw_ver_lt = "";
+                        USB_manufacturer = "";
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DEVICE_CLASS);
                         R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
 
-                        if (R_Buffer == null || R_Buffer[1] > 0x10)
+                        if (R_Buffer == null || R_Buffer[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Search ### USB GET_DEVICE_CLASS error! Set ID to 0!");
                             tempClassId = 0;         //Default!
@@ -971,14 +963,13 @@ namespace Battery_Simulator
                         R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
                         if (R_Buffer[3] != 0x56)
                         {
-                            USB_buf5 = "V0.00";
+                            USB_fw_ver_hmi = "V0.00";
                             Debug.WriteLine("### Search ### USB Modbus HMI ver read error 1!");
                             retry_enable = true;
                         }
                         else
                         {
-                            string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
-                            USB_buf5 = ASCII_VER;
+                            USB_fw_ver_hmi = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
                         }
 
                         //For some timing issue, maybe need to handle retry.
@@ -990,13 +981,12 @@ namespace Battery_Simulator
                             R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
                             if (R_Buffer[3] != 0x56)
                             {
-                                USB_buf5 = "V0.00";
+                                USB_fw_ver_hmi = "V0.00";
                                 Debug.WriteLine("### Search ### USB Modbus HMI ver read error 2!");
                             }
                             else
                             {
-                                string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
-                                USB_buf5 = ASCII_VER;
+                                USB_fw_ver_hmi = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
                             }
                         }
 
@@ -1008,14 +998,13 @@ namespace Battery_Simulator
                             R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
                             if (R_Buffer[3] != 0x56)
                             {
-                                USB_buf6 = "V0.00";
+                                USB_fw_ver_ke = "V0.00";
                                 Debug.WriteLine("### Search ### USB Modbus KE ver read error!");
                                 retry_enable = true;
                             }
                             else
                             {
-                                string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
-                                USB_buf6 = ASCII_VER;
+                                USB_fw_ver_ke = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
                             }
                             if (retry_enable)
                             {
@@ -1025,13 +1014,12 @@ namespace Battery_Simulator
                                 R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
                                 if (R_Buffer[3] != 0x56)
                                 {
-                                    USB_buf6 = "V0.00";
+                                    USB_fw_ver_ke = "V0.00";
                                     Debug.WriteLine("### Search ### USB Modbus KE ver read error!");
                                 }
                                 else
                                 {
-                                    string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
-                                    USB_buf6 = ASCII_VER;
+                                    USB_fw_ver_ke = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 5);
                                 }
                             }
                         }
@@ -1042,7 +1030,7 @@ namespace Battery_Simulator
                         R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
                         if (R_Buffer[3] != 0x56)
                         {
-                            USB_buf7 = "V0.00";
+                            USB_fw_ver_lt = "V0.00";
                             Debug.WriteLine("### Search ### USB Modbus LT ver read error!");
                             retry_enable = true;
                         }
@@ -1051,13 +1039,11 @@ namespace Battery_Simulator
                             //On SPD3303C G6.04.01 has only 0561 on R_Buffer[9]. So need to check if it's zero.
                             if (R_Buffer[9] == 0)
                             {
-                                string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 6);
-                                USB_buf7 = ASCII_VER;
+                                USB_fw_ver_lt = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 6);
                             }
                             else
                             {
-                                string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 7);
-                                USB_buf7 = ASCII_VER;
+                                USB_fw_ver_lt = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 7);
                             }
                         }
                         if (retry_enable)
@@ -1068,7 +1054,7 @@ namespace Battery_Simulator
                             R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
                             if (R_Buffer[3] != 0x56)
                             {
-                                USB_buf7 = "V0.00";
+                                USB_fw_ver_lt = "V0.00";
                                 Debug.WriteLine("### Search ### USB Modbus LT ver read error!");
                                 
                             }
@@ -1077,13 +1063,11 @@ namespace Battery_Simulator
                                 //On SPD3303C G6.04.01 has only 0561 on R_Buffer[9]. So need to check if it's zero.
                                 if (R_Buffer[9] == 0)
                                 {
-                                    string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 6);
-                                    USB_buf7 = ASCII_VER;
+                                    USB_fw_ver_lt = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 6);
                                 }
                                 else
                                 {
-                                    string ASCII_VER = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 7);
-                                    USB_buf7 = ASCII_VER;
+                                    USB_fw_ver_lt = System.Text.Encoding.UTF8.GetString(R_Buffer, 3, 7);
                                 }
                             }
 
@@ -1097,16 +1081,14 @@ namespace Battery_Simulator
 
                         int byte_start_offset = 3;
                         int check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        string ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        USB_buf = ASCII_number;
+                        USB_user_text = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
                         //Read Serial number
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SERIAL_NUM);
                         R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
 
 
                         check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        USB_buf3 = ASCII_number;
+                        USB_serial_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
 
                         //Read Device type name
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DEVICE_TYPE);
@@ -1114,8 +1096,7 @@ namespace Battery_Simulator
 
 
                         check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        USB_buf4 = ASCII_number;
+                        USB_model_name = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
 
                         //Read Manufacture name
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MANUFACTURER);
@@ -1123,8 +1104,7 @@ namespace Battery_Simulator
 
 
                         check_zero_index = GlobalVar.find_zero_byte_index(R_Buffer);
-                        ASCII_number = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
-                        USB_buf8 = ASCII_number;
+                        USB_manufacturer = System.Text.Encoding.UTF8.GetString(R_Buffer, byte_start_offset, check_zero_index - byte_start_offset);
 
 
 
@@ -1136,7 +1116,7 @@ namespace Battery_Simulator
                         R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_HW_VER_HMI);
                         R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
 
-                        if (R_Buffer == null || R_Buffer[1] > 0x10)
+                        if (R_Buffer == null || R_Buffer[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Search ### USB Read GET_HW_VER_HMI error!");
                         }
@@ -1153,10 +1133,10 @@ namespace Battery_Simulator
                         //At end of function, search found index from class ID
                         string tmep_device_name = get_device_name(tempClassId);
 
-                        int tmep_found_index = 0;
+                        int device_count = 0;
                         // Type 1 marks a serial entry. There is no serial-number check here, so a
                         // device reachable over both paths can appear twice.
-                        tmep_found_index = GlobalVar.mDeviceInfo.addDevice(1, tempClassId, USB_buf8, USB_buf4, USB_buf3, USB_buf5, USB_buf6, USB_buf7, USB_buf, GlobalVar.COMPortList[ii], tmep_device_name);
+                        device_count = GlobalVar.mDeviceInfo.addDevice(1, tempClassId, USB_manufacturer, USB_model_name, USB_serial_number, USB_fw_ver_hmi, USB_fw_ver_ke, USB_fw_ver_lt, USB_user_text, GlobalVar.COMPortList[ii], tmep_device_name);
 
                         //MAINFUNC: check master-slave
                         if (GlobalVar.get_is_function_support(GlobalVar.SDL3000FUN.MASTER_SLAVE, tempClassId))
@@ -1164,11 +1144,11 @@ namespace Battery_Simulator
                             //Check is this device support master-slave function
                             R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_CONTROL);
                             R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
-                            // The master-slave enable flag is written through tmep_found_index -
+                            // The master-slave enable flag is written through device_count -
                             // 1, while the later writes use DeviceCount() - 1.
                             if (0x01 == (R_Buffer[4] & 0x01))
                             {
-                                GlobalVar.mDeviceInfo.setMaster_Slave_Enable(tmep_found_index - 1, true);
+                                GlobalVar.mDeviceInfo.setMaster_Slave_Enable(device_count - 1, true);
                             }
                             //check if support Master-Slave
                             if (0x03 == (R_Buffer[4] & 0x03))
@@ -1311,7 +1291,7 @@ namespace Battery_Simulator
                             //check AnyBus card type!
                             R_MODBUS_DATA = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_TYPE);
                             R_Buffer = rs232.RS232sendMOBUSCommand(R_MODBUS_DATA);
-                            if (R_Buffer == null || R_Buffer[1] > 0x10)
+                            if (R_Buffer == null || R_Buffer[GlobalVar.MB_RET_Error_code_index] > 0x10)
                             {
                                 Debug.WriteLine("### Search ### USB Read error for AnyBus type!");
                                 ANY_TYPE = 0xFF;     //No anybus card!

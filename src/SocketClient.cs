@@ -16,7 +16,7 @@ namespace Battery_Simulator
 /// </summary>
 internal class SocketClient
 {
-    private SocketAsyncEventArgs e = new SocketAsyncEventArgs();
+    private SocketAsyncEventArgs connectArgs = new SocketAsyncEventArgs();
     private byte[] response = new byte[1024];
     private byte[] acknowledge = null;
     private string socket_ip="";
@@ -73,13 +73,13 @@ internal class SocketClient
         try
         {
             waittingConnectDone = false;
-            e.RemoteEndPoint = remoteEP;
-            e.UserToken = mSocket;
+            connectArgs.RemoteEndPoint = remoteEP;
+            connectArgs.UserToken = mSocket;
             // The handler is added on every call to the shared SocketAsyncEventArgs, so repeated
             // connects raise it more than once.
-            e.Completed += new EventHandler<SocketAsyncEventArgs>(e_Completed);
-            bool completeA = mSocket.ConnectAsync(e);
-            if (!completeA) e_Completed(mSocket, e);
+            connectArgs.Completed += new EventHandler<SocketAsyncEventArgs>(e_Completed);
+            bool pending = mSocket.ConnectAsync(connectArgs);
+            if (!pending) e_Completed(mSocket, connectArgs);
 
             if (timer_connection != null)
             {
@@ -190,8 +190,7 @@ internal class SocketClient
                 int resCount = mSocket.Receive(response);
                 byte[] ack = new byte[resCount];
                 for (int i = 0; i < resCount; i++) ack[i] = response[i];
-                string recv_str = GlobalVar.ASCII8ToString(ack);
-                return recv_str;
+                return GlobalVar.ASCII8ToString(ack);
             }
             catch (Exception ex)
             {
@@ -210,7 +209,7 @@ internal class SocketClient
     {
         int sendCount = 0;
         int recvPointer = 0;
-        bool boolFinishRx = true;
+        bool keepReceiving = true;
         int recvCount = 0;
         byte[] rxData = new byte[1024];
 
@@ -241,7 +240,7 @@ internal class SocketClient
             }
 
 
-            while (boolFinishRx)
+            while (keepReceiving)
             {
                 try
                 {
@@ -266,9 +265,9 @@ internal class SocketClient
                       
                         // Stops once the expected byte count has arrived, or early when the
                         // function byte is above 0x10, which marks a short error reply.
-                        if ((recvPointer == responseLen) || (rxData[1] > 0x10))
+                        if ((recvPointer == responseLen) || (rxData[GlobalVar.MB_RET_Error_code_index] > 0x10))
                         {
-                            boolFinishRx = false;
+                            keepReceiving = false;
                             acknowledge = new byte[recvPointer];
                             System.Array.Copy(rxData, 0, acknowledge, 0, recvPointer);
                         }
