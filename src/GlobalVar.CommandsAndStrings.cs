@@ -24,13 +24,13 @@ namespace Battery_Simulator
         /// <summary>
         /// The UI ceiling of 45 sits below the hard maximum of 50.
         /// </summary>
-        public static float temperature_max_ui = 45; //for temperature UI
+        public static float temperature_max_ui = BATTERY_SIMU_TEMP_MAX_UI_C; //for temperature UI
         public static float temperature_max = 50;
-        public static float temperature_min = -10;
+        public static float temperature_min = BATTERY_SIMU_TEMP_MIN_C;
         /// <summary>
         /// The default of 23 lies inside the range -10 to 50.
         /// </summary>
-        public static float temperature_default = 23;
+        public static float temperature_default = BATTERY_SIMU_TEMP_DEFAULT_C;
 
         //0: normal 1:save but not exit  2: not save and not exit
         public static int config_close_type = 0;

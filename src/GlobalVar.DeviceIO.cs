@@ -58,10 +58,10 @@ namespace Battery_Simulator
            byte[] buffer_send;
            buffer_send = new byte[buff_index];
            Array.Copy(buffer, 0, buffer_send, 0, buff_index);
-           byte[] aa = mDeviceInfo.sendMOBUSCommand(device_index, buffer_send);
+           byte[] reply = mDeviceInfo.sendMOBUSCommand(device_index, buffer_send);
            // A Modbus exception reply sets the top bit of the function code (0x90 for 0x10), so
            // any function byte above 0x10 counts as a failure.
-           if (aa == null || aa[1] > 0x10)
+           if (reply == null || reply[MB_RET_Error_code_index] > 0x10)
            {
                System.Diagnostics.Debug.WriteLine("### Global ### write_multiple_register_string() reply error! Modbus address = {0}", modbus_addr);
 
@@ -102,8 +102,8 @@ namespace Battery_Simulator
            byte[] buffer_send;
            buffer_send = new byte[buff_index];
            Array.Copy(buffer, 0, buffer_send, 0, buff_index);
-           byte[] aa = mDeviceInfo.sendMOBUSCommand(device_index, buffer_send);
-           if (aa == null || aa[1] > 0x10)
+           byte[] reply = mDeviceInfo.sendMOBUSCommand(device_index, buffer_send);
+           if (reply == null || reply[MB_RET_Error_code_index] > 0x10)
            {
                System.Diagnostics.Debug.WriteLine("### Global ### write_multiple_register_array() reply error! Modbus address = {0}", modbus_addr);
 
@@ -194,8 +194,8 @@ namespace Battery_Simulator
            // been sent.
            seq_log_error_message_is_show = true;
            MessageBox.Show(str_1 + str_2);
-           byte[] aa = mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.REMOTE_ON);
-           aa = mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.ACK_ALARM);
+           mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.REMOTE_ON);
+           mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.ACK_ALARM);
            seq_log_error_message_is_show = false;
        }
 
@@ -229,7 +229,7 @@ namespace Battery_Simulator
        /// sink current, 3 = source power, 4 = sink power. Devices without limit support skip every
        /// check.
        /// </summary>
-       public static void check_limit_for_new_enter_value(int type, float new_value, int device_index, bool psb_negative_support)       // type: 0: V, 1: A, 3: W
+       public static void check_limit_for_new_enter_value(int type, float new_value, int device_index, bool psb_negative_support)
        {
            bool isSupport = mDeviceInfo.getIsLimitSupport(device_index);
            if (!isSupport)
@@ -257,7 +257,7 @@ namespace Battery_Simulator
 
            switch (type)
            {
-               case 0:
+               case PSB_PROTECTION_SET_U:
                    // The minimum and maximum checks are independent, so if u_min is above u_max
                    // one value can raise both messages.
                    if (u_min > new_value)
@@ -269,7 +269,7 @@ namespace Battery_Simulator
                        show_message_for_input_error_against_limit(language_general_v, u_max.ToString(), language_general_limit_maximum, language_general_error_greater_limit_max);
                    }
                    break;
-               case 1:
+               case PSB_PROTECTION_SET_I:
                    if (i_min > new_value)
                    {
                        show_message_for_input_error_against_limit("A", i_min.ToString(), language_general_limit_minimum, language_general_error_smaller_limit_min);
@@ -280,13 +280,13 @@ namespace Battery_Simulator
                    }
                    break; 
                // Power types have only an upper bound; no minimum power is checked.
-               case 3:
+               case PSB_PROTECTION_SET_P:
                    if (p_max < new_value)
                    {
                        show_message_for_input_error_against_limit(language_general_w, p_max.ToString(), language_general_limit_maximum, language_general_error_greater_limit_max);
                    }
                    break;
-               case 2:
+               case PSB_PROTECTION_SET_I_SINK:
                    if (i_min_sink > new_value)
                    {
                        show_message_for_input_error_against_limit("A", i_min_sink.ToString(), language_general_limit_minimum, language_general_error_smaller_limit_min);
@@ -296,7 +296,7 @@ namespace Battery_Simulator
                        show_message_for_input_error_against_limit("A", i_max_sink.ToString(), language_general_limit_maximum, language_general_error_greater_limit_max);
                    }
                    break;
-               case 4:
+               case PSB_PROTECTION_SET_P_SINK:
                    if (p_max_sink < new_value)
                    {
                        show_message_for_input_error_against_limit(language_general_w, p_max_sink.ToString(), language_general_limit_maximum, language_general_error_greater_limit_max);
@@ -377,11 +377,6 @@ namespace Battery_Simulator
            if (4 == index)
                tmp_i = time4;
 
-           double tmp_time_s = tmp_i;
-           float tmp_time_s_f = Convert.ToSingle(tmp_time_s);
-
-           float tmp_time_f = Convert.ToSingle(tmp_i);
-
            double max_time = 6000000;
            // The zero check applies only to the indexed time. The other three can be 0 and still
            // count toward the sum.
@@ -390,7 +385,7 @@ namespace Battery_Simulator
                MessageBox.Show(language_fg_enter_non0_time);
                return false;
            }
-           else if (tmp_time_s > max_time)
+           else if (tmp_i > max_time)
            {
                MessageBox.Show("Time is greater than maximum!");
                return false;
@@ -422,8 +417,8 @@ namespace Battery_Simulator
            // ISO-8859-1 maps every byte 0 to 255 to the character with the same code. Each byte
            // becomes one char, with no replacement and no multi-byte decoding, so the bytes
            // round-trip.
-           Encoding win1252 = Encoding.GetEncoding("iso-8859-1");
-           return win1252.GetString(ASCIIData);
+           Encoding latin1 = Encoding.GetEncoding("iso-8859-1");
+           return latin1.GetString(ASCIIData);
        }
 
        /// <summary>
@@ -771,10 +766,10 @@ namespace Battery_Simulator
                // Actual power is negated in sink mode, the same way as current.
                if (stateOfOperationMode_sink)   // show actual value as minus value, when superimposed sink ! 2018.01.12
                {
-                   float tmp_sink_Uact = mDeviceInfo.getActualPower(device_index) * (-1);
+                   float tmp_sink_Pact = mDeviceInfo.getActualPower(device_index) * (-1);
                    str = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power,
                                                                                 nominalPower,
-                                                                                tmp_sink_Uact);
+                                                                                tmp_sink_Pact);
                }
                else
                {

@@ -693,15 +693,15 @@ namespace Battery_Simulator
             return time_in_ms;
         }
         /// <summary>
-        /// Despite the variable name, the result is in minutes. Example: 2 h 15 min gives 135.
+        /// Example: 2 h 15 min gives 135.
         /// </summary>
         public static int calculate_time_in_minute(int hour, int min)
         {
-            int time_in_ms = 0;
-            time_in_ms = hour * 60;
-            time_in_ms += min;
+            int time_in_minute = 0;
+            time_in_minute = hour * 60;
+            time_in_minute += min;
 
-            return time_in_ms;
+            return time_in_minute;
         }
         /// <summary>
         /// Example: 1,2,3 gives 60000+2000+3 = 62003.
@@ -804,7 +804,7 @@ namespace Battery_Simulator
         /// </summary>
         public static string convert_ascii_hex_to_string(string input)
         {
-            string input_string = "";
+            string output_string = "";
             if (null == input || "" == input)
                 return "";
 
@@ -822,7 +822,7 @@ namespace Battery_Simulator
                     if (n < 32 || n >= 127)
                         n = 46;
                     string tempStr = char.ConvertFromUtf32(n);
-                    input_string = input_string + tempStr;
+                    output_string = output_string + tempStr;
                 }
             }
             catch
@@ -830,7 +830,7 @@ namespace Battery_Simulator
                 Debug.WriteLine("### Global ### convert_ascii_hex_to_string() exception!");
             }
 
-            return input_string;
+            return output_string;
         }
         /// <summary>
         /// Finds which local Ethernet adapter would route to remote_ip_address. A UDP "connect"
@@ -1043,9 +1043,9 @@ namespace Battery_Simulator
 
             // Takes the last 4 characters to look for "_NNN". On a name that is empty,
             // Substring(0,1) throws, because the exception is not caught.
-            String paras = fwm_file_name.Substring(Math.Max(0, fwm_file_name.Length - 4));
-            String first_char_is_underscore = paras.Substring(0, 1);
-            if ("_" == first_char_is_underscore)
+            String last_four_chars = fwm_file_name.Substring(Math.Max(0, fwm_file_name.Length - 4));
+            String first_char = last_four_chars.Substring(0, 1);
+            if ("_" == first_char)
             {
                 String serial_string = fwm_file_name.Substring(Math.Max(0, fwm_file_name.Length - 3));
                 int serial = 1;
@@ -1121,8 +1121,7 @@ namespace Battery_Simulator
             u[0] = bytereceive[3];
             u[1] = bytereceive[4];
             Array.Reverse(u);
-            ushort eeee = System.BitConverter.ToUInt16(u, 0);
-            return eeee;
+            return System.BitConverter.ToUInt16(u, 0);
         }
         /// <summary>
         /// Same layout as get_ushort_value, read as signed. Example: bytes 3,4 = 0xFF,0xFE give -2.
@@ -1133,8 +1132,7 @@ namespace Battery_Simulator
             u[0] = bytereceive[3];
             u[1] = bytereceive[4];
             Array.Reverse(u);
-            short eeee = System.BitConverter.ToInt16(u, 0);
-            return eeee;
+            return System.BitConverter.ToInt16(u, 0);
         }
         public static UInt32 convert_address_string_to_uint32(string address)
         {
@@ -1209,8 +1207,7 @@ namespace Battery_Simulator
             u[2] = bytereceive[5];
             u[3] = bytereceive[6];
             Array.Reverse(u);
-            UInt32 eeee = System.BitConverter.ToUInt32(u, 0);
-            return eeee;
+            return System.BitConverter.ToUInt32(u, 0);
         }
         public static void set_arbitrary_para(FgArbitraryGraphPara arbitrary_para, double startAmp, double endAmp, double startFreq, double endFreq, double startOff, double endOff,
             double phase, double time, double seq_u, double seq_i, double seq_p)
@@ -1248,7 +1245,7 @@ namespace Battery_Simulator
         {
    
             byte[] tmpbuf = new byte[1024];
-            int tmplen = mDeviceInfo.createMOBUSCommand(0, 5, modbus_addr, data16, tmpbuf);
+            int tmplen = mDeviceInfo.createMOBUSCommand(0, (int)CtrlCode.WRITE_SINGLE_COIL, modbus_addr, data16, tmpbuf);
 
             // Copies only the built bytes, because the sender is given the whole array and would
             // otherwise send the unused tail of the 1024-byte buffer.
@@ -1257,7 +1254,7 @@ namespace Battery_Simulator
 
             byte[] inputbuf = mDeviceInfo.sendMOBUSCommand(device_index, cmdbuf);
 
-            if ((null == inputbuf) || inputbuf[1] > 16)
+            if ((null == inputbuf) || inputbuf[MB_RET_Error_code_index] > 16)
             {
                 Debug.WriteLine("### Global ### write_single_coil() reply error! Modbus address = {0}", modbus_addr);
                 return false;
@@ -1274,14 +1271,14 @@ namespace Battery_Simulator
         {
 
             byte[] tmpbuf = new byte[1024];
-            int tmplen = mDeviceInfo.createMOBUSCommand(0, 6, modbus_addr, data16, tmpbuf);
+            int tmplen = mDeviceInfo.createMOBUSCommand(0, (int)CtrlCode.WRITE_SINGLE_REGISTERS, modbus_addr, data16, tmpbuf);
 
             byte[] cmdbuf = new byte[tmplen];
             System.Array.Copy(tmpbuf, 0, cmdbuf, 0, tmplen);
 
             byte[] inputbuf = mDeviceInfo.sendMOBUSCommand(device_index, cmdbuf);
 
-            if ((null == inputbuf) || inputbuf[1] > 16)
+            if ((null == inputbuf) || inputbuf[MB_RET_Error_code_index] > 16)
             {
                 Debug.WriteLine("### Global ### write_single_register() reply error! Modbus address = {0}", modbus_addr);
                 return false;
@@ -1297,14 +1294,14 @@ namespace Battery_Simulator
         public static bool write_multiple_register_data_uint32(int device_index, UInt32 data32, ushort modbus_addr)
         {
             byte[] tmpbuf = new byte[1024];
-            int tmplen = mDeviceInfo.createMOBUSCommand_0x10(0, 16, modbus_addr, 4, 2, data32, tmpbuf);
+            int tmplen = mDeviceInfo.createMOBUSCommand_0x10(0, (int)CtrlCode.WRITE_MULTIPLE_REGISTERS, modbus_addr, 4, 2, data32, tmpbuf);
 
             byte[] cmdbuf = new byte[tmplen];
             System.Array.Copy(tmpbuf, 0, cmdbuf, 0, tmplen);
 
             byte[] inputbuf = mDeviceInfo.sendMOBUSCommand(device_index, cmdbuf);
 
-            if ((null == inputbuf) || inputbuf[1] > 16)
+            if ((null == inputbuf) || inputbuf[MB_RET_Error_code_index] > 16)
             {
                 Debug.WriteLine("### Global ### write_multiple_register_data_uint32() reply error! Modbus address = {0}", modbus_addr);
                 return false;

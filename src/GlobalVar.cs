@@ -146,7 +146,7 @@ namespace Battery_Simulator
                 {
                     // Negative real values are not checked here, so the cast to ushort receives a
                     // negative double.
-                    ushort conv_real = (ushort)(aRealValue * 52428 / (double)aNominalDeviceValue + 0.5);
+                    ushort conv_real = (ushort)(aRealValue * 52428 / aNominalDeviceValue + 0.5);
                     return conv_real;
                 }
             }
@@ -158,7 +158,7 @@ namespace Battery_Simulator
         /// </summary>
         public static ushort RealValueToUint16_FG_PV_E(double aRealValue)
         {
-            double maximum_irradiance = 1500;
+            double maximum_irradiance = EN_50530_E_MAX;
             if (aRealValue > maximum_irradiance)
                 return 52428;
             else
@@ -176,7 +176,7 @@ namespace Battery_Simulator
         {
             //Temperature
             double maximum_temp = 80;//°C
-            double minimum_temp = -40;//°C
+            double minimum_temp = EN_50530_T_LOW;//°C
             if (aRealValue > maximum_temp)
                 return 52428;
             else if (aRealValue < minimum_temp)
@@ -197,14 +197,13 @@ namespace Battery_Simulator
         /// </summary>
         public static float Uint16ToFloat_FG_PV_E(ushort Value)
         {
-            float MAX_E = EN_50530_E_MAX;
-            float xyz = 0;
+            float irradiance = 0;
             if (Value >= 52428)
-                return MAX_E;
+                return EN_50530_E_MAX;
             else
             {
-                xyz = MAX_E * Value / EN_50530_RAMP_TIME_MAX;
-                return xyz;
+                irradiance = EN_50530_E_MAX * Value / EN_50530_RAMP_TIME_MAX;
+                return irradiance;
             }
         }
 
@@ -216,15 +215,15 @@ namespace Battery_Simulator
         {
             float MAX_T = 80;
             float Minimum_T = EN_50530_T_LOW;
-            float xyz = 0;
+            float temperature = 0;
             float abs_t = 120;
             if (Value >= 52428)
                 return MAX_T;
             else
             {
-                xyz = abs_t * Value / EN_50530_RAMP_TIME_MAX;
-                xyz = xyz + Minimum_T;
-                return xyz;
+                temperature = abs_t * Value / EN_50530_RAMP_TIME_MAX;
+                temperature = temperature + Minimum_T;
+                return temperature;
             }
         }
 
@@ -371,16 +370,16 @@ namespace Battery_Simulator
         {
             // The separator swap runs before TryParse, which then uses the current culture.
             bool is_it_german_format = is_it_german_decimal();
-            string replace_char, be_replaced_char;
+            string old_char, new_char;
             if (is_it_german_format)
             {
-                replace_char = ".";
-                be_replaced_char = ",";
+                old_char = ".";
+                new_char = ",";
             }
             else
             {
-                replace_char = ",";
-                be_replaced_char = ".";
+                old_char = ",";
+                new_char = ".";
             }
             string support_info_str = "";
             int minimum_time = 0;
@@ -395,7 +394,7 @@ namespace Battery_Simulator
                         string[] device_support_info_str = support_info_str.Split(':');
                         string output_string = "";
                         string raw_string = device_support_info_str[support_index];
-                        output_string = raw_string.Replace(replace_char, be_replaced_char); ;
+                        output_string = raw_string.Replace(old_char, new_char);
 
                         if (!Int32.TryParse(output_string, out minimum_time))
                         {
@@ -1337,19 +1336,19 @@ namespace Battery_Simulator
             int temp_mode = 0;
             int status_first = 0;
             int status_last = 0;
-            byte[] temp_tx_byte = null;
+            byte[] reply = null;
             byte[] temp_rx_byte = new byte[10];
             byte[] status_temp_rx_byte = new byte[4];
             try
             {
-                temp_tx_byte = mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.GET_STATUS_ACTUAL);
+                reply = mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.GET_STATUS_ACTUAL);
                 status_first = 10;
                 temp_mode = 5;
                 status_last = status_first + temp_mode;
                 // Copies the 10 data bytes that follow the 3-byte Modbus header. The reply must
                 // therefore have at least 13 bytes.
                 for (int i = 0; i < status_first; ++i)
-                    temp_rx_byte[i] = temp_tx_byte[3 + i];
+                    temp_rx_byte[i] = reply[3 + i];
                 for (int i = 0; i < 4; ++i)
                     status_temp_rx_byte[i] = temp_rx_byte[i];
                 // After the first four data bytes are reversed, index 0 holds the last of them.
