@@ -16,8 +16,7 @@ namespace Battery_Simulator
             // Looks up the localized table by its full manifest name, so renaming the namespace or
             // the MessageStrings resource file breaks every lookup here.
             ResourceManager rm = new ResourceManager("Battery_Simulator.MessageStrings", typeof(About).Assembly);
-            String str = rm.GetString("StringGeneralAbout");
-            this.Text = "DRASANEX Battery Simulator - " + str;
+            this.Text = "DRASANEX Battery Simulator - " + rm.GetString("StringGeneralAbout");
 
             // These GlobalVar fields are overwritten each time the window loads, so other code
             // reading them sees the current UI culture's text.

@@ -77,8 +77,7 @@ namespace Battery_Simulator
                 iniRW_bs = new INIHelper(GlobalVar.USER_PUBLIC_DOC + "\\device_info\\cmd.ini");
 
                 String filename = GlobalVar.USER_PUBLIC_DOC + "\\device_info\\cmd.ini";
-                Boolean ini_file_exist = System.IO.File.Exists(filename);
-                if (ini_file_exist)
+                if (System.IO.File.Exists(filename))
                 {
                     String socketAddress = iniRW_bs.Read("SETUP", "IP_ADDRESS");
 
@@ -91,8 +90,7 @@ namespace Battery_Simulator
                     textBox_ip_from_3.Text = sArray[2];
                     textBox_ip_from_4.Text = sArray[3];
 
-                    String port_number = iniRW_bs.Read("SETUP", "PORT_NUMBER");
-                    textBox_port.Text = port_number;
+                    textBox_port.Text = iniRW_bs.Read("SETUP", "PORT_NUMBER");
 
                     // Only "1" selects Celsius; a missing key or any other value selects
                     // Fahrenheit.
@@ -117,16 +115,16 @@ namespace Battery_Simulator
                     // The language codes are 0 English, 1 Chinese, 2 German and 3 Russian, and
                     // they must match the switch in Configuration_FormClosing. An unknown code
                     // falls back to English with no box checked.
-                    case 0:
+                    case (int)GlobalVar.LanguageType.English:
                         checkBox_english.Checked = true;
                         break;
-                    case 1:
+                    case (int)GlobalVar.LanguageType.Chinese:
                         checkBox_chinese.Checked = true;
                         break;
-                    case 2:
+                    case (int)GlobalVar.LanguageType.German:
                         checkBox_german.Checked = true;
                         break;
-                    case 3:
+                    case (int)GlobalVar.LanguageType.Russian:
                         checkBox_russia.Checked = true;
                         break;
                     default:
@@ -139,10 +137,9 @@ namespace Battery_Simulator
 
                 // Title
                 ResourceManager rm = new ResourceManager("Battery_Simulator.MessageStrings", Assembly.GetExecutingAssembly());
-                String get_string = rm.GetString("StringGeneralConfig");
-                this.Text = "DRASANEX Battery Simulator - " + get_string;
+                this.Text = "DRASANEX Battery Simulator - " + rm.GetString("StringGeneralConfig");
                 // The close type is reset on every load, so closing without connecting reports 0.
-                GlobalVar.config_close_type = 0;
+                GlobalVar.config_close_type = (int)GlobalVar.ConfigCloseType.Cancel;
             }
             catch
             {
@@ -256,16 +253,16 @@ namespace Battery_Simulator
 
                     switch (GlobalVar.enumLanguage)
                     {
-                        case 0:
+                        case (int)GlobalVar.LanguageType.English:
                             CultureManager.ApplicationUICulture = new CultureInfo("En");
                             break;
-                        case 1:
+                        case (int)GlobalVar.LanguageType.Chinese:
                             CultureManager.ApplicationUICulture = new CultureInfo("zh-Hans");
                             break;
-                        case 2:
+                        case (int)GlobalVar.LanguageType.German:
                             CultureManager.ApplicationUICulture = new CultureInfo("De");
                             break;
-                        case 3:
+                        case (int)GlobalVar.LanguageType.Russian:
                             CultureManager.ApplicationUICulture = new CultureInfo("Ru");
                             break;
                         default:
@@ -387,28 +384,28 @@ namespace Battery_Simulator
         {
             uncheck_all_language();
             checkBox_german.Checked = true;
-            GlobalVar.enumLanguage = 2;
+            GlobalVar.enumLanguage = (int)GlobalVar.LanguageType.German;
         }
 
         private void checkBox_english_Click(object sender, EventArgs e)
         {
             uncheck_all_language();
             checkBox_english.Checked = true;
-            GlobalVar.enumLanguage = 0;
+            GlobalVar.enumLanguage = (int)GlobalVar.LanguageType.English;
         }
 
         private void checkBox_russia_Click(object sender, EventArgs e)
         {
             uncheck_all_language();
             checkBox_russia.Checked = true;
-            GlobalVar.enumLanguage = 3;
+            GlobalVar.enumLanguage = (int)GlobalVar.LanguageType.Russian;
         }
 
         private void checkBox_chinese_Click(object sender, EventArgs e)
         {
             uncheck_all_language();
             checkBox_chinese.Checked = true;
-            GlobalVar.enumLanguage = 1;
+            GlobalVar.enumLanguage = (int)GlobalVar.LanguageType.Chinese;
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -469,7 +466,7 @@ namespace Battery_Simulator
             return true;
         }
 
-        private Boolean configuration_check_timer_intrérval(int timer_interval)
+        private Boolean configuration_check_timer_interval(int timer_interval)
         {
             return true;
         }
@@ -532,8 +529,7 @@ namespace Battery_Simulator
                 {
                     if (this_device_info.Contains(GlobalVar.Support_Device_Name[i]))
                     {
-                        String str_tmp = "### Config ### It's our device : " + this_device_info;
-                        Debug.WriteLine(str_tmp);
+                        Debug.WriteLine("### Config ### It's our device : " + this_device_info);
                         return GlobalVar.Support_Device_Name[i];
                     }
                 }
@@ -581,8 +577,8 @@ namespace Battery_Simulator
         {
             Byte[] command = null;
             Byte[] DataOutput = null;
-            Byte[] RegisterVoltageArray = null;
-            Single RegisterVoltage = 0.00f;
+            Byte[] RegisterArray = null;
+            Single RegisterValue = 0.00f;
             RS232 rs232 = new RS232();
 
             try
@@ -636,7 +632,7 @@ namespace Battery_Simulator
                 // A function byte above 0x10 at position 1 is treated as an error reply. The class
                 // then falls back to 0, which the support check below rejects unless test mode is
                 // on.
-                if (DataOutput == null || DataOutput[1] > 0x10)
+                if (DataOutput == null || DataOutput[GlobalVar.MB_RET_Error_code_index] > 0x10)
                 {
                     Debug.WriteLine("### Config ### USB GET_DEVICE_CLASS error! Set ID to 0!");
                     tmpDevClass = 0;
@@ -658,8 +654,7 @@ namespace Battery_Simulator
                     }
                 }
 
-                String tempStr;
-                bool rpa_err_flag = false;
+                bool ver_read_failed = false;
                 //device fw ver kh
                 command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_FW_VER_HMI);
                 DataOutput = rs232.RS232sendMOBUSCommand(command);
@@ -669,17 +664,16 @@ namespace Battery_Simulator
                 {
                     device_fw_ver_kh = "V0.00";
                     Debug.WriteLine("### Config ### USB Modbus HMI ver read error 1!");
-                    rpa_err_flag = true;
+                    ver_read_failed = true;
                 }
                 else
                 {
-                    tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
-                    device_fw_ver_kh = tempStr;
+                    device_fw_ver_kh = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
                 }
 
                 // A failed HMI version read is retried once after a 1000 ms wait that keeps
                 // pumping UI events. If the retry fails too, the version stays "V0.00".
-                if (rpa_err_flag)
+                if (ver_read_failed)
                 {
                     Debug.WriteLine("### Config ### USB Modbus Read HMI ver again!");
                     GlobalVar.sleep_with_doevent(1000, 50);
@@ -692,8 +686,7 @@ namespace Battery_Simulator
                     }
                     else
                     {
-                        tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
-                        device_fw_ver_kh = tempStr;
+                        device_fw_ver_kh = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
                     }
                 }
 
@@ -701,7 +694,7 @@ namespace Battery_Simulator
                 // string rather than "V0.00".
                 if (41 != tmpDevClass) //PSIPV not support this item!
                 {
-                    rpa_err_flag = false;
+                    ver_read_failed = false;
                     //device fw ver ke
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_FW_VER_KE);
                     DataOutput = rs232.RS232sendMOBUSCommand(command);
@@ -709,15 +702,14 @@ namespace Battery_Simulator
                     {
                         device_fw_ver_ke = "V0.00";
                         Debug.WriteLine("### Config ### USB Modbus KE ver read error!");
-                        rpa_err_flag = true;
+                        ver_read_failed = true;
                     }
                     else
                     {
-                        tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
-                        device_fw_ver_ke = tempStr;
+                        device_fw_ver_ke = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
                     }
                     
-                    if (rpa_err_flag)
+                    if (ver_read_failed)
                     {
                         Debug.WriteLine("### Config ### USB Modbus Read HMI ver again!");
                         GlobalVar.sleep_with_doevent(1000, 50);
@@ -730,21 +722,20 @@ namespace Battery_Simulator
                         }
                         else
                         {
-                            tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
-                            device_fw_ver_ke = tempStr;
+                            device_fw_ver_ke = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
                         }
                     }
                 }
 
                 //device fw ver lt
-                rpa_err_flag = false;
+                ver_read_failed = false;
                 command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_FW_VER_LT);
                 DataOutput = rs232.RS232sendMOBUSCommand(command);
                 if (!(DataOutput[3] == 0x56))
                 {
                     device_fw_ver_lt = "V0.00";
                     Debug.WriteLine("### Config ### USB Modbus LT ver read error!");
-                    rpa_err_flag = true;
+                    ver_read_failed = true;
                 }
                 else
                 {                                        
@@ -752,13 +743,12 @@ namespace Battery_Simulator
                     // 6-character version taken from bytes 3..8; otherwise bytes 3..9 are taken.
                     // For example, "V1.6.5" is 6 characters and "V1.06.5" is 7.
                     if(DataOutput[9] == 0)
-                        tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 6);
+                        device_fw_ver_lt = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 6);
                     else
-                        tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 7);                        
-                    device_fw_ver_lt = tempStr;
+                        device_fw_ver_lt = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 7);                        
                 }
 
-                if (rpa_err_flag)
+                if (ver_read_failed)
                 {
                     Debug.WriteLine("### Config ### USB Modbus Read LT ver again!");
                     GlobalVar.sleep_with_doevent(1000, 50);
@@ -772,10 +762,9 @@ namespace Battery_Simulator
                     else
                     {
                         if (DataOutput[9] == 0)
-                            tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 6);
+                            device_fw_ver_lt = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 6);
                         else
-                            tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 7);
-                        device_fw_ver_lt = tempStr;
+                            device_fw_ver_lt = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 7);
                     }
                 }
 
@@ -788,36 +777,32 @@ namespace Battery_Simulator
                 // find_zero_byte_index reports. This offset of 3 is reused for the serial number,
                 // type and manufacturer that follow.
                 int sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                device_name = tempStr;
+                device_name = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                 //serial number
                 command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SERIAL_NUM);
                 DataOutput = rs232.RS232sendMOBUSCommand(command);
                 sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                device_serial_no = tempStr;
+                device_serial_no = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                 //device type
                 command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DEVICE_TYPE);
                 DataOutput = rs232.RS232sendMOBUSCommand(command);
                 sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                device_type = tempStr;
+                device_type = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                 //device_manufacturer
                 command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MANUFACTURER);
                 DataOutput = rs232.RS232sendMOBUSCommand(command);
                 sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                device_manufacturer = tempStr;
+                device_manufacturer = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                 //PSB/PSI/ELR with TFT display
                 if ((tmpDevClass == 28) || (tmpDevClass == 38) || (tmpDevClass == 43)) // Class ID + 900
                 {
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_HW_VER_HMI);
                     DataOutput = rs232.RS232sendMOBUSCommand(command);
-                    if (DataOutput == null || DataOutput[1] > 0x10)
+                    if (DataOutput == null || DataOutput[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Config ### USB Read GET_HW_VER_HMI error!");
                     }
@@ -844,7 +829,7 @@ namespace Battery_Simulator
                 // DeviceCount() - 1 and SN - 1 below both address this device.
                 GlobalVar.mDeviceInfo.Clear();
 
-                Int32 SN = GlobalVar.mDeviceInfo.addDevice(1,
+                Int32 SN = GlobalVar.mDeviceInfo.addDevice((int)GlobalVar.DeviceConnectType.RS232,
                                         tmpDevClass,
                                         device_manufacturer, device_type, device_serial_no,
                                         device_fw_ver_kh, device_fw_ver_ke, device_fw_ver_lt,
@@ -903,22 +888,22 @@ namespace Battery_Simulator
                     // floats: voltage in bytes 3..6, current in 7..10 and power in 11..14. The
                     // loop therefore needs at least 15 bytes in the reply, or it throws into the
                     // local catch and the ratings stay unset.
-                    RegisterVoltageArray = new byte[12];
+                    RegisterArray = new byte[12];
                     for (int Count = 0; Count < 12; Count++)
-                        RegisterVoltageArray[Count] = DataOutput[3 + Count];
+                        RegisterArray[Count] = DataOutput[3 + Count];
 
                     byte[] VoltageArray, CurrentArray, PowerArray;
                     VoltageArray = new byte[4];
                     CurrentArray = new byte[4];
                     PowerArray = new byte[4];
                     for (int Count = 0; Count < 4; Count++)
-                        VoltageArray[Count] = RegisterVoltageArray[Count];
+                        VoltageArray[Count] = RegisterArray[Count];
 
                     for (int Count = 0; Count < 4; Count++)
-                        CurrentArray[Count] = RegisterVoltageArray[4 + Count];
+                        CurrentArray[Count] = RegisterArray[4 + Count];
 
                     for (int Count = 0; Count < 4; Count++)
-                        PowerArray[Count] = RegisterVoltageArray[8 + Count];
+                        PowerArray[Count] = RegisterArray[8 + Count];
 
                     Array.Reverse(VoltageArray);
                     // The device sends each rating as a 4-byte float with the most significant
@@ -926,16 +911,16 @@ namespace Battery_Simulator
                     // first on x86), so every 4-byte group is reversed before conversion. For
                     // example, the bytes 42 A0 00 00 become 00 00 A0 42, which BitConverter reads
                     // as 80.0f.
-                    RegisterVoltage = BitConverter.ToSingle(VoltageArray, 0);
-                    GlobalVar.mDeviceInfo.setNominalVoltage(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                    RegisterValue = BitConverter.ToSingle(VoltageArray, 0);
+                    GlobalVar.mDeviceInfo.setNominalVoltage(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
 
                     Array.Reverse(CurrentArray);
-                    RegisterVoltage = BitConverter.ToSingle(CurrentArray, 0);
-                    GlobalVar.mDeviceInfo.setNominalCurrent(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                    RegisterValue = BitConverter.ToSingle(CurrentArray, 0);
+                    GlobalVar.mDeviceInfo.setNominalCurrent(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
 
                     Array.Reverse(PowerArray);
-                    RegisterVoltage = BitConverter.ToSingle(PowerArray, 0);
-                    GlobalVar.mDeviceInfo.setNominalPower(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                    RegisterValue = BitConverter.ToSingle(PowerArray, 0);
+                    GlobalVar.mDeviceInfo.setNominalPower(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
                 }
                 catch
                 {
@@ -966,30 +951,30 @@ namespace Battery_Simulator
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_NOMINAL_RESISTANCE_MAX_MIN);
                     DataOutput = rs232.RS232sendMOBUSCommand(command);
 
-                    // This reuses the 12-byte RegisterVoltageArray allocated in the nominal-value
+                    // This reuses the 12-byte RegisterArray allocated in the nominal-value
                     // block above, and only its first 8 bytes are overwritten: maximum resistance
                     // in reply bytes 3..6 and minimum in 7..10. If that block threw before the
                     // allocation, the array is still null here and the outer catch ends the
                     // connect.
                     for (int Count = 0; Count < 8; Count++)
-                        RegisterVoltageArray[Count] = DataOutput[3 + Count];
+                        RegisterArray[Count] = DataOutput[3 + Count];
 
                     byte[] NMaxArray, NMinArray;
                     NMaxArray = new byte[4];
                     NMinArray = new byte[4];
                     for (int Count = 0; Count < 4; Count++)
-                        NMaxArray[Count] = RegisterVoltageArray[Count];
+                        NMaxArray[Count] = RegisterArray[Count];
 
                     for (int Count = 0; Count < 4; Count++)
-                        NMinArray[Count] = RegisterVoltageArray[4 + Count];
+                        NMinArray[Count] = RegisterArray[4 + Count];
 
                     Array.Reverse(NMaxArray);
-                    RegisterVoltage = BitConverter.ToSingle(NMaxArray, 0);
-                    GlobalVar.mDeviceInfo.setNominalResistanceMax(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                    RegisterValue = BitConverter.ToSingle(NMaxArray, 0);
+                    GlobalVar.mDeviceInfo.setNominalResistanceMax(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
 
                     Array.Reverse(NMinArray);
-                    RegisterVoltage = BitConverter.ToSingle(NMinArray, 0);
-                    GlobalVar.mDeviceInfo.setNominalResistanceMin(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                    RegisterValue = BitConverter.ToSingle(NMinArray, 0);
+                    GlobalVar.mDeviceInfo.setNominalResistanceMin(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
                 }
 
                 //device support MAC address read and type read
@@ -1025,7 +1010,7 @@ namespace Battery_Simulator
                     DataOutput = rs232.RS232sendMOBUSCommand(command);
                     // An AnyBus type of 255 is stored when the read fails or returns an error
                     // reply.
-                    if (DataOutput == null || DataOutput[1] > 0x10)
+                    if (DataOutput == null || DataOutput[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Config ### USB Read error for AnyBus type!");
                         hex_anybus_type = 255;
@@ -1041,7 +1026,7 @@ namespace Battery_Simulator
                 // see a successful connect. config_close_type is 1 for a device connect, 2 for
                 // demo mode, and 0 (set in Load) for any other close.
                 GlobalVar.device_connect_ok = true;
-                GlobalVar.config_close_type = 1;
+                GlobalVar.config_close_type = (int)GlobalVar.ConfigCloseType.Connect_OK;
                 Close();
 
                 return true;
@@ -1072,7 +1057,7 @@ namespace Battery_Simulator
             Byte[] command = null;
             Byte[] DataOutput = null;
             Byte[] DataOutputArray = null, mac, VoltageArray, CurrentArray, PowerArray, NMaxArray, NMinArray;
-            Single RegisterVoltage = 0.00f;
+            Single RegisterValue = 0.00f;
             int tmpDevClass = 0;
             
             #region Socket
@@ -1111,7 +1096,7 @@ namespace Battery_Simulator
                     //device class id
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DEVICE_CLASS);
                     DataOutput = TcpClient.sendMOBUSCommand(command);
-                    if (DataOutput == null || DataOutput[1] > 0x10)
+                    if (DataOutput == null || DataOutput[GlobalVar.MB_RET_Error_code_index] > 0x10)
                     {
                         Debug.WriteLine("### Config ### LAN GET_DEVICE_CLASS error! Set ID to 0!");
                         tmpDevClass = 0;
@@ -1131,7 +1116,6 @@ namespace Battery_Simulator
                             return false;
                         }
                     }
-                    String tempStr;
                     //device fw ver kh
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_FW_VER_HMI);
                     DataOutput = TcpClient.sendMOBUSCommand(command);
@@ -1144,8 +1128,7 @@ namespace Battery_Simulator
                     }
                     else
                     {
-                        tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
-                        device_fw_ver_kh = tempStr;
+                        device_fw_ver_kh = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
                     }
 
                     if (41 != tmpDevClass) //PSIPV not support this item!
@@ -1160,8 +1143,7 @@ namespace Battery_Simulator
                         }
                         else
                         {
-                            tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
-                            device_fw_ver_ke = tempStr;
+                            device_fw_ver_ke = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 5);
                         }
                     }
 
@@ -1176,10 +1158,9 @@ namespace Battery_Simulator
                     else
                     {                        
                         if(DataOutput[9] == 0)
-                            tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 6);
+                            device_fw_ver_lt = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 6);
                         else
-                            tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 7);                        
-                        device_fw_ver_lt = tempStr;
+                            device_fw_ver_lt = System.Text.Encoding.UTF8.GetString(DataOutput, 3, 7);                        
                     }
 
                     int index;
@@ -1188,35 +1169,31 @@ namespace Battery_Simulator
                     DataOutput = TcpClient.sendMOBUSCommand(command);
                     index = 3;
                     int sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                    tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                    device_name = tempStr;
+                    device_name = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                     //serial number
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_SERIAL_NUM);
                     DataOutput = TcpClient.sendMOBUSCommand(command);
                     sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                    tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                    device_serial_no = tempStr;
+                    device_serial_no = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                     //device type
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_DEVICE_TYPE);
                     DataOutput = TcpClient.sendMOBUSCommand(command);
                     sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                    tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                    device_type = tempStr;
+                    device_type = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                     //device_manufacturer
                     command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_MANUFACTURER);
                     DataOutput = TcpClient.sendMOBUSCommand(command);
                     sIndex = GlobalVar.find_zero_byte_index(DataOutput);
-                    tempStr = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
-                    device_manufacturer = tempStr;
+                    device_manufacturer = System.Text.Encoding.UTF8.GetString(DataOutput, index, sIndex - index);
 
                     if ((tmpDevClass == 28) || (tmpDevClass == 38) || (tmpDevClass == 43)) // Class ID + 900
                     {
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_HW_VER_HMI);
                         DataOutput = TcpClient.sendMOBUSCommand(command);
-                        if (DataOutput == null || DataOutput[1] > 0x10)
+                        if (DataOutput == null || DataOutput[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Config ### LAN Read GET_HW_VER_HMI error!");
                         }
@@ -1239,7 +1216,7 @@ namespace Battery_Simulator
 
                     // Connection type 2 marks a network device, whose address is the IP string.
                     // The serial path uses 1 with the COM port name, and demo mode uses 3.
-                    Int32 SN = GlobalVar.mDeviceInfo.addDevice(2,
+                    Int32 SN = GlobalVar.mDeviceInfo.addDevice((int)GlobalVar.DeviceConnectType.NET,
                                         tmpDevClass,
                                         device_manufacturer, device_type, device_serial_no, 
                                         device_fw_ver_kh, device_fw_ver_ke, device_fw_ver_lt,
@@ -1311,16 +1288,16 @@ namespace Battery_Simulator
                             PowerArray[Count] = DataOutputArray[8 + Count];
 
                         Array.Reverse(VoltageArray);
-                        RegisterVoltage = BitConverter.ToSingle(VoltageArray, 0);
-                        GlobalVar.mDeviceInfo.setNominalVoltage(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                        RegisterValue = BitConverter.ToSingle(VoltageArray, 0);
+                        GlobalVar.mDeviceInfo.setNominalVoltage(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
 
                         Array.Reverse(CurrentArray);
-                        RegisterVoltage = BitConverter.ToSingle(CurrentArray, 0);
-                        GlobalVar.mDeviceInfo.setNominalCurrent(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                        RegisterValue = BitConverter.ToSingle(CurrentArray, 0);
+                        GlobalVar.mDeviceInfo.setNominalCurrent(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
 
                         Array.Reverse(PowerArray);
-                        RegisterVoltage = BitConverter.ToSingle(PowerArray, 0);
-                        GlobalVar.mDeviceInfo.setNominalPower(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                        RegisterValue = BitConverter.ToSingle(PowerArray, 0);
+                        GlobalVar.mDeviceInfo.setNominalPower(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
                     }
                     catch
                     {
@@ -1364,12 +1341,12 @@ namespace Battery_Simulator
                             NMinArray[Count] = DataOutputArray[4 + Count];
 
                         Array.Reverse(NMaxArray);
-                        RegisterVoltage = BitConverter.ToSingle(NMaxArray, 0);
-                        GlobalVar.mDeviceInfo.setNominalResistanceMax(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                        RegisterValue = BitConverter.ToSingle(NMaxArray, 0);
+                        GlobalVar.mDeviceInfo.setNominalResistanceMax(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
 
                         Array.Reverse(NMinArray);
-                        RegisterVoltage = BitConverter.ToSingle(NMinArray, 0);
-                        GlobalVar.mDeviceInfo.setNominalResistanceMin(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterVoltage);
+                        RegisterValue = BitConverter.ToSingle(NMinArray, 0);
+                        GlobalVar.mDeviceInfo.setNominalResistanceMin(GlobalVar.mDeviceInfo.DeviceCount() - 1, RegisterValue);
                     }
 
                     //mac address
@@ -1396,7 +1373,7 @@ namespace Battery_Simulator
                         int hex_anybus_type = 0;
                         command = GlobalVar.ArabicNumStrToHexValue(GlobalVar.GET_ANYBUS_TYPE);
                         DataOutput = TcpClient.sendMOBUSCommand(command);
-                        if (DataOutput == null || DataOutput[1] > 0x10)
+                        if (DataOutput == null || DataOutput[GlobalVar.MB_RET_Error_code_index] > 0x10)
                         {
                             Debug.WriteLine("### Config ### LAN Read error for AnyBus type!");
                             hex_anybus_type = 255;
@@ -1411,7 +1388,7 @@ namespace Battery_Simulator
 
                     TcpClient.Disconnect();
                     GlobalVar.device_connect_ok = true;
-                    GlobalVar.config_close_type = 1;
+                    GlobalVar.config_close_type = (int)GlobalVar.ConfigCloseType.Connect_OK;
                     Close();
                     return true;
                 }
@@ -1606,13 +1583,13 @@ namespace Battery_Simulator
                 GlobalVar.mDeviceInfo.Clear();
                 // Demo mode fills one fixed device at index 0 with sample ratings and needs no
                 // link. Its close type 2 lets the caller tell a demo session from a real connect.
-                GlobalVar.mDeviceInfo.addDevice(3, 58, "Demo", "PSB 9000", "12345678", "V2.01", "V2.25", "V1.6.5", "Demo mode", "Demo", "PSB 9000");
+                GlobalVar.mDeviceInfo.addDevice((int)GlobalVar.DeviceConnectType.DEMO, 58, "Demo", "PSB 9000", "12345678", "V2.01", "V2.25", "V1.6.5", "Demo mode", "Demo", "PSB 9000");
                 GlobalVar.mDeviceInfo.setNominalVoltage(0, 80f);
                 GlobalVar.mDeviceInfo.setNominalCurrent(0, 170f);
                 GlobalVar.mDeviceInfo.setNominalPower(0, 5000f);
                 GlobalVar.mDeviceInfo.setNominalResistanceMax(0, 12f);
                 GlobalVar.mDeviceInfo.setNominalResistanceMin(0, 0f);
-                GlobalVar.config_close_type = 2;
+                GlobalVar.config_close_type = (int)GlobalVar.ConfigCloseType.Demo;
                 Close();
             }
             catch

@@ -334,8 +334,8 @@ namespace Battery_Simulator
                 // ### sequence u data ### 
                 for (int k = 0; k < list_arbitrary_para.Count; k++)
                 {
-                    int index = (int)list_arbitrary_para[k].time;
-                    for (int i = 0; i < index; i++)
+                    int step_len = (int)list_arbitrary_para[k].time;
+                    for (int i = 0; i < step_len; i++)
                     {
                         Y = list_arbitrary_para[k].sequence_u;
                         // Each step holds its constant value for time samples. count is the offset
@@ -343,35 +343,35 @@ namespace Battery_Simulator
                         graph_dataY_sequence_u[i + count] = Y;
                         graph_dataX_sequence_u[i + count] = i + count;
                     }
-                    count += index;
+                    count += step_len;
                 }
 
                 // ### sequence i data ### 
                 count = 0;
                 for (int k = 0; k < list_arbitrary_para.Count; k++)
                 {
-                    int index = (int)list_arbitrary_para[k].time;
-                    for (int i = 0; i < index; i++)
+                    int step_len = (int)list_arbitrary_para[k].time;
+                    for (int i = 0; i < step_len; i++)
                     {
                         Y = list_arbitrary_para[k].sequence_i;
                         graph_dataY_sequence_i[i + count] = Y;
                         graph_dataX_sequence_i[i + count] = i + count;
                     }
-                    count += index;
+                    count += step_len;
                 }
 
                 // ### sequence p data ### 
                 count = 0;
                 for (int k = 0; k < list_arbitrary_para.Count; k++)
                 {
-                    int index = (int)list_arbitrary_para[k].time;
-                    for (int i = 0; i < index; i++)
+                    int step_len = (int)list_arbitrary_para[k].time;
+                    for (int i = 0; i < step_len; i++)
                     {
                         Y = list_arbitrary_para[k].sequence_p;
                         graph_dataY_sequence_p[i + count] = Y;
                         graph_dataX_sequence_p[i + count] = i + count;
                     }
-                    count += index;
+                    count += step_len;
                 }
                 // title_Y follows whichever of U/I/P is checked. When this runs from Load, that is
                 // the designer default, with checkBox_u checked.
@@ -416,7 +416,6 @@ namespace Battery_Simulator
                         double frequency = 0;
                         double Y = 0;
                         double rad = 0;
-                        double pi = Math.PI;
                         double freq_plus = 0;
 
                         int total_data_len = 0;
@@ -434,28 +433,28 @@ namespace Battery_Simulator
                         count = 0;
                         for (int j = 0; j < list_arbitrary_para.Count; j++)
                         {
-                            int index = (int)list_arbitrary_para[j].time;
-                            for (int i = 0; i < index; i++)
+                            int step_len = (int)list_arbitrary_para[j].time;
+                            for (int i = 0; i < step_len; i++)
                             {
                                 // freq_plus is the linearly swept frequency at sample i+1.
                                 // Averaging it with the start frequency gives the mean frequency
                                 // so far, so 2*pi*f*t follows the phase of a linear sweep. For
                                 // example, with start 10 Hz, end 30 Hz and 1000 samples, at i=499
                                 // freq_plus is 20, frequency is 15, and rad is 2*pi*15*0.5.
-                                freq_plus = list_arbitrary_para[j].startFrequency + (list_arbitrary_para[j].endFrequency - list_arbitrary_para[j].startFrequency) * (i + 1) / ((double)(index));
+                                freq_plus = list_arbitrary_para[j].startFrequency + (list_arbitrary_para[j].endFrequency - list_arbitrary_para[j].startFrequency) * (i + 1) / ((double)(step_len));
                                 frequency = (list_arbitrary_para[j].startFrequency + freq_plus) / 2.0;
                                 // Each sample is one millisecond, hence t = (i+1)/1000 seconds.
                                 // Using i+1 makes the last sample land exactly on the end values.
-                                rad = 2.0 * pi * frequency * (i + 1) / 1000.0;
+                                rad = 2.0 * Math.PI * frequency * (i + 1) / 1000.0;
                                 // Amplitude and offset ramp linearly from their start to their end
                                 // value over the step in the same way. Phase is added unscaled.
-                                amplitude = list_arbitrary_para[j].startAmplitude + (list_arbitrary_para[j].endAmplitude - list_arbitrary_para[j].startAmplitude) * (i + 1) / ((double)(index));
-                                offset = list_arbitrary_para[j].startOffset + (list_arbitrary_para[j].endOffset - list_arbitrary_para[j].startOffset) * (i + 1) / ((double)(index));
+                                amplitude = list_arbitrary_para[j].startAmplitude + (list_arbitrary_para[j].endAmplitude - list_arbitrary_para[j].startAmplitude) * (i + 1) / ((double)(step_len));
+                                offset = list_arbitrary_para[j].startOffset + (list_arbitrary_para[j].endOffset - list_arbitrary_para[j].startOffset) * (i + 1) / ((double)(step_len));
                                 Y = Math.Sin(rad + list_arbitrary_para[j].phase);
                                 graph_dataY[i + count] = amplitude * Y + offset;
                                 graph_dataX[i + count] = i + count;
                             }
-                            count += index;
+                            count += step_len;
                         }
 
                         title_X = GlobalVar.language_general_milli_second;
@@ -657,16 +656,16 @@ namespace Battery_Simulator
 
                 // The plot is narrowed to 400 px in both simulation modes. That leaves room on the
                 // right for yAxis2 and the extra axis placed 60 px further out.
-                int each_plot = 480;
+                int plot_width = 480;
                 if (graph_en_50530_simulation_ui)
-                    each_plot = 400;
+                    plot_width = 400;
                 else if (graph_en_50530_simulation_et)
-                    each_plot = 400;
+                    plot_width = 400;
 
 
 
-                // ### Set the plotarea at (60, 30) and of size each_plot x 400 pixels ###
-                c.setPlotArea(60, 30, each_plot, 400, 0xffffff, -1, 0xc0c0c0, 0xc0c0c0, -1);
+                // ### Set the plotarea at (60, 30) and of size plot_width x 400 pixels ###
+                c.setPlotArea(60, 30, plot_width, 400, 0xffffff, -1, 0xc0c0c0, 0xc0c0c0, -1);
 
                 // ### Set clipping mode to clip the data lines to the plot area ###
                 c.setClipping();
@@ -690,7 +689,7 @@ namespace Battery_Simulator
 
                 // This axis is added in every mode but is only given a title and scale in the two
                 // simulation branches.
-                ChartDirector.Axis ay2u = c.addAxis(ChartDirector.Chart.Right, 60);
+                ChartDirector.Axis time_axis = c.addAxis(ChartDirector.Chart.Right, 60);
 
                 // ### For arbitrary data ###
                 if (graph_table_type_arbitrary)
@@ -724,10 +723,10 @@ namespace Battery_Simulator
                         c.yAxis2().setTitle("Impp", "Arial Bold", 10, 0xc50000);
                         c.yAxis2().setTickDensity(50, 25);
 
-                        ay2u.setColors(ChartDirector.Chart.Transparent);
-                        ay2u.setLabelStyle("Arial", 10);
-                        ay2u.setTitle("Time (ms)", "Arial Bold", 10, 0x00be42);
-                        ay2u.setTickDensity(50, 25);
+                        time_axis.setColors(ChartDirector.Chart.Transparent);
+                        time_axis.setLabelStyle("Arial", 10);
+                        time_axis.setTitle("Time (ms)", "Arial Bold", 10, 0x00be42);
+                        time_axis.setTickDensity(50, 25);
 
                         if (en_50530_show_simulation_ui_u)
                             layer_simulation_ui_u = c.addScatterLayer(graph_dataX, graph_en_50530_simulation_ui_u, "Umpp",
@@ -767,14 +766,14 @@ namespace Battery_Simulator
                             layer_din_en_50530_day_ui_time_now = c.addScatterLayer(graph_din_en_50530_day_ui_x_now, graph_din_en_50530_day_ui_time_now,
                                 "", 7, 10, 0x00be42);
                             layer_din_en_50530_day_ui_impp_now.setUseYAxis2();
-                            layer_din_en_50530_day_ui_time_now.setUseYAxis(ay2u);
+                            layer_din_en_50530_day_ui_time_now.setUseYAxis(time_axis);
 
                         }
 
                         // These layers are non-null because the en_50530_show_simulation_ui_*
                         // flags are never changed in this form and stay true.
                         layer_simulation_ui_i.setUseYAxis2();
-                        layer_simulation_ui_time.setUseYAxis(ay2u);
+                        layer_simulation_ui_time.setUseYAxis(time_axis);
 
                         // Set the axes to fixed scale
                         viewer.setFullRange("x", 0, en_50530_simulation_ui_data_size);
@@ -782,7 +781,7 @@ namespace Battery_Simulator
                         // The time axis runs from 0 to 1.5 times the largest time, with ticks at a
                         // tenth of it. For example, a max of 1000 ms gives 0..1500 with a step of
                         // 100. The headroom keeps the time points below the other curves.
-                        ay2u.setLinearScale(0, graph_en_50530_simulation_day_ui_time_max * 1.5, graph_en_50530_simulation_day_ui_time_max / 10);
+                        time_axis.setLinearScale(0, graph_en_50530_simulation_day_ui_time_max * 1.5, graph_en_50530_simulation_day_ui_time_max / 10);
                     }
                     else if (graph_en_50530_simulation_et)
                     {
@@ -796,10 +795,10 @@ namespace Battery_Simulator
                         c.yAxis2().setTitle("T (°C)", "Arial Bold", 10, 0xc50000);
                         c.yAxis2().setTickDensity(50, 25);
 
-                        ay2u.setColors(ChartDirector.Chart.Transparent);
-                        ay2u.setLabelStyle("Arial", 10);
-                        ay2u.setTitle("Time (ms)", "Arial Bold", 10, 0x00be42);
-                        ay2u.setTickDensity(50, 25);
+                        time_axis.setColors(ChartDirector.Chart.Transparent);
+                        time_axis.setLabelStyle("Arial", 10);
+                        time_axis.setTitle("Time (ms)", "Arial Bold", 10, 0x00be42);
+                        time_axis.setTickDensity(50, 25);
 
                         if (en_50530_show_simulation_et_e)
                             layer_simulation_et_e = c.addScatterLayer(graph_dataX, graph_en_50530_simulation_et_e, "E",
@@ -837,18 +836,18 @@ namespace Battery_Simulator
                             layer_din_en_50530_day_et_time_now = c.addScatterLayer(graph_din_en_50530_day_et_x_now, graph_din_en_50530_day_et_time_now,
                                 "", 7, 10, 0x00be42);
                             layer_din_en_50530_day_et_t_now.setUseYAxis2();
-                            layer_din_en_50530_day_et_time_now.setUseYAxis(ay2u);
+                            layer_din_en_50530_day_et_time_now.setUseYAxis(time_axis);
                         }
 
                         // As in the U/I branch, the show flags for E/T/Time stay true, so these
                         // layers exist.
                         layer_simulation_et_t.setUseYAxis2();
-                        layer_simulation_et_time.setUseYAxis(ay2u);
+                        layer_simulation_et_time.setUseYAxis(time_axis);
 
                         // Set the axes to fixed scale
                         viewer.setFullRange("x", 0, en_50530_simulation_et_data_size);
 
-                        ay2u.setLinearScale(0, graph_en_50530_simulation_day_et_time_max * 1.5, graph_en_50530_simulation_day_et_time_max / 10);
+                        time_axis.setLinearScale(0, graph_en_50530_simulation_day_et_time_max * 1.5, graph_en_50530_simulation_day_et_time_max / 10);
                     }
                     else if (graph_en_50530)
                     {
@@ -887,7 +886,7 @@ namespace Battery_Simulator
                             ChartDirector.Chart.Cross2Shape(), 5, 0x33ff33);
 
                         // Set the axes to fixed scale
-                        viewer.setFullRange("x", 0, 100);
+                        viewer.setFullRange("x", 0, FG_MPPT4_DATA_SIZE);
                     }
                     else
                     {

@@ -321,7 +321,7 @@ namespace Battery_Simulator
             this.groupBox_trigger_threshold.Name = "groupBox_trigger_threshold";
             this.groupBox_trigger_threshold.TabStop = false;
             this.groupBox_trigger_threshold.Text = "Trigger threshold";
-            this.groupBox_trigger_threshold.MouseHover += new System.EventHandler(this.groupBox3_MouseHover);
+            this.groupBox_trigger_threshold.MouseHover += new System.EventHandler(this.groupBox_trigger_threshold_MouseHover);
             // 
             // checkBox_trigger_voltage
             // 

@@ -24,16 +24,16 @@ namespace Battery_Simulator
                 {
                     // A new strip and new handler bindings are created on each right-click; none
                     // of them are kept in a field.
-                    ContextMenuStrip m_MenuStrip = new ContextMenuStrip();
+                    ContextMenuStrip menu_strip = new ContextMenuStrip();
                     /* set init menu item */
                     ToolStripMenuItem item_auto_scale_y = new ToolStripMenuItem(GlobalVar.language_graph_auto_scale_y);
                     item_auto_scale_y.Click += new System.EventHandler(item_auto_scale_y_Click);
                     if (graph_auto_scale_y) item_auto_scale_y.Checked = true;
-                    m_MenuStrip.Items.Add(item_auto_scale_y);
+                    menu_strip.Items.Add(item_auto_scale_y);
 
                     ToolStripMenuItem item_clear_plot = new ToolStripMenuItem(GlobalVar.language_graph_clear_plot);
                     item_clear_plot.Click += new System.EventHandler(item_clear_plot_Click);
-                    m_MenuStrip.Items.Add(item_clear_plot);
+                    menu_strip.Items.Add(item_clear_plot);
 
                     ToolStripMenuItem item_change_back_color = new ToolStripMenuItem(GlobalVar.language_graph_select_back_color);
                     ToolStripMenuItem item_change_back_black = new ToolStripMenuItem() { Text = GlobalVar.language_graph_black };
@@ -45,7 +45,7 @@ namespace Battery_Simulator
                     // Exactly one of the two background entries is always checked, because the
                     // single flag graph_back_ground_white decides between them.
                     if (graph_back_ground_white) item_change_back_white.Checked = true; else item_change_back_black.Checked = true;
-                    m_MenuStrip.Items.Add(item_change_back_color);
+                    menu_strip.Items.Add(item_change_back_color);
 
                     // The colour entries carry no check marks; they only open the colour choice
                     // for one series.
@@ -68,7 +68,7 @@ namespace Battery_Simulator
                     item_change_color_soc.Click += new System.EventHandler(item_select_color_soc_Click);
                     item_change_color_temperature.Click += new System.EventHandler(item_select_color_temperature_Click);
                     item_change_color_resistance.Click += new System.EventHandler(item_select_color_resistance_Click);
-                    m_MenuStrip.Items.Add(item_change_color);
+                    menu_strip.Items.Add(item_change_color);
 
                     ToolStripMenuItem item_show_value = new ToolStripMenuItem(GlobalVar.language_graph_show_current_value);
                     ToolStripMenuItem item_show_value_actual_V = new ToolStripMenuItem() { Text = GlobalVar.language_graph_actual_voltage };
@@ -97,7 +97,7 @@ namespace Battery_Simulator
                     if (graph_show_label_soc) item_show_value_soc.Checked = true;
                     if (graph_show_label_temperature) item_show_value_temperature.Checked = true;
                     if (graph_show_label_resistance) item_show_value_resistance.Checked = true;
-                    m_MenuStrip.Items.Add(item_show_value);
+                    menu_strip.Items.Add(item_show_value);
 
                     // Each of the six series gets the same three plot styles (line, dot, curve
                     // fit), and every style has its own handler. A new series needs a new submenu
@@ -187,11 +187,11 @@ namespace Battery_Simulator
                     item_select_type_resistance_line.Click += new System.EventHandler(item_resistance_line_Click);
                     item_select_type_resistance_dot.Click += new System.EventHandler(item_resistance_dot_Click);
                     item_select_type_resistance_curve_fit.Click += new System.EventHandler(item_resistance_curve_fit_Click);
-                    m_MenuStrip.Items.Add(item_select_plot_type);
+                    menu_strip.Items.Add(item_select_plot_type);
 
                     // The position is converted to form coordinates because the menu is shown
                     // relative to the form, not to the chart viewer that received the click.
-                    m_MenuStrip.Show(this, this.PointToClient(Control.MousePosition));
+                    menu_strip.Show(this, this.PointToClient(Control.MousePosition));
                 }
             }
             catch { Debug.WriteLine("### Graph Dynamic ### winChartViewer1_MouseUp() exception!"); }
@@ -345,8 +345,7 @@ namespace Battery_Simulator
         {
             // The layout depends on the timer, not on graph_state, so this must run after the
             // start or stop handler has changed the timer.
-            bool enable = dataRateTimer.Enabled;
-            if (enable)
+            if (dataRateTimer.Enabled)
             {
                 pictureBox_play.Enabled = false;
                 pictureBox_play.Image = Properties.Resources.button_play_grey_x48;
@@ -370,7 +369,7 @@ namespace Battery_Simulator
             }
         }
 
-        private void groupBox3_MouseHover(object sender, EventArgs e)
+        private void groupBox_trigger_threshold_MouseHover(object sender, EventArgs e)
         {
             tt_trigger_group_box.Show(GlobalVar.language_graph_stop_drawing_when_trigger, groupBox_trigger_threshold);
         }

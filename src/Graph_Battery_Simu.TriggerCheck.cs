@@ -111,7 +111,7 @@ namespace Battery_Simulator
             }
             catch
             {
-                System.Diagnostics.Debug.WriteLine("### Graph ### battery_simu_check_user_input() exception!");
+                System.Diagnostics.Debug.WriteLine("### Graph ### graph_battery_simu_check_trigger() exception!");
                 return false;
             }
         }

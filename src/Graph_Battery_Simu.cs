@@ -29,7 +29,7 @@ namespace Battery_Simulator
         private void textbox_set_trigger_value(GlobalVar.Trigger_Type type)
         {
             string textbox_val = "";
-            bool trigger_type_enable = true;
+            bool accepted = true;
             float val = 0;
 
             // Every failure, whether parsing or storing, is caught and only logged. A bad entry
@@ -60,8 +60,8 @@ namespace Battery_Simulator
                         // Only a value accepted by graph_battery_simu_check_trigger is stored and
                         // written to the ini file. A rejected value still reaches the next line,
                         // which puts the previous accepted value back into the box.
-                        trigger_type_enable = graph_battery_simu_check_trigger(type, val);
-                        if (trigger_type_enable == true)
+                        accepted = graph_battery_simu_check_trigger(type, val);
+                        if (accepted == true)
                         {
                             trigger_voltage_value = val;
                             graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_VALUE_V);
@@ -71,8 +71,8 @@ namespace Battery_Simulator
                         textBox_trigger_voltage.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, graph_nominal_voltage, trigger_voltage_value);
                         break;
                     case GlobalVar.Trigger_Type.Actual_Current:
-                        trigger_type_enable = graph_battery_simu_check_trigger(type, val);
-                        if (trigger_type_enable == true)
+                        accepted = graph_battery_simu_check_trigger(type, val);
+                        if (accepted == true)
                         {
                             trigger_current_value = val;
                             graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_VALUE_A);
@@ -80,8 +80,8 @@ namespace Battery_Simulator
                         textBox_trigger_current.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, graph_nominal_current, trigger_current_value);
                         break;
                     case GlobalVar.Trigger_Type.Actual_Power:
-                        trigger_type_enable = graph_battery_simu_check_trigger(type, val);
-                        if (trigger_type_enable == true)
+                        accepted = graph_battery_simu_check_trigger(type, val);
+                        if (accepted == true)
                         {
                             trigger_power_value = val;
                             graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_VALUE_W);
@@ -89,8 +89,8 @@ namespace Battery_Simulator
                         textBox_trigger_power.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, graph_nominal_power, trigger_power_value);
                         break;
                     case GlobalVar.Trigger_Type.Soc:
-                        trigger_type_enable = graph_battery_simu_check_trigger(type, val);
-                        if (trigger_type_enable == true)
+                        accepted = graph_battery_simu_check_trigger(type, val);
+                        if (accepted == true)
                         {
                             trigger_soc_value = val;
                             graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_VALUE_SOC);
@@ -100,8 +100,8 @@ namespace Battery_Simulator
                         textBox_trigger_soc.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0, trigger_soc_value);
                         break;
                     case GlobalVar.Trigger_Type.Temperature:
-                        trigger_type_enable = graph_battery_simu_check_trigger(type, val);
-                        if (trigger_type_enable == true)
+                        accepted = graph_battery_simu_check_trigger(type, val);
+                        if (accepted == true)
                         {
                             trigger_temperature_value = val;
                             graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_VALUE_TEMPERATURE);
@@ -109,8 +109,8 @@ namespace Battery_Simulator
                         textBox_trigger_temperature.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Temperature, 0, trigger_temperature_value);
                         break;
                     case GlobalVar.Trigger_Type.Resistance:
-                        trigger_type_enable = graph_battery_simu_check_trigger(type, val);
-                        if (trigger_type_enable == true)
+                        accepted = graph_battery_simu_check_trigger(type, val);
+                        if (accepted == true)
                         {
                             trigger_resistance_value = val;
                             graph_write_user_setting_to_ini_file(GraphSettingType.TRIGGER_VALUE_RESISTANCE);
@@ -133,9 +133,7 @@ namespace Battery_Simulator
         {
             // The running state is read only from the timer. Paused and stopped both have the
             // timer off, so both show the same buttons here, with play enabled and export allowed.
-            bool is_start = dataRateTimer.Enabled;
-
-            if (is_start == true)
+            if (dataRateTimer.Enabled)
             {
                 pictureBox_play.Enabled = false;
                 pictureBox_play.Image = global::Battery_Simulator.Properties.Resources.button_play_grey_x48;
@@ -213,11 +211,7 @@ namespace Battery_Simulator
 
         private int get_user_setup_interval()
         {
-            int itv = 0;
-
-            itv = GlobalVar.calculate_time_in_ms(chart_update_interval_hour, chart_update_interval_min, chart_update_interval_sec, chart_update_interval_ms);
-
-            return itv;
+            return GlobalVar.calculate_time_in_ms(chart_update_interval_hour, chart_update_interval_min, chart_update_interval_sec, chart_update_interval_ms);
         }
 
         private void numericUpDown_hour_KeyPress(object sender, KeyPressEventArgs e)
@@ -279,18 +273,14 @@ namespace Battery_Simulator
 
         private void pictureBox_play_MouseHover(object sender, EventArgs e)
         {
-            bool is_start = dataRateTimer.Enabled;
-
             // While recording, play is disabled and grey, so hover leaves its image alone.
-            if (is_start == true) return;
+            if (dataRateTimer.Enabled) return;
             pictureBox_play.Image = global::Battery_Simulator.Properties.Resources.button_play_solid_green_x48;
         }
 
         private void pictureBox_play_MouseLeave(object sender, EventArgs e)
         {
-            bool is_start = dataRateTimer.Enabled;
-
-            if (is_start == true) return;
+            if (dataRateTimer.Enabled) return;
             pictureBox_play.Image = global::Battery_Simulator.Properties.Resources.button_play_light_green_x48;
         }
 
@@ -300,9 +290,7 @@ namespace Battery_Simulator
             // paused, the next check would skip it anyway.
             if (GraphState.PAUSED == graph_state) return;
 
-            bool is_start = dataRateTimer.Enabled;
-
-            if (is_start == false) return;
+            if (!dataRateTimer.Enabled) return;
             pictureBox_pause.Image = global::Battery_Simulator.Properties.Resources.button_pause_black_x48;
         }
 
@@ -310,9 +298,7 @@ namespace Battery_Simulator
         {
             if (GraphState.PAUSED == graph_state) return;
 
-            bool is_start = dataRateTimer.Enabled;
-
-            if (is_start == false) return;
+            if (!dataRateTimer.Enabled) return;
             pictureBox_pause.Image = global::Battery_Simulator.Properties.Resources.button_pause_light_black_x48;
         }
 
@@ -621,128 +607,126 @@ namespace Battery_Simulator
 
         private void item_actual_V_line_Click(object sender, EventArgs e)
         {
-            // Plot type codes: 0 is line, 1 is dot, 2 is curve fit. The same codes are used for
-            // every series.
-            graph_plot_type_actual_V = 0;
+            graph_plot_type_actual_V = (int)GraphPlotType.LINE;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_V);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_V_dot_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_V = 1;
+            graph_plot_type_actual_V = (int)GraphPlotType.DOT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_V);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_V_curve_fit_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_V = 2;
+            graph_plot_type_actual_V = (int)GraphPlotType.CURVE_FIT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_V);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_A_line_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_A = 0;
+            graph_plot_type_actual_A = (int)GraphPlotType.LINE;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_A);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_A_dot_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_A = 1;
+            graph_plot_type_actual_A = (int)GraphPlotType.DOT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_A);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_A_curve_fit_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_A = 2;
+            graph_plot_type_actual_A = (int)GraphPlotType.CURVE_FIT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_A);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_W_line_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_W = 0;
+            graph_plot_type_actual_W = (int)GraphPlotType.LINE;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_W);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_W_dot_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_W = 1;
+            graph_plot_type_actual_W = (int)GraphPlotType.DOT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_W);
             drawChart(winChartViewer1);
         }
 
         private void item_actual_W_curve_fit_Click(object sender, EventArgs e)
         {
-            graph_plot_type_actual_W = 2;
+            graph_plot_type_actual_W = (int)GraphPlotType.CURVE_FIT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_ACTUAL_W);
             drawChart(winChartViewer1);
         }
 
         private void item_soc_line_Click(object sender, EventArgs e)
         {
-            graph_plot_type_soc = 0;
+            graph_plot_type_soc = (int)GraphPlotType.LINE;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_SOC);
             drawChart(winChartViewer1);
         }
 
         private void item_soc_dot_Click(object sender, EventArgs e)
         {
-            graph_plot_type_soc = 1;
+            graph_plot_type_soc = (int)GraphPlotType.DOT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_SOC);
             drawChart(winChartViewer1);
         }
 
         private void item_soc_curve_fit_Click(object sender, EventArgs e)
         {
-            graph_plot_type_soc = 2;
+            graph_plot_type_soc = (int)GraphPlotType.CURVE_FIT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_SOC);
             drawChart(winChartViewer1);
         }
 
         private void item_temperature_line_Click(object sender, EventArgs e)
         {
-            graph_plot_type_temperature = 0;
+            graph_plot_type_temperature = (int)GraphPlotType.LINE;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_TEMPERATURE);
             drawChart(winChartViewer1);
         }
 
         private void item_temperature_dot_Click(object sender, EventArgs e)
         {
-            graph_plot_type_temperature = 1;
+            graph_plot_type_temperature = (int)GraphPlotType.DOT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_TEMPERATURE);
             drawChart(winChartViewer1);
         }
 
         private void item_temperature_curve_fit_Click(object sender, EventArgs e)
         {
-            graph_plot_type_temperature = 2;
+            graph_plot_type_temperature = (int)GraphPlotType.CURVE_FIT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_TEMPERATURE);
             drawChart(winChartViewer1);
         }
 
         private void item_resistance_line_Click(object sender, EventArgs e)
         {
-            graph_plot_type_resistance = 0;
+            graph_plot_type_resistance = (int)GraphPlotType.LINE;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_RESISTANCE);
             drawChart(winChartViewer1);
         }
 
         private void item_resistance_dot_Click(object sender, EventArgs e)
         {
-            graph_plot_type_resistance = 1;
+            graph_plot_type_resistance = (int)GraphPlotType.DOT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_RESISTANCE);
             drawChart(winChartViewer1);
         }
 
         private void item_resistance_curve_fit_Click(object sender, EventArgs e)
         {
-            graph_plot_type_resistance = 2;
+            graph_plot_type_resistance = (int)GraphPlotType.CURVE_FIT;
             graph_write_user_setting_to_ini_file(GraphSettingType.PLOT_TYPE_RESISTANCE);
             drawChart(winChartViewer1);
         }
