@@ -17,8 +17,8 @@ namespace Battery_Simulator {
 				settings_anybus_type = GlobalVar.mDeviceInfo.getAnyBusType(device_index);
 				bool enable_support_ethernet = false;
 				
-				if (19 == settings_anybus_type) enable_support_ethernet = true;
-				if (23 == settings_anybus_type) enable_support_ethernet = true;
+				if (anybus_type.PROFINET == settings_anybus_type) enable_support_ethernet = true;
+				if (anybus_type.PN_SLAVE == settings_anybus_type) enable_support_ethernet = true;
 				if (18 == settings_anybus_type) enable_support_ethernet = true;
 				if (22 == settings_anybus_type) enable_support_ethernet = true;
 				if (20 == settings_anybus_type) enable_support_ethernet = true;
@@ -183,20 +183,20 @@ namespace Battery_Simulator {
 			{
 				settings_anybus_type = GlobalVar.mDeviceInfo.getAnyBusType(device_index);
 				
-				if (25 != settings_anybus_type)
+				if (anybus_type.CAN != settings_anybus_type)
 					tabControl1.TabPages.Remove(CAN_interface);
 					
-				if (9 != settings_anybus_type)
+				if (anybus_type.RS232 != settings_anybus_type)
 					tabControl1.TabPages.Remove(RS232_interface);
 				
-				if (23 != settings_anybus_type 
-					&& 19 != settings_anybus_type)
+				if (anybus_type.PN_SLAVE != settings_anybus_type 
+					&& anybus_type.PROFINET != settings_anybus_type)
 					tabControl1.TabPages.Remove(Profinet_interface);
 					
-				if (16 != settings_anybus_type)
+				if (anybus_type.CANOPEN != settings_anybus_type)
 					tabControl1.TabPages.Remove(CANopen_interface);
 					
-				if (5 != settings_anybus_type)
+				if (anybus_type.PROFIBUS != settings_anybus_type)
 					tabControl1.TabPages.Remove(Profibus_interface);
 			}
 			else

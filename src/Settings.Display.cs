@@ -322,9 +322,9 @@ namespace Battery_Simulator
 
                 if (settings_master_slave_adv_support)
                 {
-                    int this_device_index = GlobalVar.mDeviceInfo.getMaster_Slave_Addr(device_index);
-                    if (this_device_index != 0) this_device_index--;
-                    comboBox_MST_SLV_Addr.SelectedIndex = this_device_index;
+                    int ms_addr_index = GlobalVar.mDeviceInfo.getMaster_Slave_Addr(device_index);
+                    if (ms_addr_index != 0) ms_addr_index--;
+                    comboBox_MST_SLV_Addr.SelectedIndex = ms_addr_index;
 
                     comboBox_master_slave_onoff.SelectedIndex = MST_SLV_MODE;
                     set_operation_mode_enable(MST_SLV_MODE);
@@ -470,7 +470,7 @@ namespace Battery_Simulator
                 //refresh Anybus CAN
                 try
                 {
-                    if (25 == settings_anybus_type)
+                    if (anybus_type.CAN == settings_anybus_type)
                     {
                         comboBox_can_baudrate.SelectedIndex = GlobalVar.mDeviceInfo.getAnyBusBaudrate(device_index);
 
@@ -555,13 +555,12 @@ namespace Battery_Simulator
                 //refresh Anybus CANopen
                 try
                 {
-                    if (16 == settings_anybus_type)
+                    if (anybus_type.CANOPEN == settings_anybus_type)
                     {
                         comboBox_canopen_baudrate.SelectedIndex = GlobalVar.mDeviceInfo.getAnyBusBaudrate(device_index);
 
                         //slave address
-                        ushort slave_addr = GlobalVar.mDeviceInfo.getAnyBusSlaveAddress(device_index);
-                        textBox_canopen_slave_address.Text = slave_addr.ToString();
+                        textBox_canopen_slave_address.Text = GlobalVar.mDeviceInfo.getAnyBusSlaveAddress(device_index).ToString();
                     }
                 }
                 catch
@@ -574,14 +573,13 @@ namespace Battery_Simulator
                 //refresh Anybus RS232
                 try
                 {
-                    if (9 == settings_anybus_type)
+                    if (anybus_type.RS232 == settings_anybus_type)
                     {
                         //baudrate
                         comboBox_rs232_baudrate.SelectedIndex = GlobalVar.mDeviceInfo.getAnyBusBaudrate(device_index);
 
                         //connention timeout
-                        int connection_timeout_ms = GlobalVar.mDeviceInfo.getAnyBusConnectionTimeoutMs(device_index);
-                        textBox_connection_timeout_ms.Text = connection_timeout_ms.ToString();
+                        textBox_connection_timeout_ms.Text = GlobalVar.mDeviceInfo.getAnyBusConnectionTimeoutMs(device_index).ToString();
                     }
                 }
                 catch
@@ -593,7 +591,7 @@ namespace Battery_Simulator
                 //refresh Anybus Profibus
                 try
                 {
-                    if (5 == settings_anybus_type)
+                    if (anybus_type.PROFIBUS == settings_anybus_type)
                     {
                         //user function tag
                         textBox_profibus_function_tag.Text = GlobalVar.mDeviceInfo.getAnyBusUserFunctionTag(device_index);
@@ -604,11 +602,9 @@ namespace Battery_Simulator
                         //user description
                         textBox_profibus_description.Text = GlobalVar.mDeviceInfo.getAnyBusUserDescription(device_index);
                         //profibus identification number
-                        ushort id_num = GlobalVar.mDeviceInfo.getAnyBusProfibusIdNumber(device_index);
-                        textBox_profibus_id_number.Text = id_num.ToString();
+                        textBox_profibus_id_number.Text = GlobalVar.mDeviceInfo.getAnyBusProfibusIdNumber(device_index).ToString();
                         //profibus slave address
-                        ushort slave_addr = GlobalVar.mDeviceInfo.getAnyBusSlaveAddress(device_index);
-                        textBox_profibus_slave_address.Text = slave_addr.ToString();
+                        textBox_profibus_slave_address.Text = GlobalVar.mDeviceInfo.getAnyBusSlaveAddress(device_index).ToString();
                     }
                 }
                 catch
@@ -621,7 +617,7 @@ namespace Battery_Simulator
                 //refresh Anybus Profinet    
                 try
                 {
-                    if (19 == settings_anybus_type || 23 == settings_anybus_type)
+                    if (anybus_type.PROFINET == settings_anybus_type || anybus_type.PN_SLAVE == settings_anybus_type)
                     {
                         //user function tag
                         textBox_profinet_function_tag.Text = GlobalVar.mDeviceInfo.getAnyBusUserFunctionTag(device_index);
@@ -646,8 +642,7 @@ namespace Battery_Simulator
             if (settings_gpib_support)
             {
                 //GPIB address
-                ushort gpib_addr = GlobalVar.mDeviceInfo.getAnyBusGpibAddress(device_index);
-                textBox_gpib_address.Text = gpib_addr.ToString();
+                textBox_gpib_address.Text = GlobalVar.mDeviceInfo.getAnyBusGpibAddress(device_index).ToString();
             }
             return;
         }

@@ -327,7 +327,7 @@ namespace Battery_Simulator
                 // any checks.
                 if (settings_anybus_support == true)
                 {
-                    if (25 == settings_anybus_type)
+                    if (anybus_type.CAN == settings_anybus_type)
                     {
                         UInt32 Max_CAN_ID = 0;
                         // Index 0 selects an 11-bit standard identifier, with a maximum of 2047
@@ -398,18 +398,18 @@ namespace Battery_Simulator
                         if (is_correct == false) return false;
                     }
                     // The slave address must be 0 to 127. Zero is not rejected here.
-                    if (16 == settings_anybus_type)
+                    if (anybus_type.CANOPEN == settings_anybus_type)
                     {
-                        UInt16 Max_ModBus_Address = 127;
+                        UInt16 Max_CANopen_Address = 127;
                         UInt16 Slave_Address = GlobalVar.mDeviceInfo.getAnyBusSlaveAddress(device_index);
 
-                        if (Slave_Address > Max_ModBus_Address)
+                        if (Slave_Address > Max_CANopen_Address)
                         {
-                            show_error_input_message_anybus("Slave Address", ">", Max_ModBus_Address.ToString(), "Slave Address", Slave_Address.ToString());
+                            show_error_input_message_anybus("Slave Address", ">", Max_CANopen_Address.ToString(), "Slave Address", Slave_Address.ToString());
                             return false;
                         }
                     }
-                    if (9 == settings_anybus_type)
+                    if (anybus_type.RS232 == settings_anybus_type)
                     {
                         UInt16 Max_Connection_timeout_ms = 65535;
                         UInt16 Min_Connection_timeout_ms = 5;
@@ -429,9 +429,9 @@ namespace Battery_Simulator
                             return false;
                         }
                     }
-                    if (5 == settings_anybus_type)
+                    if (anybus_type.PROFIBUS == settings_anybus_type)
                     {
-                        // The slave address must be 0 to 125, a narrower range than the 16 branch
+                        // The slave address must be 0 to 125, a narrower range than the CANopen branch
                         // uses.
                         UInt16 Max_Profibus_Address = 125;
                         UInt16 Slave_Address = GlobalVar.mDeviceInfo.getAnyBusSlaveAddress(device_index);
@@ -495,16 +495,16 @@ namespace Battery_Simulator
                 // The +n offsets are not range-checked. An ID near the maximum can produce
                 // neighbours above the 11- or 29-bit limit, and these are still compared but never
                 // rejected as out of range.
-                ID_Array[1] = (UInt32)(CAN_Base_ID + 1);
-                ID_Array[2] = (UInt32)(CAN_Base_ID + 2);
+                ID_Array[1] = CAN_Base_ID + 1;
+                ID_Array[2] = CAN_Base_ID + 2;
                 ID_Array[3] = CAN_Broadcast_ID;
                 ID_Array[4] = CAN_Cyclic_Send;
-                ID_Array[5] = (UInt32)(CAN_Cyclic_Send + 1);
+                ID_Array[5] = CAN_Cyclic_Send + 1;
                 ID_Array[6] = CAN_Cyclic_Read;
-                ID_Array[7] = (UInt32)(CAN_Cyclic_Read + 1);
-                ID_Array[8] = (UInt32)(CAN_Cyclic_Read + 2);
-                ID_Array[9] = (UInt32)(CAN_Cyclic_Read + 3);
-                ID_Array[10] = (UInt32)(CAN_Cyclic_Read + 4);
+                ID_Array[7] = CAN_Cyclic_Read + 1;
+                ID_Array[8] = CAN_Cyclic_Read + 2;
+                ID_Array[9] = CAN_Cyclic_Read + 3;
+                ID_Array[10] = CAN_Cyclic_Read + 4;
 
                 // This is a pairwise comparison over 11 entries, 55 comparisons. It returns false
                 // on the first duplicate and shows no message box, so the user gets no explanation
@@ -714,8 +714,7 @@ namespace Battery_Simulator
                 // when the window opened, so a remote state that existed beforehand is kept.
                 if (!initial_remote_status)
                 {
-                    byte[] recv_bytes_5 = null;
-                    recv_bytes_5 = GlobalVar.mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.REMOTE_OFF);
+                    GlobalVar.mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.REMOTE_OFF);
                 }
 
                 GlobalVar.mDeviceInfo.closeDevice(device_index);

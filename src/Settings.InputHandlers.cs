@@ -30,12 +30,7 @@ namespace Battery_Simulator
                     return;
                 }
 
-                byte[] frame = new byte[512];
-                UInt16 tr_addr = 0xff00;
-
-                // device_index, UInt16 tr_addr, UInt16 command
-
-                bool tr_response = GlobalVar.write_single_coil(device_index, tr_addr, 0x0001 * 654);   // write single coil
+                bool tr_response = GlobalVar.write_single_coil(device_index, 0xFF00, (ushort)ModbusMemoryLocation.MOD_ADDR_MASTER_SLAVE_INIT);   // write single coil
                 if (!tr_response)
                 {
                     Debug.WriteLine("### Settings ### Master init cmd with error reply 2!");
@@ -79,7 +74,7 @@ namespace Battery_Simulator
 
                 // OVP 110% limited, added v2.0.2
                 float nomimal_V_110 = settings_nominal_voltage * 110.0f / 100.0f;
-                float better_nominal_V_110 = GlobalVar.mDeviceInfo.getOVP(device_index);
+                float cur_OVP = GlobalVar.mDeviceInfo.getOVP(device_index);
                 float OVP_limit = 0;
                 if (settings_ovp_103_support)
                     OVP_limit = settings_nominal_voltage * 103.0f / 100.0f;
@@ -88,9 +83,9 @@ namespace Battery_Simulator
 
                 // Values up to and including the limit are accepted. The red mark is only visual
                 // and does not stop the value from being stored.
-                if (better_nominal_V_110 > OVP_limit)
+                if (cur_OVP > OVP_limit)
                 {
-                    Debug.WriteLine("### Settings ### User enter wrong OVP value! cur_OVP = {0},  this_OVP_limit = {1}", better_nominal_V_110, OVP_limit);
+                    Debug.WriteLine("### Settings ### User enter wrong OVP value! cur_OVP = {0},  this_OVP_limit = {1}", cur_OVP, OVP_limit);
                     textBox_OVP.BackColor = Color.Red;
                 }
                 else
@@ -100,7 +95,7 @@ namespace Battery_Simulator
 
                 // The box is rewritten with the stored value, formatted with the digit count used
                 // for the nominal voltage.
-                textBox_OVP.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, settings_nominal_voltage, better_nominal_V_110);
+                textBox_OVP.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, settings_nominal_voltage, cur_OVP);
 
             }
             catch
@@ -121,11 +116,11 @@ namespace Battery_Simulator
 
                 // OCP 110% limited, added v2.0.2
                 float nomimal_C_110 = settings_nominal_current * 110.0f / 100.0f;
-                float better_nominal_C_110 = GlobalVar.mDeviceInfo.getOCP(device_index);
+                float cur_OCP = GlobalVar.mDeviceInfo.getOCP(device_index);
 
-                if (better_nominal_C_110 > nomimal_C_110)
+                if (cur_OCP > nomimal_C_110)
                 {
-                    Debug.WriteLine("### Settings ### User enter wrong OCP value! cur_OCP = {0},  nomimal_C_110 = {1}", better_nominal_C_110, nomimal_C_110);
+                    Debug.WriteLine("### Settings ### User enter wrong OCP value! cur_OCP = {0},  nomimal_C_110 = {1}", cur_OCP, nomimal_C_110);
                     textBox_OCP.BackColor = Color.Red;
                 }
                 else
@@ -133,7 +128,7 @@ namespace Battery_Simulator
                     textBox_OCP.BackColor = Color.White;
                 }
 
-                textBox_OCP.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, settings_nominal_current, better_nominal_C_110);
+                textBox_OCP.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, settings_nominal_current, cur_OCP);
 
             }
             catch
@@ -154,11 +149,11 @@ namespace Battery_Simulator
 
                 // OPP 110% limited, added v2.0.2
                 float nomimal_P_110 = settings_nominal_power * 110.0f / 100.0f;
-                float better_nominal_P_110 = GlobalVar.mDeviceInfo.getOPP(device_index);
+                float cur_OPP = GlobalVar.mDeviceInfo.getOPP(device_index);
 
-                if (better_nominal_P_110 > nomimal_P_110)
+                if (cur_OPP > nomimal_P_110)
                 {
-                    Debug.WriteLine("### Settings ### User enter wrong OPP value! cur_OPP = {0},  nomimal_P_110 = {1}", better_nominal_P_110, nomimal_P_110);
+                    Debug.WriteLine("### Settings ### User enter wrong OPP value! cur_OPP = {0},  nomimal_P_110 = {1}", cur_OPP, nomimal_P_110);
                     textBox_OPP.BackColor = Color.Red;
                 }
                 else
@@ -166,7 +161,7 @@ namespace Battery_Simulator
                     textBox_OPP.BackColor = Color.White;
                 }
 
-                textBox_OPP.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, settings_nominal_power, better_nominal_P_110);
+                textBox_OPP.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, settings_nominal_power, cur_OPP);
 
             }
             catch
@@ -237,12 +232,12 @@ namespace Battery_Simulator
             {
                 textbox_set_device_value(3);
                 textbox_set_device_value(4);
-                float better_nominal_V_min = GlobalVar.mDeviceInfo.getUVD(device_index);
-                float better_nominal_V_max = GlobalVar.mDeviceInfo.getOVD(device_index);
-                if ((better_nominal_V_min > better_nominal_V_max) || (better_nominal_V_max < better_nominal_V_min))
+                float cur_UVD = GlobalVar.mDeviceInfo.getUVD(device_index);
+                float cur_OVD = GlobalVar.mDeviceInfo.getOVD(device_index);
+                if ((cur_UVD > cur_OVD) || (cur_OVD < cur_UVD))
                 {
                     Debug.WriteLine("### Settings ### User enter wrong UVD value! cur_UVD = {0}, cur_OVD = {1}",
-                        better_nominal_V_min, better_nominal_V_max);
+                        cur_UVD, cur_OVD);
                     textBox_UVD.BackColor = Color.Red;
                 }
                 else
@@ -251,7 +246,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_UVD.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, 
-                    settings_nominal_voltage, better_nominal_V_min);
+                    settings_nominal_voltage, cur_UVD);
             }
             catch
             {
@@ -270,14 +265,14 @@ namespace Battery_Simulator
                 float nomimal_V_102 = settings_nominal_voltage * 102.0f / 100.0f;
                 textbox_set_device_value(3);
                 textbox_set_device_value(4);
-                float better_nominal_V_min = GlobalVar.mDeviceInfo.getUVD(device_index);
-                float better_nominal_V_max = GlobalVar.mDeviceInfo.getOVD(device_index);
+                float cur_UVD = GlobalVar.mDeviceInfo.getUVD(device_index);
+                float cur_OVD = GlobalVar.mDeviceInfo.getOVD(device_index);
                 // A value equal to the 102% ceiling passes.
-                if ((better_nominal_V_min > better_nominal_V_max) || (better_nominal_V_max < better_nominal_V_min)
-                    || (better_nominal_V_max > nomimal_V_102) )
+                if ((cur_UVD > cur_OVD) || (cur_OVD < cur_UVD)
+                    || (cur_OVD > nomimal_V_102) )
                 {
                     Debug.WriteLine("### Settings ### User enter wrong OVD value! cur_UVD = {0}, cur_OVD = {1}, nomimal_V_102 = {2}",
-                        better_nominal_V_min, better_nominal_V_max, nomimal_V_102);
+                        cur_UVD, cur_OVD, nomimal_V_102);
                     textBox_OVD.BackColor = Color.Red;
                 }
                 else
@@ -286,7 +281,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_OVD.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, 
-                    settings_nominal_voltage, better_nominal_V_max);
+                    settings_nominal_voltage, cur_OVD);
             }
             catch
             {
@@ -308,12 +303,12 @@ namespace Battery_Simulator
                 textbox_set_device_value(6);
 
 
-                float better_nominal_C_min = GlobalVar.mDeviceInfo.getUCD(device_index);
-                float better_nominal_C_max = GlobalVar.mDeviceInfo.getOCD(device_index);
-                if ((better_nominal_C_min > better_nominal_C_max) || (better_nominal_C_max < better_nominal_C_min))
+                float cur_UCD = GlobalVar.mDeviceInfo.getUCD(device_index);
+                float cur_OCD = GlobalVar.mDeviceInfo.getOCD(device_index);
+                if ((cur_UCD > cur_OCD) || (cur_OCD < cur_UCD))
                 {
                     Debug.WriteLine("### Settings ### User enter wrong UCD value! cur_UCD = {0}, cur_OCD = {1}",
-                        better_nominal_C_min, better_nominal_C_max);
+                        cur_UCD, cur_OCD);
                     textBox_UCD.BackColor = Color.Red;
                 }
                 else
@@ -322,7 +317,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_UCD.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, 
-                    settings_nominal_current, better_nominal_C_min);
+                    settings_nominal_current, cur_UCD);
             }
             catch
             {
@@ -343,13 +338,13 @@ namespace Battery_Simulator
                 textbox_set_device_value(5);
                 textbox_set_device_value(6);
 
-                float better_nominal_C_min = GlobalVar.mDeviceInfo.getUCD(device_index);
-                float better_nominal_C_max = GlobalVar.mDeviceInfo.getOCD(device_index);
-                if ((better_nominal_C_min > better_nominal_C_max) || (better_nominal_C_max < better_nominal_C_min)
-                     || (better_nominal_C_max > nomimal_C_102))
+                float cur_UCD = GlobalVar.mDeviceInfo.getUCD(device_index);
+                float cur_OCD = GlobalVar.mDeviceInfo.getOCD(device_index);
+                if ((cur_UCD > cur_OCD) || (cur_OCD < cur_UCD)
+                     || (cur_OCD > nomimal_C_102))
                 {
                     Debug.WriteLine("### Settings ### User enter wrong OCD value! cur_UCD = {0}, cur_OCD = {1}, nomimal_C_102 = {2}",
-                        better_nominal_C_min, better_nominal_C_max, nomimal_C_102);
+                        cur_UCD, cur_OCD, nomimal_C_102);
                     textBox_OCD.BackColor = Color.Red;
                 }
                 else
@@ -358,7 +353,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_OCD.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, 
-                    settings_nominal_current, better_nominal_C_max);
+                    settings_nominal_current, cur_OCD);
             }
             catch
             {
@@ -376,11 +371,11 @@ namespace Battery_Simulator
             {
                 float nomimal_P_102 = settings_nominal_power * 102.0f / 100.0f;
                 textbox_set_device_value(7);
-                float better_nominal_P = GlobalVar.mDeviceInfo.getOPD(device_index);
-                if (better_nominal_P > nomimal_P_102)
+                float cur_OPD = GlobalVar.mDeviceInfo.getOPD(device_index);
+                if (cur_OPD > nomimal_P_102)
                 {
                     Debug.WriteLine("### Settings ### User enter wrong OPD value! cur_OPD = {0}, nomimal_P_102 = {1}",
-                        better_nominal_P, nomimal_P_102);
+                        cur_OPD, nomimal_P_102);
                     textBox_OPD.BackColor = Color.Red;
                 }
                 else
@@ -389,7 +384,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_OPD.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, 
-                    settings_nominal_power, better_nominal_P);
+                    settings_nominal_power, cur_OPD);
             }
             catch
             {
@@ -488,13 +483,13 @@ namespace Battery_Simulator
             {
                 textbox_set_device_value(8);
                 textbox_set_device_value(9);
-                float better_nominal_V_min = GlobalVar.mDeviceInfo.getUmin(device_index);
-                float better_nominal_V_max = GlobalVar.mDeviceInfo.getUmax(device_index);
-                float better_nominal_V_act = GlobalVar.mDeviceInfo.getPresetVoltage(device_index);
-                if ((better_nominal_V_min > better_nominal_V_max) || (better_nominal_V_min > better_nominal_V_act))
+                float cur_Umin = GlobalVar.mDeviceInfo.getUmin(device_index);
+                float cur_Umax = GlobalVar.mDeviceInfo.getUmax(device_index);
+                float cur_preset_V = GlobalVar.mDeviceInfo.getPresetVoltage(device_index);
+                if ((cur_Umin > cur_Umax) || (cur_Umin > cur_preset_V))
                 {
                     Debug.WriteLine("### Settings ### User enter wrong Umin value! cur_Umin = {0}, cur_Umax = {1}, cur_preset_V = {2}",
-                        better_nominal_V_min, better_nominal_V_max, better_nominal_V_act);
+                        cur_Umin, cur_Umax, cur_preset_V);
                     textBox_Umin.BackColor = Color.Red;
                 }
                 else
@@ -503,7 +498,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_Umin.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, 
-                    settings_nominal_voltage, better_nominal_V_min);
+                    settings_nominal_voltage, cur_Umin);
             }
             catch
             {
@@ -521,14 +516,14 @@ namespace Battery_Simulator
                 float nomimal_V_102 = settings_nominal_voltage * 102.0f / 100.0f;
                 textbox_set_device_value(8);
                 textbox_set_device_value(9);
-                float better_nominal_V_min = GlobalVar.mDeviceInfo.getUmin(device_index);
-                float better_nominal_V_max = GlobalVar.mDeviceInfo.getUmax(device_index);
-                float better_nominal_V_act = GlobalVar.mDeviceInfo.getPresetVoltage(device_index);
-                if ((better_nominal_V_max < better_nominal_V_act) || (better_nominal_V_max < better_nominal_V_min)
-                    || (better_nominal_V_max > nomimal_V_102))
+                float cur_Umin = GlobalVar.mDeviceInfo.getUmin(device_index);
+                float cur_Umax = GlobalVar.mDeviceInfo.getUmax(device_index);
+                float cur_preset_V = GlobalVar.mDeviceInfo.getPresetVoltage(device_index);
+                if ((cur_Umax < cur_preset_V) || (cur_Umax < cur_Umin)
+                    || (cur_Umax > nomimal_V_102))
                 {
                     Debug.WriteLine("### Settings ### User enter wrong Umax value! cur_Umin = {0}, cur_Umax = {1}, cur_preset_V = {2}, nomimal_V_102 = {3}",
-                         better_nominal_V_min, better_nominal_V_max, better_nominal_V_act, nomimal_V_102);
+                         cur_Umin, cur_Umax, cur_preset_V, nomimal_V_102);
                     textBox_Umax.BackColor = Color.Red;
                 }
                 else
@@ -537,7 +532,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_Umax.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, 
-                    settings_nominal_voltage, better_nominal_V_max);
+                    settings_nominal_voltage, cur_Umax);
             }
             catch
             {
@@ -554,13 +549,13 @@ namespace Battery_Simulator
             {
                 textbox_set_device_value(10);
                 textbox_set_device_value(11);
-                float better_nominal_C_min = GlobalVar.mDeviceInfo.getImin(device_index);
-                float better_nominal_C_max = GlobalVar.mDeviceInfo.getImax(device_index);
-                float better_nominal_C_act = GlobalVar.mDeviceInfo.getPresetCurrent(device_index);
-                if ((better_nominal_C_min > better_nominal_C_max) || (better_nominal_C_min > better_nominal_C_act))
+                float cur_Imin = GlobalVar.mDeviceInfo.getImin(device_index);
+                float cur_Imax = GlobalVar.mDeviceInfo.getImax(device_index);
+                float cur_preset_C = GlobalVar.mDeviceInfo.getPresetCurrent(device_index);
+                if ((cur_Imin > cur_Imax) || (cur_Imin > cur_preset_C))
                 {
                     Debug.WriteLine("### Settings ### User enter wrong Imin value! cur_Imin = {0}, cur_Imax = {1}, cur_preset_C = {2}",
-                        better_nominal_C_min, better_nominal_C_max, better_nominal_C_act);
+                        cur_Imin, cur_Imax, cur_preset_C);
                     textBox_Imin.BackColor = Color.Red;
                 }
                 else
@@ -569,7 +564,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_Imin.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, 
-                    settings_nominal_current, better_nominal_C_min);
+                    settings_nominal_current, cur_Imin);
             }
             catch
             {
@@ -587,14 +582,14 @@ namespace Battery_Simulator
                 float nomimal_C_102 = settings_nominal_current * 102.0f / 100.0f;
                 textbox_set_device_value(10);
                 textbox_set_device_value(11);
-                float better_nominal_C_min = GlobalVar.mDeviceInfo.getImin(device_index);
-                float better_nominal_C_max = GlobalVar.mDeviceInfo.getImax(device_index);
-                float better_nominal_C_act = GlobalVar.mDeviceInfo.getPresetCurrent(device_index);
-                if ((better_nominal_C_max < better_nominal_C_act) || (better_nominal_C_max < better_nominal_C_min) 
-                    || (better_nominal_C_max > nomimal_C_102))
+                float cur_Imin = GlobalVar.mDeviceInfo.getImin(device_index);
+                float cur_Imax = GlobalVar.mDeviceInfo.getImax(device_index);
+                float cur_preset_C = GlobalVar.mDeviceInfo.getPresetCurrent(device_index);
+                if ((cur_Imax < cur_preset_C) || (cur_Imax < cur_Imin) 
+                    || (cur_Imax > nomimal_C_102))
                 {
                     Debug.WriteLine("### Settings ### User enter wrong Imax value! cur_Imin = {0}, cur_Imax = {1}, cur_preset_C = {2}, nomimal_C_102 = {3}",
-                        better_nominal_C_min, better_nominal_C_max, better_nominal_C_act, nomimal_C_102);
+                        cur_Imin, cur_Imax, cur_preset_C, nomimal_C_102);
                     textBox_Imax.BackColor = Color.Red;
                 }
                 else
@@ -603,7 +598,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_Imax.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, 
-                    settings_nominal_current, better_nominal_C_max);
+                    settings_nominal_current, cur_Imax);
             }
             catch
             {
@@ -621,12 +616,12 @@ namespace Battery_Simulator
             {
                 float nomimal_P_102 = settings_nominal_power * 102.0f / 100.0f;
                 textbox_set_device_value(12);
-                float better_nominal_P_min = GlobalVar.mDeviceInfo.getPmax(device_index);
-                float better_nominal_P_act = GlobalVar.mDeviceInfo.getPresetPower(device_index);
-                if ((better_nominal_P_min < better_nominal_P_act) || (better_nominal_P_min > nomimal_P_102) )
+                float cur_Pmax = GlobalVar.mDeviceInfo.getPmax(device_index);
+                float cur_preset_P = GlobalVar.mDeviceInfo.getPresetPower(device_index);
+                if ((cur_Pmax < cur_preset_P) || (cur_Pmax > nomimal_P_102) )
                 {
                     Debug.WriteLine("### Settings ### User enter wrong Pmax value! cur_Pmax = {0}, cur_preset_P = {1}, nomimal_P_102 = {2}",
-                        better_nominal_P_min, better_nominal_P_act, nomimal_P_102);
+                        cur_Pmax, cur_preset_P, nomimal_P_102);
                     textBox_Pmax.BackColor = Color.Red;
                 }
                 else
@@ -635,7 +630,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_Pmax.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, 
-                    settings_nominal_power, better_nominal_P_min);
+                    settings_nominal_power, cur_Pmax);
             }
             catch
             {
@@ -653,12 +648,12 @@ namespace Battery_Simulator
             {
                 float nomimal_R_102 = settings_nominal_resistance_max * 102.0f / 100.0f;
                 textbox_set_device_value(13);
-                float better_nominal_R_min = GlobalVar.mDeviceInfo.getRmax(device_index);
-                float better_nominal_R_act = GlobalVar.mDeviceInfo.getPresetResistance(device_index);
-                if ((better_nominal_R_min < better_nominal_R_act) || (better_nominal_R_min > nomimal_R_102) )
+                float cur_Rmax = GlobalVar.mDeviceInfo.getRmax(device_index);
+                float cur_preset_R = GlobalVar.mDeviceInfo.getPresetResistance(device_index);
+                if ((cur_Rmax < cur_preset_R) || (cur_Rmax > nomimal_R_102) )
                 {
                     Debug.WriteLine("### Settings ### User enter wrong Rmax value! cur_Rmax = {0}, cur_preset_R = {1}, nomimal_R_102 = {2}",
-                        better_nominal_R_min, better_nominal_R_act, nomimal_R_102);
+                        cur_Rmax, cur_preset_R, nomimal_R_102);
                     textBox_Rmax.BackColor = Color.Red;
                 }
                 else
@@ -667,7 +662,7 @@ namespace Battery_Simulator
                 }
 
                 textBox_Rmax.Text = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Resistance,
-                    settings_nominal_resistance_max, better_nominal_R_min);
+                    settings_nominal_resistance_max, cur_Rmax);
             }
             catch
             {

@@ -159,8 +159,7 @@ namespace Battery_Simulator
             catch
             {
                 // The type code in the message identifies which field failed to convert.
-                string temp = "### Settings ### Convert exception : " + type;
-                System.Diagnostics.Debug.WriteLine(temp);
+                System.Diagnostics.Debug.WriteLine("### Settings ### Convert exception : " + type);
             }
         }
 
@@ -372,7 +371,7 @@ namespace Battery_Simulator
                 {
                     // Each branch below handles one settings_anybus_type value and reads only the
                     // controls for that bus type. Unlisted values write nothing in this block.
-                    if (25 == this.settings_anybus_type)
+                    if (anybus_type.CAN == this.settings_anybus_type)
                     {
                         // The baud rate is stored as the combo box index, not as a rate in bit/s.
                         GlobalVar.mDeviceInfo.setAnyBusBaudrate(this.device_index, this.comboBox_can_baudrate.SelectedIndex);
@@ -401,21 +400,13 @@ namespace Battery_Simulator
 
                         // The get_current_can_* helpers return 0 when the text does not parse, so
                         // a bad entry is stored as ID 0 instead of aborting the save.
-                        uint can_base_id;
-                        can_base_id = this.get_current_can_base_id();
-                        GlobalVar.mDeviceInfo.setAnyBusCanBaseId(this.device_index, can_base_id);
+                        GlobalVar.mDeviceInfo.setAnyBusCanBaseId(this.device_index, this.get_current_can_base_id());
 
-                        uint can_broadcast_id;
-                        can_broadcast_id = this.get_current_can_broadcast_id();
-                        GlobalVar.mDeviceInfo.setAnyBusCanBroadcastId(this.device_index, can_broadcast_id);
+                        GlobalVar.mDeviceInfo.setAnyBusCanBroadcastId(this.device_index, this.get_current_can_broadcast_id());
 
-                        uint can_cyclic_read_base_id;
-                        can_cyclic_read_base_id = this.get_current_can_cyclic_read_base_id();
-                        GlobalVar.mDeviceInfo.setAnyBusCanCyclicRead(this.device_index, can_cyclic_read_base_id);
+                        GlobalVar.mDeviceInfo.setAnyBusCanCyclicRead(this.device_index, this.get_current_can_cyclic_read_base_id());
 
-                        uint can_cyclic_send_base_id;
-                        can_cyclic_send_base_id = this.get_current_can_cyclic_send_base_id();
-                        GlobalVar.mDeviceInfo.setAnyBusCanCyclicSend(this.device_index, can_cyclic_send_base_id);
+                        GlobalVar.mDeviceInfo.setAnyBusCanCyclicSend(this.device_index, this.get_current_can_cyclic_send_base_id());
 
                         ushort cyclic_time;
                         // Parsed as base-10 ushort, range 0 to 65535. Empty text, negative values
@@ -437,7 +428,7 @@ namespace Battery_Simulator
                         GlobalVar.mDeviceInfo.setAnyBusCanCyclicReadTimeActual(this.device_index, cyclic_time);
                     }
 
-                    if (16 == this.settings_anybus_type)
+                    if (anybus_type.CANOPEN == this.settings_anybus_type)
                     {
                         GlobalVar.mDeviceInfo.setAnyBusBaudrate(this.device_index, this.comboBox_canopen_baudrate.SelectedIndex);
 
@@ -446,7 +437,7 @@ namespace Battery_Simulator
                         GlobalVar.mDeviceInfo.setAnyBusSlaveAddress(this.device_index, tmp_address);
                     }
 
-                    if (9 == this.settings_anybus_type)
+                    if (anybus_type.RS232 == this.settings_anybus_type)
                     {
                         GlobalVar.mDeviceInfo.setAnyBusBaudrate(this.device_index, this.comboBox_rs232_baudrate.SelectedIndex);
                         // Parsed as a base-10 int. This is separate from the Ethernet connect
@@ -455,7 +446,7 @@ namespace Battery_Simulator
                         GlobalVar.mDeviceInfo.setAnyBusConnectionTimeoutMs(this.device_index, tmp_timeout);
                     }
 
-                    if (5 == this.settings_anybus_type)
+                    if (anybus_type.PROFIBUS == this.settings_anybus_type)
                     {
                         // These text tags are stored as typed, and an empty string is stored as
                         // empty.
@@ -472,8 +463,8 @@ namespace Battery_Simulator
                     }
 
                     // Two type values share the same PROFINET controls and setters.
-                    if (19 == this.settings_anybus_type ||
-                        23 == this.settings_anybus_type)
+                    if (anybus_type.PROFINET == this.settings_anybus_type ||
+                        anybus_type.PN_SLAVE == this.settings_anybus_type)
                     {
                         GlobalVar.mDeviceInfo.setAnyBusUserFunctionTag(this.device_index, this.textBox_profinet_function_tag.Text);
                         GlobalVar.mDeviceInfo.setAnyBusUserLocationTag(this.device_index, this.textBox_profinet_location_tag.Text);
@@ -537,7 +528,7 @@ namespace Battery_Simulator
         /// </summary>
         uint get_current_can_broadcast_id()
         {
-            uint base_id = 0;
+            uint can_id = 0;
 
             try
             {
@@ -546,18 +537,18 @@ namespace Battery_Simulator
                     string str = this.textBox_can_broadcast_id.Text;
                     str=str.Replace("0X", "");
                     str=str.Replace("0x", "");
-                    base_id = Convert.ToUInt32(str, 16);
+                    can_id = Convert.ToUInt32(str, 16);
                 }
                 else
-                    base_id = Convert.ToUInt32(this.textBox_can_broadcast_id.Text, 10);
+                    can_id = Convert.ToUInt32(this.textBox_can_broadcast_id.Text, 10);
 
-                return base_id;
+                return can_id;
             }
 
             catch
             {
                 System.Diagnostics.Debug.WriteLine("### Settings ### get_current_can_broadcast_id() exception!");
-                return base_id;
+                return can_id;
             }
         }
 
@@ -567,7 +558,7 @@ namespace Battery_Simulator
         /// </summary>
         uint get_current_can_cyclic_read_base_id()
         {
-            uint base_id = 0;
+            uint can_id = 0;
 
             try
             {
@@ -576,18 +567,18 @@ namespace Battery_Simulator
                     string str = this.textBox_can_cyclic_read.Text;
                     str=str.Replace("0X", "");
                     str=str.Replace("0x", "");
-                    base_id = Convert.ToUInt32(str, 16);
+                    can_id = Convert.ToUInt32(str, 16);
                 }
                 else
-                    base_id = Convert.ToUInt32(this.textBox_can_cyclic_read.Text, 10);
+                    can_id = Convert.ToUInt32(this.textBox_can_cyclic_read.Text, 10);
 
-                return base_id;
+                return can_id;
             }
 
             catch
             {
                 System.Diagnostics.Debug.WriteLine("### Settings ### get_current_can_cyclic_read_base_id() exception!");
-                return base_id;
+                return can_id;
             }
         }
 
@@ -597,7 +588,7 @@ namespace Battery_Simulator
         /// </summary>
         uint get_current_can_cyclic_send_base_id()
         {
-            uint base_id = 0;
+            uint can_id = 0;
 
             try
             {
@@ -606,18 +597,18 @@ namespace Battery_Simulator
                     string str = this.textBox_can_cyclic_send.Text;
                     str=str.Replace("0X", "");
                     str=str.Replace("0x", "");
-                    base_id = Convert.ToUInt32(str, 16);
+                    can_id = Convert.ToUInt32(str, 16);
                 }
                 else
-                    base_id = Convert.ToUInt32(this.textBox_can_cyclic_send.Text, 10);
+                    can_id = Convert.ToUInt32(this.textBox_can_cyclic_send.Text, 10);
      
-                return base_id;
+                return can_id;
             }
 
             catch
             {
                 System.Diagnostics.Debug.WriteLine("### Settings ### get_current_can_cyclic_send_base_id() exception!");
-                return base_id;
+                return can_id;
             }   
         }
 

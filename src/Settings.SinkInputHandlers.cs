@@ -62,8 +62,8 @@ namespace Battery_Simulator
         {
             int max_ids_length = 0;
 
-            // Index 0 is decimal; any other index is treated as hex with a "0x" prefix, which
-            // needs the longer limit.
+            // Index 0 selects an 11-bit base ID; any other index selects a 29-bit extended ID,
+            // which needs the longer limit.
             if (comboBox_can_id_format.SelectedIndex == 0)
                 max_ids_length = 4;             //7FF    (length = 3 or 4)
             else
@@ -324,8 +324,8 @@ namespace Battery_Simulator
             {
                 // Imax and Imin are both pushed to the device so each check compares against the
                 // partner box's current text, not a stale stored value.
-                textbox_set_device_value(19);        //Imax_sink
-                textbox_set_device_value(20);        //Imin_sink
+                textbox_set_device_value(19);        //Imin_sink
+                textbox_set_device_value(20);        //Imax_sink
 
                 float current_Imin_sink = GlobalVar.mDeviceInfo.getImin_sink(device_index);
                 float current_Imax_sink = GlobalVar.mDeviceInfo.getImax_sink(device_index);
@@ -358,8 +358,8 @@ namespace Battery_Simulator
             {
                 float nominal_C_102 = settings_nominal_current * 102.0f / 100.0f;
 
-                textbox_set_device_value(19);        //Imax_sink
-                textbox_set_device_value(20);        //Imin_sink
+                textbox_set_device_value(19);        //Imin_sink
+                textbox_set_device_value(20);        //Imax_sink
 
                 float current_Imin_sink = GlobalVar.mDeviceInfo.getImin_sink(device_index);
                 float current_Imax_sink = GlobalVar.mDeviceInfo.getImax_sink(device_index);

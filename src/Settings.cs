@@ -515,8 +515,7 @@ namespace Battery_Simulator
         {
             try
             {
-                string sim_setting = GlobalVar.language_general_settings;
-                this.Text = "DRASANEX Battery Simulator - " + sim_setting + " - V2.02";
+                this.Text = "DRASANEX Battery Simulator - " + GlobalVar.language_general_settings + " - V2.02";
 
                 // lokal laden
                 german_decimal_local = GlobalVar.is_it_german_decimal();
@@ -641,16 +640,16 @@ namespace Battery_Simulator
                     // remote control on.
                     initial_remote_status = GlobalVar.get_remote_on(device_index);
 
-                    byte[] cTemp = null;
+                    byte[] reply = null;
                     // Remote control is requested before any settings are read; the reply's second
-                    // byte is checked below, so cTemp must hold at least two bytes whenever it is
+                    // byte is checked below, so reply must hold at least two bytes whenever it is
                     // not null.
-                    cTemp = GlobalVar.mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.REMOTE_ON);
+                    reply = GlobalVar.mDeviceInfo.sendMOBUSCommand(device_index, GlobalVar.REMOTE_ON);
 
                     // A null reply or a function-code byte above 16 is taken as a failed remote
                     // request; the window closes without the save prompt, since nothing was read
                     // that could be saved.
-                    if ((cTemp == null || cTemp[1] > 16))
+                    if ((reply == null || reply[GlobalVar.MB_RET_Error_code_index] > 16))
                     {
                         // Unlike the failed-open path, this path tells the user why the window
                         // closes.

@@ -295,8 +295,7 @@ namespace Battery_Simulator
                             Debug.WriteLine("### Settings ### Port number is different!");
                             // The cast keeps the low 16 bits. A negative value such as -1 becomes
                             // 65535.
-                            ushort portnumber2tmp = (ushort)portnumbertmp;
-                            ret = GlobalVar.write_single_register(device_index, portnumber2tmp, (ushort)ModbusMemoryLocation.MOD_ADDR_SOCKET_PORT);
+                            ret = GlobalVar.write_single_register(device_index, (ushort)portnumbertmp, (ushort)ModbusMemoryLocation.MOD_ADDR_SOCKET_PORT);
                         }
                     }
 
@@ -330,8 +329,7 @@ namespace Battery_Simulator
                             if (connection_speed_port1_tmp != anybus_connection_speed_port1_original)
                             {
                                 Debug.WriteLine("### Settings ### Connection speed port 1 is different!");
-                                ushort connection_speed_port1_tmp2 = (ushort)connection_speed_port1_tmp;
-                                ret = GlobalVar.write_single_register(device_index, connection_speed_port1_tmp2, (ushort)ModbusMemoryLocation.MOD_ADDR_ETHERNET_BAUDRATE_PORT1);
+                                ret = GlobalVar.write_single_register(device_index, (ushort)connection_speed_port1_tmp, (ushort)ModbusMemoryLocation.MOD_ADDR_ETHERNET_BAUDRATE_PORT1);
                             }
                         }
 
@@ -341,8 +339,7 @@ namespace Battery_Simulator
                             if (connection_speed_port2_tmp != anybus_connection_speed_port2_original)
                             {
                                 Debug.WriteLine("### Settings ### Connection speed port 2 is different!");
-                                ushort connection_speed_port2_tmp2 = (ushort)connection_speed_port2_tmp;
-                                ret = GlobalVar.write_single_register(device_index, connection_speed_port2_tmp2, (ushort)ModbusMemoryLocation.MOD_ADDR_ETHERNET_BAUDRATE_PORT2);
+                                ret = GlobalVar.write_single_register(device_index, (ushort)connection_speed_port2_tmp, (ushort)ModbusMemoryLocation.MOD_ADDR_ETHERNET_BAUDRATE_PORT2);
                             }
                         }
                     }
@@ -864,7 +861,7 @@ namespace Battery_Simulator
 
                 // The slave address is the combo box index plus one, so the first item maps to
                 // address 1. The comment below gives the range as 1 to 31.
-                int master_multi_treiber_addr = comboBox_MST_SLV_Addr.SelectedIndex + 1;
+                int slave_addr = comboBox_MST_SLV_Addr.SelectedIndex + 1;
 
 
                 // With advanced support, the whole mode sequence is sent only when the mode itself
@@ -955,7 +952,7 @@ namespace Battery_Simulator
                             ret = GlobalVar.write_single_coil(device_index, ushortvalue, (ushort)ModbusMemoryLocation.MOD_ADDR_MASTER_SLAVE_ROLE);
 
                             //Send "Slave address" (from 1 to 31)
-                            ushortvalue = (ushort)master_multi_treiber_addr;
+                            ushortvalue = (ushort)slave_addr;
                             ret = GlobalVar.write_single_register(device_index, ushortvalue, (ushort)ModbusMemoryLocation.MOD_ADDR_MASTER_SLAVE_ADDRESS);
                         }
 
@@ -974,7 +971,7 @@ namespace Battery_Simulator
                             Debug.WriteLine("### Settings ### Slave mode! Send address command.");
 
                             //Send "Slave address" (from 1 to 31)
-                            ushortvalue = (ushort)master_multi_treiber_addr;
+                            ushortvalue = (ushort)slave_addr;
                             ret = GlobalVar.write_single_register(device_index, ushortvalue, (ushort)ModbusMemoryLocation.MOD_ADDR_MASTER_SLAVE_ADDRESS);
                         }
 
@@ -1069,21 +1066,21 @@ namespace Battery_Simulator
             {
                 try
                 {
-                    // The variable name says I-mode, but index 0 writes 0x0000 and any other index
+                    // Index 0 writes 0x0000 and any other index
                     // writes 0xFF00 to the operation mode coil. It is compared against
                     // EnableRmode_original.
-                    bool enableImode = false;
+                    bool enableRmode = false;
                     if (comboBox_operation_mode.SelectedIndex == 0)
-                        enableImode = false;
+                        enableRmode = false;
                     else
-                        enableImode = true;
+                        enableRmode = true;
 
-                    if (enableImode != EnableRmode_original)
+                    if (enableRmode != EnableRmode_original)
                     {
                         //Switch to R-mode
                         ushort ushortvalue0 = 0;
 
-                        if (enableImode == false)
+                        if (enableRmode == false)
                             ushortvalue0 = 0x0000;
                         else
                             ushortvalue0 = 0xFF00;
@@ -1148,8 +1145,7 @@ namespace Battery_Simulator
                             if (comboBoxIndex0 != anybus_baudrate_original)
                             {
                                 //Send baudrate index (0: 1000K, 1: 800K, 2: 500K, 3: 250K, 4: 125K)
-                                ushort baudrate_index = (ushort)comboBoxIndex0;
-                                ret = GlobalVar.write_single_register(device_index, baudrate_index, (ushort)ModbusMemoryLocation.MOD_ADDR_CAN_BAUT_RATE);
+                                ret = GlobalVar.write_single_register(device_index, (ushort)comboBoxIndex0, (ushort)ModbusMemoryLocation.MOD_ADDR_CAN_BAUT_RATE);
                             }
                         }
 
@@ -1356,8 +1352,7 @@ namespace Battery_Simulator
                             if (comboBoxIndex0 != anybus_baudrate_original)
                             {
                                 //Send baudrate index (0: 1000K, 1: 800K, 2: 500K, 3: 250K, 4: 125K)
-                                ushort baudrate_index = (ushort)comboBoxIndex0;
-                                ret = GlobalVar.write_single_register(device_index, baudrate_index, (ushort)ModbusMemoryLocation.MOD_ADDR_CAN_BAUT_RATE);
+                                ret = GlobalVar.write_single_register(device_index, (ushort)comboBoxIndex0, (ushort)ModbusMemoryLocation.MOD_ADDR_CAN_BAUT_RATE);
                             }
                         }
 
@@ -1395,8 +1390,7 @@ namespace Battery_Simulator
                             if (comboBoxIndex0 != anybus_baudrate_original)
                             {
                                 //Send baudrate index (0: 9600, 1: 19200, 2: 38400, 3: 57600, 4: 115200)
-                                ushort baudrate_index = (ushort)comboBoxIndex0;
-                                ret = GlobalVar.write_single_register(device_index, baudrate_index, (ushort)ModbusMemoryLocation.MOD_ADDR_CAN_BAUT_RATE);
+                                ret = GlobalVar.write_single_register(device_index, (ushort)comboBoxIndex0, (ushort)ModbusMemoryLocation.MOD_ADDR_CAN_BAUT_RATE);
                             }
                         }
 
@@ -1411,8 +1405,7 @@ namespace Battery_Simulator
 
                             if (dvalue != anybus_connection_timeout_ms_original)
                             {
-                                ushort ushortvalue = (ushort)dvalue;
-                                ret = GlobalVar.write_single_register(device_index, ushortvalue, (ushort)ModbusMemoryLocation.MOD_ADDR_SOCKET_TIMEOUT);
+                                ret = GlobalVar.write_single_register(device_index, (ushort)dvalue, (ushort)ModbusMemoryLocation.MOD_ADDR_SOCKET_TIMEOUT);
                             }
                         }
                     }

@@ -49,7 +49,7 @@ namespace Battery_Simulator
 
             // A null reply or a function byte above 0x10 is treated as an error reply; polling
             // continues rather than closing.
-            if ((ack == null) || (ack[1] > 0x10))
+            if ((ack == null) || (ack[GlobalVar.MB_RET_Error_code_index] > 0x10))
             {
                 Debug.WriteLine("### Settings Master Init ### Master init cmd with error reply!");
             }
