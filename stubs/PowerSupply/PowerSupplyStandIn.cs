@@ -275,7 +275,7 @@ namespace PowerSupplyStandIn
         public void SetCoil(ushort address, bool value) { lock (stateLock) WriteCoil(address, value ? (ushort)0xFF00 : (ushort)0, LinkKind.Lan); }
 
         /// <summary>Status word as the program reads it from 0x01F9/0x01FA.</summary>
-        public uint StatusWord { get { lock (stateLock) { Snapshot s = Compute(); return s.Status; } } }
+        public uint StatusWord { get { lock (stateLock) return Compute().Status; } }
 
         // ======================= the device model =======================
 

@@ -11,7 +11,7 @@ using Device = PowerSupplyStandIn.PowerSupplyStandIn;
 namespace Battery_Simulator.Tests
 {
     /// <summary>
-    /// Connecting to a power supply over LAN and USB and using the Device tab (issue 3), against
+    /// Connecting to a power supply over LAN and USB and using the Device tab, against
     /// the stand-in device started in-process.
     /// </summary>
     public class DeviceTests
@@ -351,14 +351,14 @@ namespace Battery_Simulator.Tests
                     ps.Alarms = Device.ALARM_OPP | Device.ALARM_OVD;
                     read();
                     uint state = GlobalVar.mDeviceInfo.getDeviceState(0);
-                    Assert.Equal(GlobalVar.STATE_ERR_OPP | GlobalVar.STATE_ERR_OVD, state & 0x1FFF0000);
+                    Assert.Equal(GlobalVar.STATE_ERR_OPP | GlobalVar.STATE_ERR_OVD, state & Device.ALARM_MASK);
                     Assert.Equal("OPP", GlobalVar.get_device_error(0));
 
                     // a detection fault is an alarm to acknowledge only when its alarm is set
                     ps.Alarms = Device.ALARM_OVD;
                     read();
                     Assert.False(GlobalVar.is_alarm_set_for_detection(0));
-                    ps.SetRegister(0x0232, (ushort)GlobalVar.DETECTION_ALARM_ON_OFF_T.Set);
+                    ps.SetRegister((ushort)ModbusMemoryLocation.MOD_ADDR_OVD_ADJUST, (ushort)GlobalVar.DETECTION_ALARM_ON_OFF_T.Set);
                     Assert.True(GlobalVar.is_alarm_set_for_detection(0));
 
                     ps.Alarms = 0;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -255,9 +254,7 @@ namespace Battery_Simulator.Tests
                 // The save dialog: type the file name and press Save.
                 if (form.GetType().Name != "DialogForm") return false;
                 var dialog = Priv.Get<SaveFileDialog>(g, "saveFileDialog_log");
-                const BindingFlags f = BindingFlags.Instance | BindingFlags.NonPublic;
-                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", f).GetValue(dialog)).Text = file;
-                ((Button)typeof(FileDialog).GetField("openSaveButton", f).GetValue(dialog)).PerformClick();
+                FileDialogs.Accept(dialog, file);
                 return true;
             });
         }

@@ -9,7 +9,7 @@ using Device = PowerSupplyStandIn.PowerSupplyStandIn;
 namespace Battery_Simulator.Tests
 {
     /// <summary>
-    /// The device settings dialog (issue 6): opened from the Device tab of the main window that
+    /// The device settings dialog: opened from the Device tab of the main window that
     /// the Configuration dialog connected over LAN to the stand-in device.
     /// </summary>
     public class SettingsTests
@@ -33,7 +33,7 @@ namespace Battery_Simulator.Tests
         /// <summary>Raw register value of a real value on the device's 80 V / 170 A / 5000 W scale.</summary>
         private static ushort Raw(double value, double nominal)
         {
-            return (ushort)(value * 0xCCCC / nominal + 0.5);
+            return (ushort)(value * Device.FULL_SCALE / nominal + 0.5);
         }
 
         /// <summary>

@@ -138,12 +138,12 @@ namespace Battery_Simulator.Tests
                     // discharging (device current 50 A out): SOC falls, the pack voltage is written
                     Assert.True(Ui.WaitFor(() => Steps() >= 5 && ShownSoc(main) < 50f));
                     float soc1 = GlobalVar.mDeviceInfo.getBatterySimuSocFromDll(0);
-                    ushort u1 = ps.GetRegister(500);
+                    ushort u1 = ps.GetRegister(PowerSupply.REG_SET_U);
                     Assert.False(GlobalVar.mDeviceInfo.getBatterySimuCharging(0));
                     Assert.InRange(soc1, 0.49f, 0.49999f);
                     // the model's pack voltage goes to the device as percent of its 80 V, and its
                     // internal resistance to the Battery tab
-                    Assert.True(Ui.WaitFor(() => ps.GetRegister(500) == GlobalVar.RealValueToPercentValue(GlobalVar.mDeviceInfo.getBatterySimuVoltageFromDll(0), 80)));
+                    Assert.True(Ui.WaitFor(() => ps.GetRegister(PowerSupply.REG_SET_U) == GlobalVar.RealValueToPercentValue(GlobalVar.mDeviceInfo.getBatterySimuVoltageFromDll(0), 80)));
                     Assert.True(Ui.WaitFor(() => GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Resistance_Battery, 0, GlobalVar.mDeviceInfo.getBatterySimuInternalResistanceFromDll(0))
                         == Priv.Get<Label>(main, "label_battery_simu_dll_internal_resistance_value").Text));
 
@@ -152,7 +152,7 @@ namespace Battery_Simulator.Tests
                     int steps = Steps();
                     Assert.True(Ui.WaitFor(() => Steps() >= steps + 5 && GlobalVar.mDeviceInfo.getBatterySimuCharging(0)));
                     Assert.True(GlobalVar.mDeviceInfo.getBatterySimuSocFromDll(0) > soc1 + 0.00005f);
-                    Assert.True(ps.GetRegister(500) > u1);
+                    Assert.True(ps.GetRegister(PowerSupply.REG_SET_U) > u1);
                     Assert.True(Ui.WaitFor(() => ShownSoc(main) > 100 * soc1));
 
                     Priv.Call(main, "pictureBox_battery_simu_stop_Click", null, EventArgs.Empty);
@@ -277,7 +277,7 @@ namespace Battery_Simulator.Tests
                     ps.LoadCurrent = 10;
                     StartBehindCheck(main);
                     Assert.True(Ui.WaitFor(() => Steps() > 0));
-                    ps.Alarms = 1u << 25;
+                    ps.Alarms = PowerSupply.ALARM_OVD;
                     Assert.True(Ui.WaitFor(() => watcher.Messages.Count > 0));
                     Assert.Equal(new[] { GlobalVar.language_bs_stop_by_device_error + " OVD" }, Take(watcher));
                     Assert.True(Ui.WaitFor(() => !ModelRunning()));
