@@ -1066,9 +1066,8 @@ namespace Battery_Simulator
             {
                 try
                 {
-                    // Index 0 writes 0x0000 and any other index
-                    // writes 0xFF00 to the operation mode coil. It is compared against
-                    // EnableRmode_original.
+                    // Index 0 writes 0x0000 and any other index writes 0xFF00 to the operation
+                    // mode coil. It is compared against EnableRmode_original.
                     bool enableRmode = false;
                     if (comboBox_operation_mode.SelectedIndex == 0)
                         enableRmode = false;
