@@ -3224,8 +3224,8 @@ namespace Battery_Simulator
             string FWVersion_HMI, string FWVersion_KE, string FWVersion_LT, string UserText, string strDest, string DeviceName)
         {
             DeviceDetailInfo info = new DeviceDetailInfo();
-            // _index is set to the position the entry will take after Add. DisconnectEvent finds
-            // the entry by its current position in the list instead.
+            // _index is set to the position the entry will take after Add. DisconnectEvent later
+            // uses it to find the entry, and deleteDevice keeps it current.
             info._index = mDeviceDetail.Count();
             info.setConnectionType(conntype);
 
@@ -3354,7 +3354,7 @@ namespace Battery_Simulator
 
         /// <summary>
         /// Returns the remaining count, or 0 for an index past the end. Later entries move down one
-        /// position, and their _index values follow.
+        /// position, and their _index values follow. The deleted entry no longer reports disconnects.
         /// </summary>
         public int deleteDevice(int device_index)
         {
@@ -3363,6 +3363,7 @@ namespace Battery_Simulator
                 if (device_index >= mDeviceDetail.Count())
                     return 0;
 
+                mDeviceDetail[device_index].DisconnectEvent -= new DeviceDetailInfo.EventHandler(DisconnectEvent);
                 mDeviceDetail.RemoveAt(device_index);
                 for (int i = device_index; i < mDeviceDetail.Count(); i++)
                     mDeviceDetail[i]._index = i;
@@ -3378,17 +3379,13 @@ namespace Battery_Simulator
 
         /// <summary>
         /// Marks the device disabled before telling listeners, so a handler that calls getEnable
-        /// already sees false. The lookup uses the entry's current position in the list.
+        /// already sees false. The lookup uses the entry's stored _index.
         /// </summary>
         private void DisconnectEvent(object sender, System.EventArgs e)
         {
-            int index = mDeviceDetail.IndexOf((DeviceDetailInfo)sender);
-            if (index < 0)
-                return;
+            mDeviceDetail[((DeviceDetailInfo)sender)._index].setEnable(false);
 
-            mDeviceDetail[index].setEnable(false);
-
-            Disconnect_Event(index);
+            Disconnect_Event(((DeviceDetailInfo)sender)._index);
         }
 
         public void UserTextChange_Event(int index, string s)
