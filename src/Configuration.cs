@@ -1199,9 +1199,7 @@ namespace Battery_Simulator
                         }
                         else
                         {
-                            // On the network link, the two marker bytes are checked at reply
-                            // positions 4 and 5.
-                            if ((DataOutput[4] == 0xA8) && (DataOutput[5] == 0xA8))
+                            if ((DataOutput[3] == 0xA8) && (DataOutput[4] == 0xA8))
                             {
                                 Debug.WriteLine("### Config ### LAN sees device is with TFT display");
                                 tmpDevClass += 900;

@@ -18,6 +18,7 @@ namespace Battery_Simulator
         bool master_init_ok = false;
         int total_TX_ping_count = 0;
         int total_RX_ping_count = 0;
+        bool ping_sending_done = false;
         List<string> ping_ok_ip_list = new List<string>();
         AutoResetEvent waiter = new AutoResetEvent(false);
         public SearchForDevice()
@@ -120,6 +121,7 @@ namespace Battery_Simulator
 
             total_TX_ping_count = 0;
             total_RX_ping_count = 0;
+            ping_sending_done = false;
             ping_ok_ip_list.Clear();
 
             string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa"; //ping 32 bytes string
@@ -150,10 +152,14 @@ namespace Battery_Simulator
                 Debug.WriteLine("### Search ### Ping sender exception!");
             }
 
-            // With nothing sent, no callback will ever set the event, so it is set here to avoid
-            // waiting the full timeout.
-            if (total_TX_ping_count == 0)
-                waiter.Set();
+            // Replies that all came in while sending (or nothing sent) leave no callback to set
+            // the event, so it is set here to avoid waiting the full timeout.
+            lock (ping_ok_ip_list)
+            {
+                ping_sending_done = true;
+                if (total_RX_ping_count == total_TX_ping_count)
+                    waiter.Set();
+            }
         }
 
         private void PingTimeoutEvent(Object source, System.Timers.ElapsedEventArgs e)     //Ping time out!
@@ -181,20 +187,25 @@ namespace Battery_Simulator
             }
 
             PingReply reply = e.Reply;
-            if (reply != null)
+            // Callbacks come on pool threads at the same time; the list and the count are shared.
+            lock (ping_ok_ip_list)
             {
-                if (reply.Status == IPStatus.Success)
+                if (reply != null)
                 {
-                    ping_ok_ip_list.Add(reply.Address.ToString());
+                    if (reply.Status == IPStatus.Success)
+                    {
+                        ping_ok_ip_list.Add(reply.Address.ToString());
+                    }
                 }
-            }
 
-            // Every completion is counted, including failures and cancellations, so RX can reach
-            // TX even when hosts are down.
-            total_RX_ping_count++;
-            if (total_RX_ping_count == total_TX_ping_count)
-            {
-                ((AutoResetEvent)e.UserState).Set();
+                // Every completion is counted, including failures and cancellations, so RX can
+                // reach TX even when hosts are down. Only once every ping is sent does RX = TX
+                // mean that all are in.
+                total_RX_ping_count++;
+                if (ping_sending_done && total_RX_ping_count == total_TX_ping_count)
+                {
+                    ((AutoResetEvent)e.UserState).Set();
+                }
             }
         }
 
@@ -485,7 +496,7 @@ namespace Battery_Simulator
                             }
                             else
                             {
-                                if ((0xA8 == R_Buffer[4]) && (0xA8 == R_Buffer[5]))
+                                if ((0xA8 == R_Buffer[3]) && (0xA8 == R_Buffer[4]))
                                 {
                                     Debug.WriteLine("### Search ### LAN sees device is with TFT display");
                                     tempClassId += 900;
@@ -1108,8 +1119,7 @@ namespace Battery_Simulator
 
 
 
-                        // Same display-variant check as the network path, but the two 0xA8 marker
-                        // bytes are read at 3 and 4 here rather than 4 and 5.
+                        // Same display-variant check as the network path.
                         if ( (0x1C == tempClassId) || (0x26 == tempClassId) || (0x2B == tempClassId) )
                         {
                         //Read 0x1001 HW ver for UPD

@@ -60,6 +60,35 @@ namespace Battery_Simulator.Tests
         }
 
         [Fact]
+        public void LanConnectAndSearch_TellTheDisplayVariantAndFindAHostAnsweringLast()
+        {
+            // a class 28 unit whose HMI hardware register holds the display marker is class 928;
+            // the test's class list names both
+            string ini = TestData.Install() + "/device_info/deviceclass.ini";
+            string psb = File.ReadAllLines(ini).First(l => l.StartsWith("58="));
+            File.AppendAllLines(ini, new[] { "28=" + psb.Substring(3), "928=PSB 9000 TFT" + psb.Substring(psb.IndexOf(';')) });
+            using (var ps = new Device(new PowerSupplyOptions { Port = 0, ClassId = 28, ListenAddress = "127.0.0.100" }))
+            {
+                ps.SetRegister(0x00FF, 0xA8A8);
+                MainWindow.Run(ps, (main, watcher) => Assert.Equal(928, GlobalVar.mDeviceInfo.getClassID(0)));
+
+                // the search pings 127.0.0.1 to .100, which all answer at once; the unit is last
+                GlobalVar.SEARCH_START_IP = "127.0.0.1";
+                GlobalVar.SEARCH_END_IP = ps.Options.ListenAddress;
+                GlobalVar.search_with_open_function = false;
+                Ui.Run(() =>
+                {
+                    var searcher = new SearchForDevice();
+                    searcher.clearDeviceInfo();
+                    searcher.NETSearch();
+                });
+                Assert.Equal(1, GlobalVar.mDeviceInfo.DeviceCount());
+                Assert.Equal(ps.Options.ListenAddress, GlobalVar.mDeviceInfo.getIP(0));
+                Assert.Equal(928, GlobalVar.mDeviceInfo.getClassID(0));
+            }
+        }
+
+        [Fact]
         public void DeviceTab_RemoteOutputAlarmAndSetValuesWriteTheDeviceOnlyInRemote()
         {
             TestData.Install();
