@@ -166,16 +166,17 @@ namespace Battery_Simulator
         /// <summary>
         /// Copies every enabled settings group from the dialog into GlobalVar.mDeviceInfo for
         /// device_index, and writes the network port to cmd.ini. Everything runs in one try block,
-        /// so the first exception that is not caught locally ends the method. Values written before
-        /// that point stay written and all later groups are skipped. Calls to
+        /// so the first exception that is not caught locally ends the method and is passed on, so
+        /// that check_user_input refuses the save. Values written before that point stay written
+        /// and all later groups are skipped. Calls to
         /// textbox_set_device_value and the get_current_can_* helpers catch their own exceptions,
         /// so they never abort the sequence.
         /// </summary>
         private void set_user_input_to_device_info() 
         {
-            // The order matters. A failing Convert on the connect timeout, the port, the CAN
-            // cyclic times or the fieldbus addresses skips every group after it, including GPIB at
-            // the end.
+            // A failing Convert on the connect timeout, the port, the CAN cyclic times or the
+            // fieldbus addresses skips every group after it, including GPIB at the end, and the
+            // save is refused.
             try
             {
                 // Write to CMD.INI
@@ -486,6 +487,7 @@ namespace Battery_Simulator
             catch
             {
                 System.Diagnostics.Debug.WriteLine("### Settings ### set_user_input_to_device_info() exception!");
+                throw;
             }
         }
 

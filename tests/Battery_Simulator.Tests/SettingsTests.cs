@@ -300,7 +300,7 @@ namespace Battery_Simulator.Tests
         public void Save_RefusesValuesAgainstEachOtherAndTheRatings()
         {
             var device = NewDevice();
-            ushort uvd = device.GetRegister(UVD);
+            ushort uvd = device.GetRegister(UVD), ovp = device.GetRegister(OVP);
             var refused = new List<string>();
             using (device)
             {
@@ -309,6 +309,7 @@ namespace Battery_Simulator.Tests
                     // each entry breaks one rule; the others hold the values read
                     var cases = new[]
                     {
+                        new[] { "TextBox_connect_tmeout", "", "textBox_OVP", "85" },  // no connect timeout
                         new[] { "textBox_UVD", "50", "textBox_OVD", "40" },     // UVD above OVD
                         new[] { "textBox_OVD", "82", "textBox_UVD", "0" },      // OVD above 102 % of 80 V
                         new[] { "textBox_Umax", "81.7", "textBox_Umin", "0" },  // Umax above 102 %
@@ -328,8 +329,9 @@ namespace Battery_Simulator.Tests
                     Type(s, "textBox_Umax", "81.6");   // 102 % itself is allowed
                     Priv.Click(s, "button_Save");
                 });
-                Assert.Equal(new[] { "textBox_UVD", "textBox_OVD", "textBox_Umax", "textBox_Imax", "textBox_Pmax" }, refused);
+                Assert.Equal(new[] { "TextBox_connect_tmeout", "textBox_UVD", "textBox_OVD", "textBox_Umax", "textBox_Imax", "textBox_Pmax" }, refused);
                 Assert.Equal(uvd, device.GetRegister(UVD));
+                Assert.Equal(ovp, device.GetRegister(OVP));
                 Assert.Equal(Raw(81.6, 80), device.GetRegister(LIMIT_UMAX));
             }
         }
